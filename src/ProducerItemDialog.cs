@@ -1,0 +1,65 @@
+using item;
+using UnityEngine;
+
+/// <summary>
+/// A small popup with a producer's countdown. The background narrows as the larger time units drop
+/// out.
+/// </summary>
+public class ProducerItemDialog : Dialog {
+    public UISprite background;
+    public UISprite arrow;
+    public UILabel timerLbl;
+    private int defaultSize;
+    private int delta;
+    private util.Timer claimTimer;
+    private bool isFirstTime = true;
+
+    public void Show(ProducerItem item) {
+        base.Show();
+    }
+
+    public string SecondsToFormattedTime(int time) {
+        string re;
+        int totalSec = time;
+
+        // For example, 3725 s gives "1h 2m 5s". At zero hours the width shrinks by one delta, and
+        // at zero minutes by two. At zero in total the text is empty.
+        int h = totalSec / 3600;
+        int divisorForMinutes = totalSec - (h * 3600);
+        int m = divisorForMinutes / 60;
+        divisorForMinutes -= (m * 60);
+        int s = (divisorForMinutes);
+
+        re = h + "h " + m + "m " + s + "s";
+        if (h == 0) {
+            background.width = defaultSize - delta;
+            re = m + "m " + s + "s";
+            if (m == 0) {
+                background.width = defaultSize - 2 * delta;
+                re = s + "s";
+                if (s == 0) {
+                    re = string.Empty;
+                }
+            }
+        }
+
+        return re;
+    }
+
+    public override void Hide() {
+        // The first Hide skips Dispose because isFirstTime starts true; nothing in this file sets
+        // claimTimer or clears isFirstTime.
+        if (!isFirstTime) {
+            claimTimer.Dispose(gameScene);
+        }
+
+        base.Hide();
+    }
+
+    void Start() {
+
+    }
+
+    void Update() {
+    }
+}
