@@ -33,6 +33,7 @@ public class APIManager
         textures = new Dictionary<string, Texture2D>();
         requestRunnable = new RequestRunnable();
         Thread thread = new Thread(requestRunnable.run);
+        thread.IsBackground = true;
         thread.Start();
     }
 

@@ -32,8 +32,6 @@ public class AdIconScript : MonoBehaviour
 
     public void ShowAdDialog()
     {
-        DialogManager.GetInstance().ShowLoadingScreen();
-
         if (!ready)
         {
             return;
@@ -59,6 +57,7 @@ public class AdIconScript : MonoBehaviour
         }
         else
         {
+            DialogManager.GetInstance().ShowLoadingScreen();
             adDialogScript.Show();
         }
     }

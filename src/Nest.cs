@@ -105,8 +105,8 @@ public class Nest : WallItem
 		// Bubbles are created once and parented to the UI camera, so they outlive nothing but this
 		// nest; OnDestroy removes them.
 		if (nestBubble == null && basketBubble == null) {
-			nestBubble = GameObject.Instantiate (Resources.Load ("Prefabs/Nest Bubble")).GetComponent<NestBubble>();
-			basketBubble = GameObject.Instantiate (Resources.Load ("Prefabs/Nest Bubble")).GetComponent<NestBubble>();
+			nestBubble = ((GameObject)GameObject.Instantiate (Resources.Load ("Prefabs/Nest Bubble"))).GetComponent<NestBubble>();
+			basketBubble = ((GameObject)GameObject.Instantiate (Resources.Load ("Prefabs/Nest Bubble"))).GetComponent<NestBubble>();
 
 			nestBubble.transform.parent = InputController.GetInstance ().uiCamera.transform;
 			basketBubble.transform.parent = InputController.GetInstance ().uiCamera.transform;

@@ -71,7 +71,7 @@ public class QuestStorySelectedItem : MonoBehaviour
             {
                 ClearStoryQuestItem();
             }
-            else if (GameScene.instance.questStoryDialog.CurrentMode == QuestStoryDialog.QuestMode.breeding_quest)
+            else if (GameScene.instance.questStoryDialog.CurrentMode == QuestStoryDialog.QuestMode.breed)
             {
                 QuestsBreedManager.GetInstance().RemoveBreedSelectedDogs(dogData);
             }

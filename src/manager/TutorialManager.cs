@@ -345,6 +345,11 @@ namespace manager
 
         private void Init(object tutorialJson)
         {
+            // A passed tutorial does not run again after a restart.
+            if (PreferenceManager.getInstance().IsTutorialPassed())
+            {
+                return;
+            }
             // -1 marks that no version has been stored yet, so the first run records the current
             // config version.
             if (PreferenceManager.getInstance().GetTutorialVersion() == -1)
@@ -371,6 +376,7 @@ namespace manager
 			if (currentStepIndex >= tutorialSteps.Count || PreferenceManager.getInstance().GetTutorialVersion() != DataManager.GetInstanse().userData.configData.tutorialVersion)
             {
                 CompleteTutorial();
+                return;
             }
             EventManager.StartListening(STEP_END_EVENT, StepEnded);
             ActivateCurrentStep(currentStepIndex);
@@ -391,6 +397,10 @@ namespace manager
                     // Skipped steps move currentStepIndex forward without saving it to
                     // preferences.
                     stepIndex = currentStepIndex += 1;
+                }
+                else
+                {
+                    stepIndex = tutorialSteps.Count;
                 }
                 if (stepIndex < tutorialSteps.Count)
                 {
@@ -529,7 +539,7 @@ namespace manager
                 // The next index is saved before that step activates, so a restart begins at the
                 // step just reached.
                 PreferenceManager.getInstance().SetTutorialStepIndex(currentStepIndex);
-                tutorialSteps[currentStepIndex].gameObject.SetActive(true);
+                ActivateCurrentStep(currentStepIndex);
             }
             else
             {

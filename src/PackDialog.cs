@@ -1,0 +1,13 @@
+/// <summary>
+/// The card dialog's layout for the contents of a pack (chest): one tile per reward, each granted
+/// when tapped.
+/// </summary>
+public class PackDialog : CardDialog
+{
+    public static new bool isCanClick = true;
+
+    protected override void AllowClicks()
+    {
+        isCanClick = true;
+    }
+}

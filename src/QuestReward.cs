@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// One reward tile of a quest or a goal: the reward's icon and its count.
+public class QuestReward : MonoBehaviour
+{
+    private static readonly Dictionary<string, string> SPRITES = new Dictionary<string, string>
+    {
+        { "coin", "coin" }, { "diamond", "feather" }, { "exp", "exp" }, { "food", "hungerIcon" }, { "bone", "bone" },
+        { "card", "card_common" }, { "chest", "chest" }, { "item", "item" }, { "creature", "creature" }
+    };
+
+    public UISprite rewardImage;
+    public UILabel rewardCount;
+    public RewardData rewardData;
+
+    public void Init(RewardData data)
+    {
+        rewardData = data;
+        string sprite;
+        rewardImage.spriteName = SPRITES.TryGetValue(data.type, out sprite) ? sprite : data.type;
+        rewardCount.text = data.valueObject.count.ToString();
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace data
+{
+    /// <summary>
+    /// A gift between friends (minimal: what AnalyticsManager reads; the friends issue completes it).
+    /// </summary>
+    public class GiftData
+    {
+        public int Id;
+        public List<RewardData> rewardList = new List<RewardData>();
+    }
+}

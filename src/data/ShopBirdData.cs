@@ -1,0 +1,35 @@
+using System;
+using System.Collections;
+using util;
+
+namespace data
+{
+    /// <summary>
+    /// A dog of the shop catalogue: its card, rarity (1 common .. 5 legendary), gene and names.
+    /// </summary>
+    public class ShopBirdData
+    {
+        public string BirdId;
+        public int CardId;
+        public int RarityId;
+        public string Title;
+        public string specieName;
+        public int geneId;
+        public string geneName;
+
+        public ShopBirdData(IDictionary json)
+        {
+            BirdId = Convert.ToString(json["BirdId"]);
+            CardId = json.Contains("CardId") ? Convert.ToInt32(json["CardId"]) : int.Parse(BirdId);
+            RarityId = Convert.ToInt32(json["RarityId"]);
+            Title = Convert.ToString(json["Title"]);
+            specieName = Convert.ToString(json["specieName"]);
+            geneId = Convert.ToInt32(json["geneId"]);
+            geneName = Convert.ToString(json["geneName"]);
+        }
+
+        public string Url { get { return UtilConstants.SHOP_BIRDS_URL + BirdId + ".png"; } }
+
+        public string Path { get { return UtilConstants.SHOP_BIRD_PATH; } }
+    }
+}

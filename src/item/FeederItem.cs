@@ -1,0 +1,6 @@
+namespace item
+{
+    public class FeederItem : ItemController
+    {
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace item
+{
+    /// <summary>
+    /// An item that produces goods; its countdown to the next product is the item's remaining cooldown, in seconds.
+    /// </summary>
+    public class ProducerItem : ItemController
+    {
+        public override void Update()
+        {
+            if (itemData != null && itemData.remainingCoolDownTime > 0)
+            {
+                itemData.remainingCoolDownTime = Mathf.Max(0f, itemData.remainingCoolDownTime - Time.deltaTime);
+            }
+        }
+
+        public int RemainingSeconds()
+        {
+            return Mathf.CeilToInt(itemData.remainingCoolDownTime);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace item
+{
+    public class TVItem : JumpableItem
+    {
+        public override void Start()
+        {
+            base.Start();
+            // One dog a match point.
+            limit = interactionPoints.Count;
+        }
+    }
+}

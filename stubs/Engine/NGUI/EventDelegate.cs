@@ -1,0 +1,265 @@
+// Stand-in for NGUI's EventDelegate: a callback, or a target component and method name wired in the inspector (run by reflection).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+[Serializable]
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    [Serializable]
+    public class Parameter
+    {
+        public UnityEngine.Object obj;
+        public string field;
+        [NonSerialized] object mValue;
+        [NonSerialized] bool mHasValue;
+
+        public Parameter() { }
+        public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
+        public Parameter(object val) { value = val; }
+
+        public object value
+        {
+            get
+            {
+                if (mHasValue) return mValue;
+                if (obj != null && !string.IsNullOrEmpty(this.field))
+                {
+                    const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                    FieldInfo fi = obj.GetType().GetField(this.field, flags);
+                    if (fi != null) return fi.GetValue(obj);
+                    PropertyInfo pi = obj.GetType().GetProperty(this.field, flags);
+                    if (pi != null) return pi.GetValue(obj);
+                }
+                return obj;
+            }
+            set { mValue = value; mHasValue = true; }
+        }
+    }
+
+    [SerializeField] MonoBehaviour mTarget;
+    [SerializeField] string mMethodName;
+    [SerializeField] Parameter[] mParameters;
+    public bool oneShot;
+
+    [NonSerialized] Callback mCallback;
+    [NonSerialized] bool mRaw;
+
+    public EventDelegate() { }
+    public EventDelegate(Callback call) { Set(call); }
+    public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
+
+    public MonoBehaviour target
+    {
+        get { return mTarget; }
+        set { mTarget = value; mCallback = null; mRaw = false; mParameters = null; }
+    }
+
+    public string methodName
+    {
+        get { return mMethodName; }
+        set { mMethodName = value; mCallback = null; mRaw = false; mParameters = null; }
+    }
+
+    public Parameter[] parameters
+    {
+        get
+        {
+            if (mParameters == null && !mRaw && mTarget != null && !string.IsNullOrEmpty(mMethodName))
+            {
+                MethodInfo m = FindMethod(-1);
+                int n = m == null ? 0 : m.GetParameters().Length;
+                mParameters = new Parameter[n];
+                for (int i = 0; i < n; i++) mParameters[i] = new Parameter();
+            }
+            return mParameters;
+        }
+    }
+
+    public bool isValid
+    {
+        get
+        {
+            if (mRaw) return mCallback != null;
+            return mTarget != null && !string.IsNullOrEmpty(mMethodName);
+        }
+    }
+
+    public bool isEnabled { get { return isValid && (mRaw || mTarget.enabled); } }
+
+    public void Set(Callback call)
+    {
+        Clear();
+        if (call == null) return;
+        mCallback = call;
+        mTarget = call.Target as MonoBehaviour;
+        mRaw = ReferenceEquals(mTarget, null);
+        mMethodName = call.Method.Name;
+    }
+
+    public void Set(MonoBehaviour target, string methodName)
+    {
+        Clear();
+        mTarget = target;
+        mMethodName = methodName;
+    }
+
+    public void Clear()
+    {
+        mTarget = null; mMethodName = null; mParameters = null; mCallback = null; mRaw = false;
+    }
+
+    MethodInfo FindMethod(int paramCount)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        MethodInfo found = null;
+        for (Type t = mTarget.GetType(); t != null && found == null; t = t.BaseType)
+        {
+            foreach (MethodInfo m in t.GetMethods(flags | BindingFlags.DeclaredOnly))
+            {
+                if (m.Name != mMethodName) continue;
+                int n = m.GetParameters().Length;
+                if (paramCount < 0 || n == paramCount) return m;
+                if (found == null || n == 0) found = m;
+            }
+        }
+        return found;
+    }
+
+    public bool Execute()
+    {
+        if (!isValid) return false;
+        if (mCallback != null) { mCallback(); return true; }
+        MethodInfo method = FindMethod(mParameters == null ? 0 : mParameters.Length);
+        if (method == null)
+        {
+            Debug.LogError("EventDelegate: no method " + mMethodName + " on " + mTarget.GetType().Name);
+            return false;
+        }
+        ParameterInfo[] ps = method.GetParameters();
+        object[] args = null;
+        if (ps.Length > 0)
+        {
+            args = new object[ps.Length];
+            for (int i = 0; i < ps.Length; i++)
+            {
+                object v = (mParameters != null && i < mParameters.Length && mParameters[i] != null) ? mParameters[i].value : null;
+                if (v == null && ps[i].ParameterType.IsValueType) v = Activator.CreateInstance(ps[i].ParameterType);
+                args[i] = v;
+            }
+        }
+        method.Invoke(mTarget, BindingFlags.DoNotWrapExceptions, null, args, null);
+        return true;
+    }
+
+    public override bool Equals(object obj)
+    {
+        if (obj == null) return !isValid;
+        Callback cb = obj as Callback;
+        if (cb != null)
+        {
+            if (mCallback != null && mCallback.Equals(cb)) return true;
+            MonoBehaviour mb = cb.Target as MonoBehaviour;
+            return !mRaw && !ReferenceEquals(mb, null) && ReferenceEquals(mTarget, mb) && mMethodName == cb.Method.Name;
+        }
+        EventDelegate del = obj as EventDelegate;
+        if (del != null)
+        {
+            if (ReferenceEquals(del, this)) return true;
+            if (mRaw || del.mRaw) return mRaw && del.mRaw && Equals(mCallback, del.mCallback);
+            return ReferenceEquals(mTarget, del.mTarget) && mMethodName == del.mMethodName;
+        }
+        return false;
+    }
+
+    public override int GetHashCode() { return 0; }
+
+    public override string ToString()
+    {
+        if (mRaw) return mMethodName;
+        return (mTarget != null ? mTarget.GetType().Name : "null") + "/" + mMethodName;
+    }
+
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null) return;
+        for (int i = 0; i < list.Count; )
+        {
+            EventDelegate del = list[i];
+            if (del == null) { list.RemoveAt(i); continue; }
+            try { del.Execute(); }
+            catch (Exception ex) { Debug.LogError(ex.ToString()); }
+            if (i >= list.Count) break;
+            if (list[i] != del) continue;
+            if (del.oneShot) { list.RemoveAt(i); continue; }
+            ++i;
+        }
+    }
+
+    public static bool IsValid(List<EventDelegate> list)
+    {
+        if (list == null) return false;
+        foreach (EventDelegate del in list) if (del != null && del.isValid) return true;
+        return false;
+    }
+
+    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null) return null;
+        EventDelegate del = new EventDelegate(callback);
+        list.Clear();
+        list.Add(del);
+        return del;
+    }
+
+    public static void Set(List<EventDelegate> list, EventDelegate del)
+    {
+        if (list == null) return;
+        list.Clear();
+        list.Add(del);
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    {
+        if (list == null) return null;
+        foreach (EventDelegate d in list) if (d != null && d.Equals(callback)) return d;
+        EventDelegate del = new EventDelegate(callback);
+        del.oneShot = oneShot;
+        list.Add(del);
+        return del;
+    }
+
+    public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev != null && ev.oneShot); }
+
+    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
+    {
+        if (list == null || ev == null) return;
+        foreach (EventDelegate d in list) if (d != null && d.Equals(ev)) return;
+        EventDelegate copy = new EventDelegate();
+        copy.mTarget = ev.mTarget; copy.mMethodName = ev.mMethodName; copy.mCallback = ev.mCallback; copy.mRaw = ev.mRaw;
+        copy.mParameters = ev.mParameters;
+        copy.oneShot = oneShot;
+        list.Add(copy);
+    }
+
+    public static bool Remove(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null) return false;
+        for (int i = 0; i < list.Count; i++)
+            if (list[i] != null && list[i].Equals(callback)) { list.RemoveAt(i); return true; }
+        return false;
+    }
+
+    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
+    {
+        if (list == null) return false;
+        for (int i = 0; i < list.Count; i++)
+            if (list[i] != null && list[i].Equals(ev)) { list.RemoveAt(i); return true; }
+        return false;
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for NGUI's TweenAlpha: tweens the alpha of the widget or panel on the same object.
+using UnityEngine;
+
+public class TweenAlpha : UITweener
+{
+    public float from = 1f;
+    public float to = 1f;
+
+    public float value
+    {
+        get { UIRect r = GetComponent<UIRect>(); return r != null ? r.alpha : 1f; }
+        set { UIRect r = GetComponent<UIRect>(); if (r != null) r.alpha = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
+
+    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
+    {
+        TweenAlpha comp = Begin<TweenAlpha>(go, duration);
+        comp.from = comp.value;
+        comp.to = alpha;
+        if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+        return comp;
+    }
+
+    public override void SetStartToCurrentValue() { from = value; }
+    public override void SetEndToCurrentValue() { to = value; }
+}

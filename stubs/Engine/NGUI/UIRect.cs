@@ -1,0 +1,9 @@
+// Stand-in for NGUI's UIRect: the common base of widgets and panels, with an alpha.
+using UnityEngine;
+
+public abstract class UIRect : MonoBehaviour
+{
+    public abstract float alpha { get; set; }
+
+    public virtual float finalAlpha { get { return alpha; } }
+}

@@ -1,0 +1,21 @@
+// Stand-in for Swift Shadows' ExposedDictionary (LostPolygon.SwiftShadows.Internal): a dictionary with a custom key comparer.
+using System.Collections.Generic;
+
+namespace LostPolygon.SwiftShadows.Internal
+{
+    public class ExposedDictionary<TKey, TValue>
+    {
+        readonly Dictionary<TKey, TValue> map;
+
+        public ExposedDictionary() { map = new Dictionary<TKey, TValue>(); }
+        public ExposedDictionary(IEqualityComparer<TKey> comparer) { map = new Dictionary<TKey, TValue>(comparer); }
+
+        public int Count { get { return map.Count; } }
+        public TValue this[TKey key] { get { return map[key]; } set { map[key] = value; } }
+        public bool TryGetValue(TKey key, out TValue value) { return map.TryGetValue(key, out value); }
+        public void Add(TKey key, TValue value) { map.Add(key, value); }
+        public bool Remove(TKey key) { return map.Remove(key); }
+        public bool ContainsKey(TKey key) { return map.ContainsKey(key); }
+        public void Clear() { map.Clear(); }
+    }
+}

@@ -1,0 +1,59 @@
+// Stand-in for Unity's PlayerPrefs (UnityEngine): typed values in memory, written as JSON to playerprefs.json under Application.persistentDataPath
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public class PlayerPrefsException : Exception { public PlayerPrefsException(string error) : base(error) { } }
+
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, object> values;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
+
+        internal static void ResetCache() { values = null; }
+        static Dictionary<string, object> V
+        {
+            get
+            {
+                if (values != null) return values;
+                values = new Dictionary<string, object>();
+                try
+                {
+                    if (File.Exists(FilePath))
+                        using (var doc = JsonDocument.Parse(File.ReadAllText(FilePath)))
+                            foreach (var p in doc.RootElement.EnumerateObject())
+                            {
+                                var t = p.Value.GetProperty("type").GetString(); var v = p.Value.GetProperty("value");
+                                values[p.Name] = t == "int" ? v.GetInt32() : t == "float" ? (object)v.GetSingle() : v.GetString();
+                            }
+                }
+                catch (Exception ex) { Debug.LogWarning("PlayerPrefs: could not read " + FilePath + ": " + ex.Message); }
+                return values;
+            }
+        }
+
+        public static void Save()
+        {
+            var o = new Dictionary<string, Dictionary<string, object>>();
+            foreach (var kv in V) o[kv.Key] = new Dictionary<string, object> { ["type"] = kv.Value is int ? "int" : kv.Value is float ? "float" : "string", ["value"] = kv.Value };
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(o, new JsonSerializerOptions { WriteIndented = true }));
+        }
+        static void Set(string key, object v) { V[key] = v; Save(); }
+
+        public static void SetInt(string key, int value) => Set(key, value);
+        public static void SetFloat(string key, float value) => Set(key, value);
+        public static void SetString(string key, string value) => Set(key, value ?? "");
+        public static int GetInt(string key) => GetInt(key, 0);
+        public static int GetInt(string key, int defaultValue) => V.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static float GetFloat(string key) => GetFloat(key, 0f);
+        public static float GetFloat(string key, float defaultValue) => V.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+        public static string GetString(string key) => GetString(key, "");
+        public static string GetString(string key, string defaultValue) => V.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static bool HasKey(string key) => V.ContainsKey(key);
+        public static void DeleteKey(string key) { if (V.Remove(key)) Save(); }
+        public static void DeleteAll() { V.Clear(); Save(); }
+    }
+}
