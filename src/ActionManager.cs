@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using data;
 
-/// <summary>
-/// Applies the player's balance changes (coins, feathers, food, bones, experience, cards) to
-/// DataManager's user data, refreshes the HUD and, unless told not to, sends the room and the
-/// balances to the server.
-/// </summary>
+// Applies the player's balance changes (coins, feathers, food, bones, experience, cards) to
+// DataManager's user data, refreshes the HUD and, unless told not to, sends the room and the
+// balances to the server.
 public class ActionManager
 {
     public enum Actions
@@ -38,10 +36,8 @@ public class ActionManager
         instance = null;
     }
 
-    /// <summary>
-    /// ADD_* and BREED_CLAIM add the value (negative spends); BUY_OFFER and SKIP_GOAL take a price
-    /// in feathers and spend it. ADD_CARD takes a CardData and adds its count to the collection.
-    /// </summary>
+    // ADD_* and BREED_CLAIM add the value (negative spends); BUY_OFFER and SKIP_GOAL take a price
+    // in feathers and spend it. ADD_CARD takes a CardData and adds its count to the collection.
     public void DoAction(Actions action, object value, bool sync = true)
     {
         UserData userData = DataManager.GetInstanse().userData;
@@ -80,10 +76,8 @@ public class ActionManager
         }
     }
 
-    /// <summary>
-    /// leveling[L] is the experience that ends level L; each threshold passed raises the level by
-    /// one.
-    /// </summary>
+    // leveling[L] is the experience that ends level L; each threshold passed raises the level by
+    // one.
     private void AddExperience(UserData userData, int exp)
     {
         userData.experience += exp;

@@ -1,7 +1,5 @@
-/// <summary>
-/// A reward video ad and its server data (minimal: what AnalyticsManager reads; the ads issue
-/// completes it).
-/// </summary>
+// A reward video ad and its server data (minimal: what AnalyticsManager reads; the ads issue
+// completes it).
 public class Advert
 {
     public class AdvertData

@@ -1,10 +1,8 @@
 using System;
 using Firebase.Analytics;
 
-/// <summary>
-/// One analytics parameter: a name, a value and a priority (a lower number is kept first when
-/// Unity Analytics cuts an event to ten parameters).
-/// </summary>
+// One analytics parameter: a name, a value and a priority (a lower number is kept first when
+// Unity Analytics cuts an event to ten parameters).
 public class AnalyticsParameterData
 {
     public const int FIRST_PRIORITY = 1;

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Shows a list of rewards as PackRewardItem tiles; a tile that is claimed or dismissed is
-/// removed, and the dialog hides when none is left. The tiles handle Escape themselves.
-/// </summary>
+// Shows a list of rewards as PackRewardItem tiles; a tile that is claimed or dismissed is
+// removed, and the dialog hides when none is left. The tiles handle Escape themselves.
 public class CardDialog : Dialog
 {
     public static bool isCanClick = true;

@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using manager;
 using UnityEngine;
 
-/// <summary>
-/// Queues reward lists for the card and pack dialogs (each shows one list at a time) and keeps
-/// every reward not yet claimed, shown or queued, saved in the preferences, so that the next
-/// start grants them (RewardManager.CreateRewardsFromPreference).
-/// </summary>
+// Queues reward lists for the card and pack dialogs (each shows one list at a time) and keeps
+// every reward not yet claimed, shown or queued, saved in the preferences, so that the next
+// start grants them (RewardManager.CreateRewardsFromPreference).
 public class DialogQueueManager : MonoBehaviour
 {
     private class QueuedRewards

@@ -1,7 +1,5 @@
-/// <summary>
-/// The card dialog's layout for the contents of a pack (chest): one tile per reward, each granted
-/// when tapped.
-/// </summary>
+// The card dialog's layout for the contents of a pack (chest): one tile per reward, each granted
+// when tapped.
 public class PackDialog : CardDialog
 {
     public static new bool isCanClick = true;

@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using data;
 
-/// <summary>
-/// One reward: a type (RewardManager.TYPE_*) and its value object (id and count). JSON shape:
-/// {"type":"coin","valueObject":{"id":0,"count":50,"secondaryRewards":{"food":[5,20]}}}.
-/// </summary>
+// One reward: a type (RewardManager.TYPE_*) and its value object (id and count). JSON shape:
+// {"type":"coin","valueObject":{"id":0,"count":50,"secondaryRewards":{"food":[5,20]}}}.
 public class RewardData
 {
     public class RewardValueObject

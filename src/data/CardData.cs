@@ -3,10 +3,8 @@ using System.Collections;
 
 namespace data
 {
-    /// <summary>
-    /// A dog card of the shop catalogue; its id is the id of the dog it brings. count is how many
-    /// copies a reward or the player's collection holds.
-    /// </summary>
+    // A dog card of the shop catalogue; its id is the id of the dog it brings. count is how many
+    // copies a reward or the player's collection holds.
     public class CardData
     {
         public int id;

@@ -5,10 +5,8 @@ using util;
 
 namespace data
 {
-    /// <summary>
-    /// A chest (pack) of the shop catalogue: its price, the rewards it holds (rewardList) and the
-    /// possible extra rewards (additionalRewardData.valueObject.secondaryRewards).
-    /// </summary>
+    // A chest (pack) of the shop catalogue: its price, the rewards it holds (rewardList) and the
+    // possible extra rewards (additionalRewardData.valueObject.secondaryRewards).
     public class ChestData
     {
         public static readonly string TYPE_RESOURCE = "resource";

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 
 namespace data
 {
-    /// <summary>
-    /// A gift between friends (minimal: what AnalyticsManager reads; the friends issue completes it).
-    /// </summary>
+    // A gift between friends (minimal: what AnalyticsManager reads; the friends issue completes it).
     public class GiftData
     {
         public int Id;

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 
 namespace data
 {
-    /// <summary>
-    /// A goal (minimal: what AnalyticsManager and GoalManager's progress count read; the goals
-    /// issue completes it). Type is the HandleGoal code it counts, Value the id it needs (0: any).
-    /// </summary>
+    // A goal (minimal: what AnalyticsManager and GoalManager's progress count read; the goals
+    // issue completes it). Type is the HandleGoal code it counts, Value the id it needs (0: any).
     public class GoalData
     {
         public static readonly int STATUS_ACTIVE = 0;

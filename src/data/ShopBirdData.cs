@@ -4,9 +4,7 @@ using util;
 
 namespace data
 {
-    /// <summary>
-    /// A dog of the shop catalogue: its card, rarity (1 common .. 5 legendary), gene and names.
-    /// </summary>
+    // A dog of the shop catalogue: its card, rarity (1 common .. 5 legendary), gene and names.
     public class ShopBirdData
     {
         public string BirdId;

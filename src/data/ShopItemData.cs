@@ -4,10 +4,8 @@ using util;
 
 namespace data
 {
-    /// <summary>
-    /// An item of the shop catalogue: price in coins (Price) or feathers (BuyPriceFeather), sell
-    /// prices and type.
-    /// </summary>
+    // An item of the shop catalogue: price in coins (Price) or feathers (BuyPriceFeather), sell
+    // prices and type.
     public class ShopItemData
     {
         public string ItemId;

@@ -4,10 +4,8 @@ using data;
 
 namespace manager
 {
-    /// <summary>
-    /// Chests (packs): the catalogue lookup, the chests the shop offers (fetched from the server),
-    /// and chests the player receives, each opened at once in the pack dialog.
-    /// </summary>
+    // Chests (packs): the catalogue lookup, the chests the shop offers (fetched from the server),
+    // and chests the player receives, each opened at once in the pack dialog.
     public class ChestManager
     {
         public static string DIALOG_MODE = Dialog.MODE_TYPE_QUEUE_LAST;
@@ -38,10 +36,8 @@ namespace manager
             return ShopDataManager.GetInstance().GetChestById(id);
         }
 
-        /// <summary>
-        /// Opens count chests in the pack dialog (shown in DIALOG_MODE), each holding the chest's
-        /// rewards with their counts multiplied by multiplier.
-        /// </summary>
+        // Opens count chests in the pack dialog (shown in DIALOG_MODE), each holding the chest's
+        // rewards with their counts multiplied by multiplier.
         public void AddChest(ChestData chestData, int multiplier, int count)
         {
             for (int i = 0; i < count; i++)
@@ -57,9 +53,7 @@ namespace manager
             }
         }
 
-        /// <summary>
-        /// Asks the server which chests the shop offers the player now.
-        /// </summary>
+        // Asks the server which chests the shop offers the player now.
         public void GetChests()
         {
             HttpClientManager.RequestObject requestObject = new HttpClientManager.RequestObject();

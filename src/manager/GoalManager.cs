@@ -3,10 +3,8 @@ using data;
 
 namespace manager
 {
-    /// <summary>
-    /// The player's current goals and their progress (minimal: the members the rewards, breeding,
-    /// quests and tutorial code call; the goals issue loads the goals and completes it).
-    /// </summary>
+    // The player's current goals and their progress (minimal: the members the rewards, breeding,
+    // quests and tutorial code call; the goals issue loads the goals and completes it).
     public class GoalManager
     {
         public static bool isInitialized = false;
@@ -30,20 +28,12 @@ namespace manager
             isInitialized = false;
         }
 
-        public void Init(List<GoalData> goals)
-        {
-            currentGoals = goals;
-            isInitialized = true;
-        }
-
         public int GetCurrentGoalsCount()
         {
             return currentGoals.Count;
         }
 
-        /// <summary>
-        /// The current goals' ids joined by commas, e.g. "3,7,12".
-        /// </summary>
+        // The current goals' ids joined by commas, e.g. "3,7,12".
         public string GetCurrentGoalsAsString()
         {
             List<string> ids = new List<string>();
@@ -63,10 +53,8 @@ namespace manager
             return currentGoals;
         }
 
-        /// <summary>
-        /// Counts one step of every active goal of this type whose Value is 0 or equals id; a goal
-        /// that reaches its Count becomes completed.
-        /// </summary>
+        // Counts one step of every active goal of this type whose Value is 0 or equals id; a goal
+        // that reaches its Count becomes completed.
         public void HandleGoal(int goalType, int value = 0, int id = 0, string extra = "")
         {
             foreach (GoalData goal in currentGoals)

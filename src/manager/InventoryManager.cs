@@ -3,10 +3,8 @@ using data;
 
 namespace manager
 {
-    /// <summary>
-    /// The player's inventory: dogs and items that are in no room (UserData.inventoryBirds and
-    /// inventoryItems, loaded with the player and kept by the server).
-    /// </summary>
+    // The player's inventory: dogs and items that are in no room (UserData.inventoryBirds and
+    // inventoryItems, loaded with the player and kept by the server).
     public class InventoryManager
     {
         private static InventoryManager instance;

@@ -7,10 +7,8 @@ namespace manager
 {
     public partial class ShopDataManager
     {
-        /// <summary>
-        /// Nurtures a dog from its card: one card of the collection is spent (if the player holds
-        /// it) and the server puts the new dog, as an egg, in the basket of the current room's nest.
-        /// </summary>
+        // Nurtures a dog from its card: one card of the collection is spent (if the player holds
+        // it) and the server puts the new dog, as an egg, in the basket of the current room's nest.
         public void UseCreatureCard(ShopBirdData shopBirdData)
         {
             UserData userData = DataManager.GetInstanse().userData;

@@ -6,10 +6,8 @@ using UnityEngine;
 
 namespace manager
 {
-    /// <summary>
-    /// The shop catalogue (Resources/Data/shop.json): dogs and their cards, items, chests and dog
-    /// behaviours; the shop's inventory row; spending a dog card on the nursery.
-    /// </summary>
+    // The shop catalogue (Resources/Data/shop.json): dogs and their cards, items, chests and dog
+    // behaviours; the shop's inventory row; spending a dog card on the nursery.
     public partial class ShopDataManager
     {
         public static readonly string CATEGORY_SCENE_DOG = "scene_dog";

@@ -16,6 +16,7 @@
 //     "onClick": [ {"target": "relative/path", "component": "T", "method": "M"} ]   appended to the node's UIButton-like onClick list
 //   }
 // Field values:
+//   null                               leaves the field null (no default child)
 //   number / bool / string             for primitives and strings; enums by name ("A, B" for flags) or number
 //   [x,y] [x,y,z] [x,y,z,w]            Vector2/3/4, Quaternion (3 = euler angles), Rect [x,y,w,h], Color [r,g,b(,a)] or "#RRGGBB(AA)"
 //   "@", "@child/path", "@../x"        reference to an object of this build, relative to the node ("@" = the node itself);
@@ -98,22 +99,40 @@ namespace UnityEngine
             lock (typeCache)
             {
                 if (typeCache.TryGetValue(name, out var t)) return t;
-                var asms = AppDomain.CurrentDomain.GetAssemblies().ToList();
-                var entry = Assembly.GetEntryAssembly();
-                if (entry != null)
-                    foreach (var r in entry.GetReferencedAssemblies())
-                        if (!asms.Any(a => a.GetName().Name == r.Name)) { try { asms.Add(Assembly.Load(r)); } catch { } }
-                Type found = null;
-                foreach (var a in asms)
-                {
-                    Type[] types; try { types = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(x => x != null).ToArray(); }
-                    foreach (var ty in types)
-                        if (ty.FullName == name || ty.Name == name)
-                            if (found == null || (typeof(Component).IsAssignableFrom(ty) && !typeof(Component).IsAssignableFrom(found))) found = ty;
-                }
+                var found = Search(name);
+                if (found == null && LoadBesideAssemblies()) found = Search(name);
                 if (found != null) typeCache[name] = found;
                 return found;
             }
+        }
+        static Type Search(string name)
+        {
+            Type found = null;
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (a.IsDynamic) continue;
+                Type[] types; try { types = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(x => x != null).ToArray(); }
+                foreach (var ty in types)
+                    if (ty.FullName == name || ty.Name == name)
+                        if (found == null || (typeof(Component).IsAssignableFrom(ty) && !typeof(Component).IsAssignableFrom(found))) found = ty;
+            }
+            return found;
+        }
+        static bool besideLoaded;
+        // The game's assembly may not be loaded yet when a scene is built: load the assemblies beside the build (once).
+        static bool LoadBesideAssemblies()
+        {
+            if (besideLoaded) return false;
+            besideLoaded = true;
+            var have = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
+            bool any = false;
+            foreach (var f in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+            {
+                var n = Path.GetFileNameWithoutExtension(f);
+                if (have.Contains(n) || n.StartsWith("System.") || n.StartsWith("Microsoft.") || n.StartsWith("xunit") || n.StartsWith("testhost")) continue;
+                try { Assembly.Load(AssemblyName.GetAssemblyName(f)); any = true; } catch { }
+            }
+            return any;
         }
 
         // ---- construction ----
@@ -125,6 +144,7 @@ namespace UnityEngine
             public readonly Dictionary<(GameObject, string), GameObject> fieldChildren = new Dictionary<(GameObject, string), GameObject>();
             public readonly Dictionary<(GameObject, string), GameObject> fieldPrefabs = new Dictionary<(GameObject, string), GameObject>();
             public readonly Dictionary<Type, Component> singletons = new Dictionary<Type, Component>();
+            public readonly HashSet<(object, string)> explicitNull = new HashSet<(object, string)>();
         }
 
         static GameObject Construct(string name, JsonElement? node, Type type, bool scene)
@@ -226,6 +246,7 @@ namespace UnityEngine
                         {
                             var (comp, member) = ResolveMember(go, f.Name, true);
                             if (member == null) { Debug.LogError("View: no field '" + f.Name + "' on " + go.name); continue; }
+                            if (f.Value.ValueKind == JsonValueKind.Null) ctx.explicitNull.Add((comp, member.Name));
                             try { SetMember(comp, member, Convert(f.Value, MemberType(member), ctx, go, f.Name)); }
                             catch (Exception ex) { Debug.LogError("View: cannot set " + f.Name + " on " + go.name + ": " + ex.Message); }
                         }
@@ -418,7 +439,7 @@ namespace UnityEngine
                     {
                         var ft = f.FieldType;
                         if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
-                        if (f.IsDefined(typeof(HideInInspector), false) || (object)f.GetValue(comp) != null) continue;
+                        if (f.IsDefined(typeof(HideInInspector), false) || (object)f.GetValue(comp) != null || ctx.explicitNull.Contains((comp, f.Name))) continue;
                         object value = null;
                         if (ft != typeof(GameObject) && ft != typeof(Transform))
                         {
