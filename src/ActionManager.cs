@@ -77,7 +77,7 @@ public class ActionManager
     }
 
     // leveling[L] is the experience that ends level L; each threshold passed raises the level by
-    // one.
+    // one and logs a level-up event.
     private void AddExperience(UserData userData, int exp)
     {
         userData.experience += exp;
@@ -85,6 +85,7 @@ public class ActionManager
         while (userData.level < leveling.Count && userData.experience >= leveling[userData.level])
         {
             userData.level++;
+            AnalyticsManager.instance.LogUserLevelUp();
         }
     }
 

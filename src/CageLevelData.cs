@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 public class CageLevelData
 {
+    public static readonly string TYPE_DIAMOND = "diamond";
+
     public int level;
     public int price;
     public List<CageUpgrade> cageUpgradeList = new List<CageUpgrade>();

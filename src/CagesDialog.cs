@@ -88,9 +88,8 @@ public class CagesDialog : Dialog {
 			
 			editDesc.gameObject.SetActive(false);
 			
-			// Another click handler is added on every Show, so after repeated shows a single click
-			// runs the toggle more than once.
-			EventDelegate.Add(editBtn.onClick, () => {
+			// Set replaces the handler of an earlier Show, so one click toggles once.
+			EventDelegate.Set(editBtn.onClick, () => {
 				if(!isEditMode) {
 					// Entering edit mode passes false so the default buttons are shown. Leaving
 					// passes true, and InitEditView itself resets isEditMode.

@@ -32,6 +32,13 @@ public class DogAI : MonoBehaviour
 
     void Update()
     {
+        // a running action (breeding, a forced walk) drives the dog instead of its own wandering
+        if (curGlobalAction != null)
+        {
+            walking = false;
+            curGlobalAction.UpdateAction();
+            return;
+        }
         if (walking)
         {
             if (agent.pathPending || (agent.hasPath && agent.remainingDistance > agent.stoppingDistance))
@@ -48,6 +55,16 @@ public class DogAI : MonoBehaviour
         if (idleTime <= 0f)
         {
             WalkToRandomPoint();
+        }
+    }
+
+    // friends: a tap on a dog in a friend's room shows its card
+    void OnClick()
+    {
+        if (util.Global.currentViewMode == util.Global.ViewMode.viewModeFriend)
+        {
+            GameScene.instance.friendsBirdDialogScript.birdController = this;
+            GameScene.instance.friendsBirdDialogScript.Show(this);
         }
     }
 

@@ -191,9 +191,7 @@ public class FriendsDialog : Dialog
 			profileTabOpened = true;
 			profileToggle.value = true;
 			
-			// On the first visit the profile tab is assigned the request panel's object, replacing
-			// the one set in Start.
-			profileTab = requestPanelScript.gameObject;
+			profileTab = profileTabScript.gameObject;
 			profileTab.SetActive(true);
 			
 			if (currentTab != null)

@@ -7,7 +7,10 @@ public partial class GameScene
 {
     public GameObject newAdDialog;
     public GameObject settingsBtn;
-    public Dialog tutorialDialogScript { get; set; }
+    public Dialog tutorialDialogScript
+    {
+        get { return tutorialDialogDynamic; }
+    }
 
     // The SDK is started once per run of the program (InitVungle may only be called once).
     private static bool videoAdsInited;

@@ -100,6 +100,11 @@ public partial class GameScene : MonoBehaviour
     // breeding (GameScene.Breed.cs): the nest's state from the server, its breeding and basket timers
     partial void OnCageLoadedBreed();
     partial void OnUserLoadedRewards();
+    // friends (GameScene.Friends.cs): the neighbour requests that come with the player; leaving for a friend's room or home
+    partial void OnUserLoadedFriends(IDictionary json);
+    partial void OnSetCage(FriendData friend);
+    // shop (GameScene.Shop.cs): the player's special offer, the store and the reward video
+    partial void OnUserLoadedShop(IDictionary user);
 
     public void ShowOvenDoneView()
     {
@@ -137,16 +142,20 @@ public partial class GameScene : MonoBehaviour
         DataManager.GetInstanse().SetUserData((IDictionary)((IDictionary)jsonObject)["user"]);
         OnUserLoaded((IDictionary)jsonObject);
         OnUserLoadedRewards();
+        OnUserLoadedFriends((IDictionary)jsonObject);
+        OnUserLoadedShop((IDictionary)((IDictionary)jsonObject)["user"]);
         UserData userData = DataManager.GetInstanse().userData;
         setCage(null, userData.cages[userData.curCage].userCageId);
     }
 
-    public void setCage(object friend, string userCageId)
+    // A friend's room (friend != null; userCageId null: the room the friend is in) loads in friend view mode.
+    public void setCage(FriendData friend, string userCageId)
     {
-        Global.currentViewMode = Global.ViewMode.HOME;
+        Global.currentViewMode = friend == null ? Global.ViewMode.HOME : Global.ViewMode.viewModeFriend;
+        OnSetCage(friend);
         DialogManager.GetInstance().ShowLoadingBlackScreen();
         cageSetUserCageId = userCageId;
-        HttpClientManager.getInstance().cageOwnerId = DataManager.GetInstanse().userData.id;
+        HttpClientManager.getInstance().cageOwnerId = friend == null ? DataManager.GetInstanse().userData.id : friend.Id;
         HttpClientManager.getInstance().SetSyncUserCageId(userCageId);
         HttpClientManager.RequestObject request = new HttpClientManager.RequestObject();
         request.onSuccess += getCageInfoSuccess;
@@ -160,16 +169,18 @@ public partial class GameScene : MonoBehaviour
             CageData cage = new CageData((IDictionary)((IDictionary)jsonObject)["cage"]);
             UserData userData = DataManager.GetInstanse().userData;
             ClearCage();
-            userData.cages[cage.index] = cage;
+            if (Global.currentViewMode == Global.ViewMode.HOME)
+            {
+                userData.cages[cage.index] = cage;
+            }
             userData.cageData = cage;
-            userData.curCage = cage.index;
             foreach (BirdData bird in cage.birds)
             {
                 AddBirdByDataWithResourceDownload(bird, null, false);
             }
             foreach (ItemData item in cage.items)
             {
-                AssetBundleManager.GetInstance().createItem(item);
+                global::item.ItemFactory.getInstance().Create(item);
             }
             UpdateSceneUIView();
             DataManager.GetInstanse().cageInited = true;

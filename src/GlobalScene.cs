@@ -21,6 +21,17 @@ public class GlobalScene
         InventoryManager.ClearInstance();
         ActionManager.ClearInstance();
         GoalManager.ClearInstance();
+        ChestManager.ClearInstance();
+        RewardManager.ClearInstance();
+        AnalyticsManager.ClearInstance();
+        QuestsBreedManager.ClearInstance();
+        QuestsManager.ClearInstance();
+        QuestButton.ClearInstance();
+        TutorialManager.ClearInstance();
+        FriendsManager.ClearInstance();
+        SpecialOfferManager.ClearInstance();
+        Purchaser.ClearInstance();
+        AdvertManager.ClearInstance();
         EventManager.ClearAllEvents();
         Global.currentViewMode = Global.ViewMode.HOME;
         GameScene.wallMouseOver = -1;

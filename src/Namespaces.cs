@@ -12,3 +12,7 @@ namespace utils { }
 namespace core { }
 // Imported by the ad scripts (AdIconScript, AdDialogScript, AdImagesDataLoader).
 namespace anims { }
+// Imported by ChatMessageItem and CageUpgradeItem.
+namespace DataParser { }
+// Imported by BuyFeathersDialog.
+namespace util.order { }

@@ -1,4 +1,5 @@
 using data;
+using manager;
 using System.Collections.Generic;
 using UnityEngine;
 using util;

@@ -9,8 +9,8 @@ public class ProducerItemDialog : Dialog {
     public UISprite background;
     public UISprite arrow;
     public UILabel timerLbl;
-    private int defaultSize;
-    private int delta;
+    [SerializeField] private int defaultSize;
+    [SerializeField] private int delta;
     private util.Timer claimTimer;
     private bool isFirstTime = true;
 

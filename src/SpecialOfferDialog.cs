@@ -197,7 +197,7 @@ public class SpecialOfferDialog : Dialog
         Hide();
 
         ChestManager.SEND_GET_CHESTS_REQUEST = false;
-        RewardManager.GetInstance().GiveTrueReward(offerData.rewardsList);
+        RewardManager.GetInstance().GiveTrueReward(offerData.rewardsList, true);
 
         manager.HttpClientManager.getInstance().SetOfferEndDate(SpecialOfferManager.GetInstance().currOfferData.UserOfferId, new manager.HttpClientManager.RequestObject());
 

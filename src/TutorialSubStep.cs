@@ -59,8 +59,10 @@ public class TutorialSubStep : MonoBehaviour
         }
         if (subStepData.completeEventName.Equals(TutorialManager.ANYWHERE_TOUCH_EVENT))
         {
-            bubble.moreButton.onClick.Clear();
-            EventDelegate.Add(bubble.moreButton.onClick, () => EventManager.TriggerEvent(TutorialManager.ANYWHERE_TOUCH_EVENT));
+            if (bubble.moreButton.onClick.Count == 0)
+            {
+                EventDelegate.Add(bubble.moreButton.onClick, () => EventManager.TriggerEvent(TutorialManager.ANYWHERE_TOUCH_EVENT));
+            }
             foreach (BoxCollider col in bubble.moreButton.GetComponentsInChildren<BoxCollider>(true))
             {
                 col.enabled = true;
@@ -101,6 +103,8 @@ public class TutorialSubStep : MonoBehaviour
         tutorialManager.EnableAllTouches();
 
         TutorialBubble bubble = GameScene.instance.tutorialBubbleScript;
+        // A text of this sub-step still waiting for the bubble's tween is no longer shown.
+        bubble.CancelInvoke("InitWhenReady");
         if (bubble.IsOpen && (subStepData.nextSubStep == null || subStepData.nextSubStep.subStepData.text.Length == 0))
         {
             bubble.isTweening = true;

@@ -43,6 +43,11 @@ namespace data
         // quests: busy flags (sent by the server while the dog is away); card, gene name and image from the shop catalogue
         public bool inQuest;
         public bool inDailyQuest;
+        // friends: the mood and hunger bars of a friend's dog card
+        public float happy;
+        public float maxValueHappy = 100f;
+        public float hunger;
+        public float maxValue = 100f;
         public int tokenId { get { return manager.ShopDataManager.GetInstance().GetBirdById(birdId).CardId; } }
         public string geneName { get { return manager.ShopDataManager.GetInstance().GetDogByGeneId(geneId).geneName; } }
         public string Url { get { return util.Util.getLoadUrlByType("dog", birdId); } }
@@ -78,6 +83,10 @@ namespace data
             if (map.Contains("sellReward")) sellReward = new RewardData((IDictionary)map["sellReward"]);
             if (map.Contains("inQuest")) inQuest = Convert.ToBoolean(map["inQuest"]);
             if (map.Contains("inDailyQuest")) inDailyQuest = Convert.ToBoolean(map["inDailyQuest"]);
+            if (map.Contains("happy")) happy = Convert.ToSingle(map["happy"]);
+            if (map.Contains("maxValueHappy")) maxValueHappy = Convert.ToSingle(map["maxValueHappy"]);
+            if (map.Contains("hunger")) hunger = Convert.ToSingle(map["hunger"]);
+            if (map.Contains("maxValue")) maxValue = Convert.ToSingle(map["maxValue"]);
             CalculateTrainPoint();
         }
 

@@ -40,6 +40,25 @@ namespace data
             }
         }
 
+        // rooms: the dogs out of the egg (cageIndex: the room's place in its owner's list)
+        public int getCageBigBirdsCount(int cageIndex)
+        {
+            int count = 0;
+            foreach (BirdData bird in birds)
+            {
+                if (bird.age != BirdData.egg)
+                {
+                    count++;
+                }
+            }
+            return count;
+        }
+
+        public int GetFriendCageBigBirdsCount(int cageIndex)
+        {
+            return getCageBigBirdsCount(cageIndex);
+        }
+
         public int getBirdCount()
         {
             return birds.Count;

@@ -34,6 +34,16 @@ namespace data
         public int cleanCageFriendRewardProbability;
         // ads: feathers for a watched reward video
         public int adRewardFeathers;
+        // friends: the most neighbours a player may have (UtilConstants.FRIENDS_LIMIT without a server value)
+        public int friendsLimit = util.UtilConstants.FRIENDS_LIMIT;
+        // rooms: the player level from which the rooms dialog's edit (default room) button shows
+        public int showEditCageLevel;
+        // shop: the feather packs' store SKUs and [amount, price, old price] per pack, the struck-out old prices and the badge
+        public List<string> feather_skus = new List<string>();
+        public List<List<float>> paymentPackagesFeathers = new List<List<float>>();
+        public bool showDiscountOnFeatherPackages;
+        public bool showDiscountBadge;
+        public int discountBadgeValue;
 
         public ConfigData() { }
 
@@ -51,6 +61,24 @@ namespace data
                 cleanCageFriendRewardProbability = Convert.ToInt32(map["cleanCageFriendRewardProbability"]);
             if (map.Contains("adRewardFeathers"))
                 adRewardFeathers = Convert.ToInt32(map["adRewardFeathers"]);
+            if (map.Contains("showEditCageLevel"))
+                showEditCageLevel = Convert.ToInt32(map["showEditCageLevel"]);
+            if (map.Contains("feather_skus"))
+            {
+                foreach (object sku in (IList)map["feather_skus"])
+                    feather_skus.Add(sku.ToString());
+                foreach (object pack in (IList)map["paymentPackagesFeathers"])
+                {
+                    List<float> values = new List<float>();
+                    foreach (object value in (IList)pack) values.Add(Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture));
+                    paymentPackagesFeathers.Add(values);
+                }
+                showDiscountOnFeatherPackages = Convert.ToBoolean(map["showDiscountOnFeatherPackages"]);
+                showDiscountBadge = Convert.ToBoolean(map["showDiscountBadge"]);
+                discountBadgeValue = Convert.ToInt32(map["discountBadgeValue"]);
+            }
+            if (map.Contains("friendsLimit"))
+                friendsLimit = Convert.ToInt32(map["friendsLimit"]);
             if (map.Contains("dailyQuestsUnlockLevel"))
             {
                 dailyQuestsUnlockLevel = Convert.ToInt32(map["dailyQuestsUnlockLevel"]);

@@ -14,6 +14,7 @@ namespace data
         public string specieName;
         public int geneId;
         public string geneName;
+        public ShopBirdDataProperties shopBirdDataProperties;
 
         public ShopBirdData(IDictionary json)
         {
@@ -24,6 +25,7 @@ namespace data
             specieName = Convert.ToString(json["specieName"]);
             geneId = Convert.ToInt32(json["geneId"]);
             geneName = Convert.ToString(json["geneName"]);
+            if (json.Contains("properties")) shopBirdDataProperties = new ShopBirdDataProperties((IDictionary)json["properties"]);
         }
 
         public string Url { get { return UtilConstants.SHOP_BIRDS_URL + BirdId + ".png"; } }

@@ -25,6 +25,13 @@ namespace data
         public List<BirdData> inventoryBirds = new List<BirdData>();
         public List<ItemData> inventoryItems = new List<ItemData>();
         public UserFoodContractData userFoodContractData;
+        // friends: the server's clock at load, the neighbours (the player's own entry first) and the received gifts
+        public string name = string.Empty;
+        public long serverTime;
+        public IList<FriendData> friendsDataList = new List<FriendData>();
+        public IList<GiftData> giftsList = new List<GiftData>();
+        public ClanData clanData;
+        public IList<ClanLevelData> clanLevelDataList = new List<ClanLevelData>();
 
         public UserData() { }
 
@@ -56,11 +63,24 @@ namespace data
                 foreach (object card in (IList)map["cards"])
                     cards.Add(new CardData((IDictionary)card));
             if (map.Contains("fbId")) fbId = map["fbId"].ToString();
+            if (map.Contains("name")) name = map["name"].ToString();
+            if (map.Contains("serverTime")) serverTime = Convert.ToInt64(map["serverTime"]);
+            if (map.Contains("friendsDataList"))
+                foreach (object friend in (IList)map["friendsDataList"])
+                    friendsDataList.Add(new FriendData((IDictionary)friend));
+            if (map.Contains("giftsList"))
+                foreach (object gift in (IList)map["giftsList"])
+                    giftsList.Add(new GiftData((IDictionary)gift));
             if (map.Contains("isPayingUser")) isPayingUser = Convert.ToBoolean(map["isPayingUser"]);
             if (map.Contains("registrationDate")) registrationDate = map["registrationDate"].ToString();
             if (map.Contains("userUnlockedPetIds"))
                 foreach (object petId in (IList)map["userUnlockedPetIds"])
                     userUnlockedPetIds.Add(petId.ToString());
+            if (map.Contains("clanData")) clanData = new ClanData((IDictionary)map["clanData"]);
+            IDictionary config = (IDictionary)map["configData"];
+            if (config.Contains("clanLevels"))
+                foreach (object clanLevel in (IList)config["clanLevels"])
+                    clanLevelDataList.Add(new ClanLevelData((IDictionary)clanLevel));
             IDictionary inventory = map.Contains("inventory") ? (IDictionary)map["inventory"] : null;
             if (inventory != null && inventory.Contains("birds"))
                 foreach (object bird in (IList)inventory["birds"])

@@ -15,6 +15,14 @@ namespace item
             }
         }
 
+        // rooms: a tap shows the countdown ("1h 2m 5s")
+        public override void Interact()
+        {
+            ProducerItemDialog dialog = GameScene.instance.producerItemDialog;
+            dialog.Show(this);
+            dialog.timerLbl.text = dialog.SecondsToFormattedTime(RemainingSeconds());
+        }
+
         public int RemainingSeconds()
         {
             return Mathf.CeilToInt(itemData.remainingCoolDownTime);

@@ -1,4 +1,4 @@
-using data;
+using UnityEngine;
 
 namespace manager
 {

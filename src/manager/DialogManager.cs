@@ -47,6 +47,19 @@ namespace manager
             GameScene.instance.loadingBlackDialog.Hide();
         }
 
+        // rooms: a question with OK and Cancel (the last two arguments are null and false in every call and change nothing)
+        public void ShowAlertDialog(string title, string text, string okText, string cancelText, bool oneButton,
+            EventDelegate.Callback onOk, EventDelegate.Callback onCancel, object unused = null, bool unusedFlag = false)
+        {
+            GameScene.instance.alertDialogScript.Init(title, text, okText, cancelText, oneButton, onOk, onCancel);
+            GameScene.instance.alertDialogScript.Show();
+        }
+
+        public void HideAlertDialog()
+        {
+            GameScene.instance.alertDialogScript.Hide();
+        }
+
         public bool RequestShow(Dialog dialog)
         {
             if (openDialogs.Contains(dialog))

@@ -53,6 +53,21 @@ namespace manager
             return currentGoals;
         }
 
+        // rooms: coins spent count toward the active spend-coins goals by their amount.
+        public static readonly int GOAL_SPEND_COIN = 9;
+
+        public void SpendCoin(int coins)
+        {
+            foreach (GoalData goal in currentGoals)
+            {
+                if (goal.Type != GOAL_SPEND_COIN || goal.Status != GoalData.STATUS_ACTIVE)
+                    continue;
+                goal.CurCount += coins;
+                if (goal.CurCount >= goal.Count)
+                    goal.Status = GoalData.STATUS_COMPLETED;
+            }
+        }
+
         // Counts one step of every active goal of this type whose Value is 0 or equals id; a goal
         // that reaches its Count becomes completed.
         public void HandleGoal(int goalType, int value = 0, int id = 0, string extra = "")

@@ -132,6 +132,7 @@ namespace manager
             }
             StringBuilder sb = new StringBuilder();
             sb.Append("&user_cage_id=").Append(cage.userCageId)
+                .Append("&cage_level=").Append(cage.level)
                 .Append("&coin=").Append(userData.coin)
                 .Append("&feather=").Append(userData.feather)
                 .Append("&food=").Append(userData.food)
@@ -189,6 +190,14 @@ namespace manager
             SendRequestAsync(requestObject, "&contract_id=" + contract.contractId
                 + "&food_produce_remaining_time=" + contract.foodProduceRemainingTime
                 + "&upgrade_remaining_time=" + contract.upgradeRemainingTime);
+        }
+
+        public static readonly string GET_NEWS = "get_news";
+
+        public void GetNews(RequestObject requestObject)
+        {
+            requestObject.command = GET_NEWS;
+            SendRequestAsync(requestObject);
         }
 
         private static List<object> CardsJson(UserData userData)
@@ -257,6 +266,67 @@ namespace manager
         {
             requestObject.command = GET_CHESTS;
             SendRequestAsync(requestObject);
+        }
+
+        public static readonly string ADD_NEIGHBOR = "add_neighbor";
+        public static readonly string ACCEPT_FRIEND_REQUEST = "accept_friend_request";
+        public static readonly string REMOVE_FRIEND_REQUEST = "remove_friend_request";
+        public static readonly string GET_CHAT = "get_chat";
+
+        // ADD_NEIGHBOR or ACCEPT_FRIEND_REQUEST: the answer's "neighbor" is the new FriendData.
+        public void AddNeighbor(string friendId, RequestObject requestObject, string command = null)
+        {
+            requestObject.command = command ?? ADD_NEIGHBOR;
+            requestObject.requestMethod = "POST";
+            SendRequestAsync(requestObject, "&friend_id=" + friendId);
+        }
+
+        public void RemoveFriendRequest(string friendId, string state, RequestObject requestObject)
+        {
+            requestObject.command = REMOVE_FRIEND_REQUEST;
+            requestObject.requestMethod = "POST";
+            SendRequestAsync(requestObject, "&friend_id=" + friendId + "&state=" + state);
+        }
+
+        public void GetChat(RequestObject requestObject)
+        {
+            requestObject.command = GET_CHAT;
+            SendRequestAsync(requestObject);
+        }
+
+        public static readonly string BUY_CAGE = "buy_cage";
+        public static readonly string SET_DEFAULT_CAGE = "set_default_cage";
+        public static readonly string MOVE_TO_CAGE = "move_to_cage";
+
+        public void BuyCage(int cageId, RequestObject requestObject)
+        {
+            requestObject.command = BUY_CAGE;
+            requestObject.requestMethod = "POST";
+            SendRequestAsync(requestObject, "&cage_id=" + cageId);
+        }
+
+        public void SetDefaultCage(string userCageId, RequestObject requestObject)
+        {
+            requestObject.command = SET_DEFAULT_CAGE;
+            requestObject.requestMethod = "POST";
+            SendRequestAsync(requestObject, "&user_cage_id=" + userCageId);
+        }
+
+        // what: "&user_bird_id=ID" or "&user_item_id=ID"
+        public void MoveToCage(string userCageId, string what, RequestObject requestObject)
+        {
+            requestObject.command = MOVE_TO_CAGE;
+            requestObject.requestMethod = "POST";
+            SendRequestAsync(requestObject, "&user_cage_id=" + userCageId + what);
+        }
+
+        public static readonly string SET_OFFER_END_DATE = "set_offer_end_date";
+
+        public void SetOfferEndDate(string userOfferId, RequestObject requestObject)
+        {
+            requestObject.command = SET_OFFER_END_DATE;
+            requestObject.requestMethod = "POST";
+            SendRequestAsync(requestObject, "&user_offer_id=" + userOfferId);
         }
 
         public void SendLog(Exception e)

@@ -16,6 +16,20 @@ namespace util
             toast.GetComponent<ToastLabel>().Init(null, text, color, time);
         }
 
+        // shop: a "+amount" toast ("-amount" when spend) at fromObject (null: the screen centre); with flyIcon a coin or diamond
+        // starts offsetY pixels above it and flies to its HUD counter, where the toast's OnActionCompleted refreshes the HUD.
+        public static void AnimateMoney(int amount, bool spend, Transform fromObject, bool flyIcon, int offsetY, bool punch, CoinPrefab.Type type)
+        {
+            ToastLabel toast = NGUITools.AddChild(GameScene.instance.anchor, (GameObject)Resources.Load(TOAST_PREFAB)).GetComponent<ToastLabel>();
+            toast.Init(fromObject, (spend ? "-" : "+") + amount, Color.white, 0f);
+            if (flyIcon)
+            {
+                CoinPrefab coin = NGUITools.AddChild(GameScene.instance.anchor, (GameObject)Resources.Load(CoinPrefab.PREFAB)).GetComponent<CoinPrefab>();
+                coin.transform.localPosition = toast.transform.localPosition + new Vector3(0, offsetY, 0);
+                coin.Fly(type, toast, punch);
+            }
+        }
+
         public static string getBundleKey(string type, string bundleName)
         {
             return type + "/" + bundleName;
@@ -30,6 +44,22 @@ namespace util
                 return (int)time.TotalHours + "h " + time.Minutes.ToString("00") + "m";
             }
             return time.Minutes.ToString("00") + ":" + time.Seconds.ToString("00");
+        }
+
+        // rooms: a paw flies from position (UI world space) to the HUD's dog count (from the count when reverse);
+        // punch: the count pulses.
+        public static void AnimatePawImageToBirdCount(GameScene gameScene, bool reverse, Vector2 position, bool punch)
+        {
+            UISprite paw = NGUITools.AddChild<UISprite>(gameScene.anchor);
+            paw.spriteName = "paw";
+            Vector3 count = gameScene.birdCountLabel.transform.position;
+            paw.transform.position = reverse ? count : (Vector3)position;
+            iTween.MoveTo(paw.gameObject, reverse ? (Vector3)position : count, 0.5f);
+            UnityEngine.Object.Destroy(paw.gameObject, 0.5f);
+            if (punch)
+            {
+                PunchScaleGO(gameScene.birdCountLabel.gameObject);
+            }
         }
 
         public static void PunchScaleGO(GameObject go)
@@ -150,6 +180,13 @@ namespace util
                 return false;
             }
             return Vector3.Distance(path.corners[path.corners.Length - 1], to) <= tolerance;
+        }
+
+        // Where the main camera's ray through a screen point meets the plane at depth z.
+        public static Vector3 GetWorldPositionOnPlane(Vector3 screenPosition, float z)
+        {
+            Ray ray = Camera.main.ScreenPointToRay(screenPosition);
+            return ray.GetPoint((z - ray.origin.z) / ray.direction.z);
         }
 
         public static string UrlEncode(string text)

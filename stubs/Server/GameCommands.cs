@@ -11,6 +11,7 @@ namespace Server
             commands["get_user"] = GetUser;
             commands["get_cage_info"] = GetCageInfo;
             commands["sync_cage"] = SyncCage;
+            commands["get_news"] = p => new JsonObject { ["news"] = Data["news"].DeepClone() };
         }
 
         JsonNode GetUser(Dictionary<string, string> p)
@@ -18,14 +19,16 @@ namespace Server
             AgeFoodContract(UserOf(p));
             var u = UserOf(p).DeepClone().AsObject();
             u["configData"] = Config.DeepClone();
-            return new JsonObject { ["user"] = u, ["quests"] = QuestsOf(UserOf(p)) };
+            u["curCage"] = Get(UserOf(p), "defaultCage");
+            return WithFriends(UserOf(p), new JsonObject { ["user"] = u, ["quests"] = QuestsOf(UserOf(p)) });
         }
 
         JsonNode GetCageInfo(Dictionary<string, string> p)
         {
             var user = UserOf(p);
             var owner = UserById(Str(p, "owner_id") ?? (string)user["id"]);
-            var cage = CageById(owner, Need(p, "user_cage_id"));
+            // a friend's room without a room id: the one the friend is in
+            var cage = owner != user && string.IsNullOrEmpty(Str(p, "user_cage_id")) ? Cages(owner)[Get(owner, "curCage")].AsObject() : CageById(owner, Need(p, "user_cage_id"));
             if (owner == user) user["curCage"] = Cages(user).IndexOf(cage);
             RefreshTimers(cage);
             return new JsonObject { ["cage"] = cage.DeepClone() };
@@ -40,6 +43,7 @@ namespace Server
             foreach (var kv in balances) user[kv.Key] = kv.Value;
             if (p.TryGetValue("birds", out var birds)) Place(user, cage, "birds", "userBirdId", JsonNode.Parse(birds).AsArray());
             if (p.TryGetValue("items", out var items)) Place(user, cage, "items", "userItemId", JsonNode.Parse(items).AsArray());
+            if (p.TryGetValue("cage_level", out var cageLevel)) cage["level"] = int.Parse(cageLevel);
             if (p.TryGetValue("cards", out var cards)) user["cards"] = JsonNode.Parse(cards).AsArray();
             return new JsonObject { ["success"] = true };
         }

@@ -21,6 +21,9 @@ namespace Server
             RegisterRewards();
             RegisterQuests();
             RegisterOvenTutorial();
+            RegisterFriends();
+            RegisterRooms();
+            RegisterShop();
         }
 
         public static string DefaultSeedPath => Path.Combine(AppContext.BaseDirectory, "data", "seed.json");

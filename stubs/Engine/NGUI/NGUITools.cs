@@ -64,6 +64,11 @@ public static partial class NGUITools
         else Object.Destroy(obj);
     }
 
+    public static void DestroyChildren(this Transform t)
+    {
+        while (t.childCount > 0) Destroy(t.GetChild(0));
+    }
+
     public static void DestroyImmediate(Object obj)
     {
         if (obj != null) Object.DestroyImmediate(obj);

@@ -13,5 +13,12 @@ public class UICamera : MonoBehaviour
         if (col != null && !col.enabled) return;
         lastTapped = go;
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        // The touch itself: the next frame sees the mouse pressed at the tapped point (code that polls the mouse and raycasts).
+        UICamera ui = go.GetComponentInParent<UICamera>();
+        Camera cam = ui != null ? ui.GetComponent<Camera>() : Camera.main;
+        if (cam == null) return;
+        Vector3 point = cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position);
+        Input.SetMouse(point, true);
+        EngineLoop.AfterUpdate(() => Input.SetMouse(point, false));
     }
 }

@@ -53,7 +53,7 @@ namespace UnityEngine
             foreach (var c in src.comps)
             {
                 if (c is Transform || c.destroyed) continue;
-                var nc = (Component)Activator.CreateInstance(c.GetType(), true);
+                var nc = GameObject.NewComponent(c.GetType());
                 nc.go = g; g.comps.Add(nc); map[c] = nc;
                 if (c is Behaviour b) ((Behaviour)nc).enabledFlag = b.enabledFlag;
             }

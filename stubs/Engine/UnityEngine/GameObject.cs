@@ -67,12 +67,23 @@ namespace UnityEngine
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (rt != null && !rt.IsAbstract && (object)GetComponent(rt) == null) AddComponent(rt);
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = NewComponent(type);
             c.go = this;
             comps.Add(c);
             Views.InitSerialized(c);
             if (live) EngineLoop.OnComponentAdded(c);
             return c;
+        }
+        // Unity creates a script that has only constructors with arguments too: its base classes' constructors run, its own do not.
+        internal static Component NewComponent(Type type)
+        {
+            const System.Reflection.BindingFlags ctorFlags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            if (type.GetConstructor(ctorFlags, null, Type.EmptyTypes, null) != null) return (Component)Activator.CreateInstance(type, true);
+            var c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            Type baseType = type.BaseType;
+            while (baseType.GetConstructor(ctorFlags, null, Type.EmptyTypes, null) == null) baseType = baseType.BaseType;
+            baseType.GetConstructor(ctorFlags, null, Type.EmptyTypes, null).Invoke(c, null);
+            return (Component)c;
         }
         public Component AddComponent(string className) => AddComponent(Views.FindType(className));
 

@@ -22,6 +22,7 @@ namespace Game.Tests
         {
             game = new GameFixture(loadScene: false);
             seed?.Invoke(game.State.UserById("1"));
+            PreferenceManager.getInstance().SetTutorialPassed(true);
             Application.LoadLevel(GameFixture.SceneName);
             Assert.True(game.RunUntil(game.SceneLoaded), "scene loaded");
         }
@@ -47,7 +48,7 @@ namespace Game.Tests
             return Dialog;
         }
 
-        QuestStoryItem Card(string userBirdId) => Dialog.dogItemsList.First(c => c.dogData.userBirdId == userBirdId);
+        QuestStoryItem Card(string userBirdId) => Dialog.dogItemsList.First(c => c != null && c.dogData.userBirdId == userBirdId);
 
         string[] Toasts() => GameScene.instance.anchor.GetComponentsInChildren<ToastLabel>().Select(t => t.label.text).ToArray();
 
@@ -102,7 +103,11 @@ namespace Game.Tests
             Tap(d.claimBtn);
             Assert.True(game.RunUntil(() => Quests.GetStoryQuestData().Id == 7), "next story quest");
             Assert.False(DataManager.GetInstanse().userData.cages[0].birds.First(b => b.userBirdId == "101").inQuest);
-            Assert.True(game.RunUntil(() => Coins == 2700), "rewards granted");
+            var cards = GameScene.instance.cardDialog;
+            Assert.True(game.RunUntil(() => cards.IsOpen), "rewards shown");
+            Assert.Equal(StringsConstants.QUEST_COMPLETED, cards.titleLabel.text);
+            foreach (var tile in cards.rewardItems.ToArray()) Tap(tile);
+            Assert.Equal(2700, Coins);
             OpenDialog();
             Assert.Equal("Mountain walk ( 7/7 )", d.questChapterValue.text);
         }
@@ -215,7 +220,7 @@ namespace Game.Tests
             Assert.Equal("3", item.level.text);
             Assert.Equal("gene_3", item.geneImage.spriteName);
             Assert.Equal(2, item.starGrid.transform.childCount);
-            Tap(d.nextQuestLabel);
+            Tap(item);
             Assert.True(d.nextQuestContainer.activeSelf);
             Tap(d.title);
             Assert.False(d.nextQuestContainer.activeSelf);

@@ -1,4 +1,4 @@
-// Rewards and analytics (issue 7), through the scene as the host builds it on the seed (player "1", dogs 1-4 unlocked) and
+// Rewards and analytics (issue 7), through the scene as the host builds it, past the tutorial, on the seed (player "1", dogs 1-4 unlocked) and
 // the catalogue src/Resources/Data/shop.json (dog 5 "Goldie" rarity 4; chest 1 = coin 200 + food 30 + bone 5).
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +18,9 @@ public class RewardsTests : System.IDisposable
     {
         FirebaseAnalytics.Clear();
         UnityAnalytics.Clear();
-        game = new GameFixture();
+        game = new GameFixture(loadScene: false);
+        PreferenceManager.getInstance().SetTutorialPassed(true);
+        Application.LoadLevel(GameFixture.SceneName);
         Assert.True(game.RunUntil(game.SceneLoaded), "scene loaded");
     }
 

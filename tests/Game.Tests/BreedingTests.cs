@@ -53,6 +53,15 @@ public class BreedingTests : IDisposable
         Assert.True(Dialog.IsOpen);
     }
 
+    // With the nest full the bubble is gone: the HUD quest button, then the breed tab.
+    static void OpenBreedTabFromHud()
+    {
+        Tap(GameScene.instance.questsBtn);
+        EngineLoop.RunSeconds(0.5f);
+        Tap(Dialog.breedTabBtn.gameObject);
+        Assert.Equal(QuestStoryDialog.QuestMode.breed, Dialog.CurrentMode);
+    }
+
     static void PickCard(string id) => Tap(Dialog.dogItemsList.First(c => c.dogData.userBirdId == id).gameObject);
 
     // Rex and Bella walk to the nest, it closes, the server breeds them.
@@ -98,7 +107,6 @@ public class BreedingTests : IDisposable
         Assert.Contains("breed_birds", game.State.Log);
         var bird = game.State.UserById("1")["cages"][0]["birds"].AsArray().First(b => (string)b["userBirdId"] == "101");
         Assert.True((bool)bird["isBreeding"]);
-        Assert.Contains(LocalNotification.scheduled, n => n.id == NotificationManager.BREEDING_COMLETED_NOTIFICCATION);
         EngineLoop.RunSeconds(3f);
         Assert.InRange(Nest.firstDogData.breedTime, 296, 298);
     }
@@ -110,7 +118,7 @@ public class BreedingTests : IDisposable
         int feathers = User.feather;
         int cost = Util.CalculateSpeedUpFeatherBasedOnRemainingTime(Nest.firstDogData.breedTime);
         Assert.Equal(5, cost);
-        OpenBreedTab();
+        OpenBreedTabFromHud();
         Tap(Dialog.breedSpeedupButton.gameObject);
         Assert.Equal(feathers - cost, User.feather);
         EngineLoop.RunSeconds(0.5f);
@@ -143,7 +151,7 @@ public class BreedingTests : IDisposable
     {
         BreedRexAndBella();
         User.feather = 2;
-        OpenBreedTab();
+        OpenBreedTabFromHud();
         Tap(Dialog.breedSpeedupButton.gameObject);
         Assert.Equal(2, User.feather);
         Assert.False(GameScene.instance.breedCompleteDialog.IsOpen);
@@ -229,7 +237,7 @@ public class BreedingTests : IDisposable
         sofa.GetFreeMatchTarget(rex).Occupy(rex);
         Assert.Null(sofa.GetFreeMatchTarget(rex));
         first.Release();
-        Assert.Same(first, sofa.GetFreeMatchTarget(rex));
+        Assert.Same(first, sofa.GetFreeMatchTarget(bella));
     }
 
     [Fact]

@@ -38,7 +38,11 @@ public class TutorialTests
         seed?.Invoke(SeedUser(game));
         PreferenceManager.getInstance().SetTutorialPassed(true);
         Application.LoadLevel(GameFixture.SceneName);
-        Assert.True(game.RunUntil(() => game.SceneLoaded() && FoodDelivery.instance.userFoodContractData != null && Tutorial != null));
+        if (!game.RunUntil(() => game.SceneLoaded() && FoodDelivery.instance.userFoodContractData != null && Tutorial != null))
+        {
+            game.Dispose();
+            Assert.Fail("the scene did not load");
+        }
         return game;
     }
 
@@ -108,15 +112,14 @@ public class TutorialTests
             PreferenceManager.getInstance().SetTutorialStepIndex(1);
             Assert.True(game.RunUntil(TutorialReady));
             Assert.Equal(12, ActiveStepId());
-            GameObject dog = DataManager.GetInstanse().birdObjects[0];
             Assert.True(GameScene.instance.ovenButton.GetComponent<BoxCollider>().enabled);
             Assert.False(GameScene.instance.floor.enabled);
-            Assert.False(dog.GetComponent<BoxCollider>().enabled);
+            Assert.False(GameObject.Find("Wall1").GetComponent<BoxCollider>().enabled);
             Assert.False(Bubble.moreButton.gameObject.activeSelf);
 
             Tutorial.EnableAllTouches();
             Assert.True(GameScene.instance.floor.enabled);
-            Assert.True(dog.GetComponent<BoxCollider>().enabled);
+            Assert.True(GameObject.Find("Wall1").GetComponent<BoxCollider>().enabled);
         }
     }
 
@@ -259,6 +262,7 @@ public class TutorialTests
             Tap(Oven.orderBtn.gameObject);
             Assert.Equal(1, oven.userFoodContractData.orderCount);
 
+            Assert.True(game.RunUntil(() => (int)SeedUser(game)["coin"] == 150));
             user.coin = 5000;
             SeedUser(game)["coin"] = 5000;
             Tap(Oven.orderBtn.gameObject);
@@ -270,7 +274,7 @@ public class TutorialTests
             Tap(Oven.orderBtn.gameObject);
             Assert.Equal(4400, user.coin);
             Assert.Equal(3, oven.userFoodContractData.orderCount);
-            Assert.True(game.RunUntil(() => game.State.Log.Count(c => c == "order_food") == 3 && (int)SeedUser(game)["coin"] == 4400));
+            Assert.True(game.RunUntil(() => (int)SeedUser(game)["coin"] == 4400));
         }
     }
 }

@@ -1,0 +1,7 @@
+// GameScene's members for the news and info popups.
+public partial class GameScene
+{
+    public NewsDialog newsDialog;
+    public TutorialDialogDynamic tutorialDialogDynamic;
+    public PetInfoDialog petInfoDialog;
+}

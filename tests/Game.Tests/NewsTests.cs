@@ -1,0 +1,186 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using data;
+using manager;
+using UnityEngine;
+using util;
+using Xunit;
+
+public class NewsTests
+{
+    // The scene past the tutorial (its dialogs would queue the news dialog).
+    static GameFixture Start(System.Action<GameFixture> before = null)
+    {
+        var game = new GameFixture(false);
+        PreferenceManager.getInstance().SetTutorialPassed(true);
+        before?.Invoke(game);
+        Application.LoadLevel(GameFixture.SceneName);
+        Assert.True(game.RunUntil(game.SceneLoaded));
+        return game;
+    }
+
+    static NewsItem[] OpenNews(GameFixture game)
+    {
+        UICamera.Tap(GameScene.instance.anchor.transform.Find("HUD/newsBtn").gameObject);
+        NewsItem[] items = null;
+        Assert.True(game.RunUntil(() => (items = GameScene.instance.newsDialog.GetComponentsInChildren<NewsItem>()).Length == 2));
+        return items;
+    }
+
+    static DynamicTutorialItem[] Cards() => GameScene.instance.tutorialDialogDynamic.tutorialObjects.GetComponentsInChildren<DynamicTutorialItem>(true);
+
+    static bool Active(UIButton b) => b.gameObject.activeSelf;
+
+    [Fact]
+    public void NewsDialogShowsACardPerNewsWithItsImages()
+    {
+        using (var game = Start())
+        {
+            NewsItem[] items = OpenNews(game);
+            Assert.True(GameScene.instance.newsDialog.IsOpen);
+            var seed = game.State.Data["news"].AsArray();
+            Assert.Equal(seed.Select(n => (string)n["title"]), items.Select(i => i.title.text));
+            Assert.Equal(seed.Select(n => (string)n["descrpition"]), items.Select(i => i.desc.text));
+            Assert.False(items[0].tutorialBtn.gameObject.activeSelf);
+            Assert.True(items[1].tutorialBtn.gameObject.activeSelf);
+            Assert.True(game.RunUntil(() => items.All(i => i.texture.mainTexture != null)));
+            Assert.True(game.RunUntil(() => Enumerable.Range(1, 3).All(n => File.Exists(UtilConstants.NEWS_PATH + "/2/" + n + ".png"))));
+            Assert.Contains("get_news", game.State.Log);
+        }
+    }
+
+    [Fact]
+    public void TutorialButtonOpensPagedCardsThatMoveAndClose()
+    {
+        using (var game = Start())
+        {
+            NewsItem[] items = OpenNews(game);
+            UICamera.Tap(items[1].tutorialBtn.gameObject);
+            TutorialDialogDynamic dialog = GameScene.instance.tutorialDialogDynamic;
+            Assert.False(GameScene.instance.newsDialog.IsOpen);
+            Assert.True(dialog.IsOpen);
+            DynamicTutorialItem[] cards = Cards();
+            Assert.Equal(3, cards.Length);
+            Assert.Equal(game.State.Data["news"][1]["texts"].AsArray().Select(t => (string)t), cards.Select(c => c.text.text));
+            float width = cards[1].transform.position.x - cards[0].transform.position.x;
+            Assert.True(width > 0);
+            Assert.Equal(cards[1].transform.position.x + width, cards[2].transform.position.x, 3);
+            Assert.True(game.RunUntil(() => cards.All(c => c.picture.mainTexture != null)));
+
+            Assert.False(Active(cards[0].leftBtn));
+            Assert.True(Active(cards[0].rightBtn) && Active(cards[0].skipBtn) && !Active(cards[0].finishBtn));
+            Assert.True(Active(cards[1].leftBtn) && Active(cards[1].rightBtn) && Active(cards[1].skipBtn) && !Active(cards[1].finishBtn));
+            Assert.True(Active(cards[2].leftBtn) && !Active(cards[2].rightBtn) && !Active(cards[2].skipBtn) && Active(cards[2].finishBtn));
+
+            Transform strip = dialog.tutorialObjects.transform;
+            float x0 = strip.position.x;
+            UICamera.Tap(cards[0].rightBtn.gameObject);
+            EngineLoop.RunSeconds(0.6f);
+            UICamera.Tap(cards[1].rightBtn.gameObject);
+            EngineLoop.RunSeconds(0.6f);
+            Assert.Equal(x0 - 2 * width, strip.position.x, 3);
+            UICamera.Tap(cards[2].leftBtn.gameObject);
+            EngineLoop.RunSeconds(0.6f);
+            Assert.Equal(x0 - width, strip.position.x, 3);
+            UICamera.Tap(cards[2].finishBtn.gameObject);
+            Assert.False(dialog.IsOpen);
+            Assert.False(dialog.gameObject.activeSelf);
+
+            // Opened again, the strip starts over at the first card with a fresh set of cards.
+            UICamera.Tap(GameScene.instance.anchor.transform.Find("HUD/newsBtn").gameObject);
+            Assert.True(game.RunUntil(() => GameScene.instance.newsDialog.GetComponentsInChildren<NewsItem>().Length == 2));
+            UICamera.Tap(GameScene.instance.newsDialog.GetComponentsInChildren<NewsItem>()[1].tutorialBtn.gameObject);
+            Assert.Equal(3, Cards().Length);
+            Assert.Equal(0f, strip.localPosition.x);
+            UICamera.Tap(Cards()[0].skipBtn.gameObject);
+            Assert.False(dialog.IsOpen);
+        }
+    }
+
+    [Fact]
+    public void ASingleCardShowsOnlyFinish()
+    {
+        using (var game = Start())
+        {
+            var news = new NewsData(new Dictionary<string, object> { { "id", 9 }, { "title", "t" }, { "descrpition", "d" }, { "imgUrl", "http://news.example/x.png" }, { "texts", new List<object> { "only" } } });
+            TutorialDialogDynamic dialog = GameScene.instance.tutorialDialogDynamic;
+            dialog.Show(false);
+            dialog.InitDynamicTutorialDialog(news);
+            DynamicTutorialItem card = Cards().Single();
+            Assert.True(!Active(card.leftBtn) && !Active(card.rightBtn) && !Active(card.skipBtn) && Active(card.finishBtn));
+        }
+    }
+
+    [Theory]
+    [InlineData(-3f, true)]
+    [InlineData(3f, false)]
+    public void PetInfoListsTheTraitsBesideTheButtonOnItsSide(float buttonX, bool left)
+    {
+        using (var game = Start())
+        {
+            ShopBirdData dog = ShopDataManager.GetInstance().GetBirdById("3");
+            UIButton infoBtn = new GameObject("infoBtn").AddComponent<UIButton>();
+            infoBtn.transform.position = new Vector3(buttonX, 1f, 0f);
+            PetInfoDialog dialog = GameScene.instance.petInfoDialog;
+            dialog.Show();
+            dialog.Init(dog, infoBtn);
+
+            ShopBirdDataProperties p = dog.shopBirdDataProperties;
+            Assert.Equal(new[] { p.Tail, p.Tall, p.Long, p.Mouth, p.Ears, p.Eyes, p.Nose, p.Curvytail, p.Hairy, p.Pattern }.Select(v => v.ToString()),
+                new[] { dialog.tail, dialog.tall, dialog.longTxt, dialog.mouth, dialog.ears, dialog.eyes, dialog.nose, dialog.curvytail, dialog.hairy, dialog.pattern }.Select(l => l.text));
+            Assert.Equal(left, dialog.leftArrow.gameObject.activeSelf);
+            Assert.Equal(!left, dialog.rightArrow.gameObject.activeSelf);
+            Assert.Equal(left, dialog.rightClose.gameObject.activeSelf);
+            Assert.Equal(!left, dialog.leftClose.gameObject.activeSelf);
+            Assert.Equal(buttonX + (left ? 0.8f : -6f), dialog.transform.position.x, 3);
+
+            UICamera.Tap((left ? dialog.rightClose : dialog.leftClose).gameObject);
+            Assert.False(dialog.IsOpen);
+        }
+    }
+
+    static ClanBoostItem[] BoostRows()
+    {
+        UserData user = DataManager.GetInstanse().userData;
+        int current = user.clanData == null ? 0 : user.clanData.level;
+        return user.clanLevelDataList.Select(l =>
+        {
+            ClanBoostItem row = Views.Build(typeof(ClanBoostItem)).GetComponent<ClanBoostItem>();
+            row.InitClanBoostItem(l.boost, l.Level, current);
+            return row;
+        }).ToArray();
+    }
+
+    [Fact]
+    public void ClanBoostRowsShowBoostsRequiredExpAndTheClansLevel()
+    {
+        using (var game = Start())
+        {
+            Assert.Equal(2, DataManager.GetInstanse().userData.clanData.level);
+            ClanBoostItem[] rows = BoostRows();
+            Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r.level.text));
+            Assert.Equal(new[] { "+5%", "+10%", "+15%" }, rows.Select(r => r.percentage.text));
+            Assert.Equal("spin_upgrade", rows[1].boostImage.spriteName);
+            Assert.NotEqual("spin_upgrade", rows[0].boostImage.spriteName);
+            Assert.Equal(new[] { "boost_list_bg", "boost_list_bg_selected", "boost_list_bg" }, rows.Select(r => r.boostBg.spriteName));
+            Assert.True(rows[0].boostName.gameObject.activeSelf && rows[1].boostName.gameObject.activeSelf && !rows[2].boostName.gameObject.activeSelf);
+            Assert.Equal("Spin upgrade", rows[1].boostName.text);
+            Assert.False(rows[1].requiredExp.gameObject.activeSelf || rows[1].boostBgOverlap.gameObject.activeSelf);
+            Assert.True(rows[2].requiredExp.gameObject.activeSelf && rows[2].boostBgOverlap.gameObject.activeSelf);
+            Assert.Equal("Required Exp: 1500", rows[2].requiredExp.text);
+        }
+    }
+
+    [Fact]
+    public void WithoutAClanBoostRowsShowOnlyLevelNameAndPercent()
+    {
+        using (var game = Start(g => g.State.Users["1"].AsObject().Remove("clanData")))
+        {
+            ClanBoostItem row = BoostRows()[2];
+            Assert.Equal("Coin bonus", row.boostName.text);
+            Assert.Equal("", row.requiredExp.text);
+            Assert.NotEqual("boost_list_bg_selected", row.boostBg.spriteName);
+        }
+    }
+}

@@ -1,0 +1,257 @@
+// Shop (issue 10): the buy-feathers dialog, the store (unpaid unless a test pays), the reward video, the special offer, a chest's
+// contents popup and the shop dialog, on the seed (player 1: 45 feathers; packs 50/120/300/700 at $0.99.. struck $1.99..,
+// badge 50; offer 7 "Starter pack" 40 instead of 100 diamonds = chest 2 + card 5 "Goldie" rarity 4; adRewardFeathers 2).
+using System;
+using System.Linq;
+using data;
+using manager;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class ShopTests : IDisposable
+{
+    readonly GameFixture game;
+
+    public ShopTests()
+    {
+        game = new GameFixture(loadScene: false);
+        PreferenceManager.getInstance().SetTutorialPassed(true);
+    }
+
+    public void Dispose() => game.Dispose();
+
+    void Load(Action<System.Text.Json.Nodes.JsonObject> seed = null)
+    {
+        seed?.Invoke(game.State.UserById("1"));
+        Application.LoadLevel(GameFixture.SceneName);
+        Assert.True(game.RunUntil(game.SceneLoaded), "scene loaded");
+        EngineLoop.Frames(2);
+    }
+
+    static GameScene Scene => GameScene.instance;
+    static UserData User => DataManager.GetInstanse().userData;
+    static BuyFeathersDialog Feathers => Scene.buyFeathersDialog;
+    static SpecialOfferDialog Offer => Scene.specialOfferDialog;
+    static string[] Toasts() => Scene.anchor.GetComponentsInChildren<ToastLabel>().Select(t => t.label.text).ToArray();
+    int ServerFeathers => (int)game.State.UserById("1")["feather"];
+
+    static void Tap(Component c)
+    {
+        Assert.True(c.gameObject.activeInHierarchy, c.name + " shown");
+        UICamera.Tap(c.gameObject);
+        EngineLoop.Frames(2);
+    }
+
+    [Fact]
+    public void BuyFeatherDialogShowsThePacksDiscountsAndVideoRow()
+    {
+        Load();
+        DialogManager.GetInstance().ShowBuyFeatherDialog();
+        Assert.True(Feathers.IsOpen);
+        Assert.Equal(new[] { "50", "120", "300", "700" }, new[] { Feathers.row1FeatherLabel, Feathers.row2FeatherLabel, Feathers.row3FeatherLabel, Feathers.row4FeatherLabel }.Select(l => l.text));
+        Assert.Equal("$0.99", Feathers.row1DollarSighLabel.text);
+        Assert.Equal("$19.99", Feathers.row4DiscountSighLabel.text);
+        Assert.True(Feathers.strikedSprite4.gameObject.activeSelf);
+        Assert.Equal("discount_50", Feathers.badge.spriteName);
+        Assert.False(Feathers.newBadge.gameObject.activeSelf);
+        Assert.True(Feathers.videoRow.activeSelf && Feathers.bg.gameObject.activeSelf && !Feathers.newBg.gameObject.activeSelf);
+        Assert.Equal("2", Feathers.videoFeatherLabel.text);
+    }
+
+    [Fact]
+    public void WithoutVideoOrDiscountsTheCompactLayoutShowsNoStrikes()
+    {
+        Load();
+        User.configData.showDiscountOnFeatherPackages = false;
+        AdvertManager.GetInstance().ShowAd(() => { });
+        DialogManager.GetInstance().ShowBuyFeatherDialog();
+        Assert.True(Feathers.newBg.gameObject.activeSelf && !Feathers.videoRow.activeSelf);
+        Assert.False(Feathers.strikedSprite1.gameObject.activeSelf || Feathers.badge.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void UnpaidPackGrantsNothing()
+    {
+        Load();
+        DialogManager.GetInstance().ShowBuyFeatherDialog();
+        Feathers.Hide();
+        DialogManager.GetInstance().ShowBuyFeatherDialog();
+        Tap(Feathers.row1BuyBtn);
+        Assert.False(Feathers.IsOpen);
+        Assert.Equal(("feathers_50", 0.99f), (Purchaser.kProductIDNonConsumable, Purchaser.dollarPrice));
+        EngineLoop.Frames(3);
+        Assert.Equal(45, User.feather);
+        Assert.Equal(new[] { StringsConstants.FAILED }, Toasts());
+    }
+
+    [Fact]
+    public void PaidPackAddsItsFeathers()
+    {
+        Load();
+        DialogManager.GetInstance().ShowBuyFeatherDialog();
+        UnityPurchasing.AnswerNextPurchasePaid();
+        Tap(Feathers.row2BuyBtn);
+        EngineLoop.Frames(2);
+        Assert.Equal(165, User.feather);
+        Assert.Contains("+120", Toasts());
+        Assert.True(game.RunUntil(() => ServerFeathers == 165), "synced");
+        EngineLoop.RunSeconds(1f);
+        Assert.Empty(Toasts());
+        Assert.Equal("165", Scene.feathersLabel.text);
+    }
+
+    [Fact]
+    public void RewardVideoGrantsFeathersOnceAVideoIsThere()
+    {
+        Load();
+        DialogManager.GetInstance().ShowBuyFeatherDialog();
+        Tap(Feathers.videoRow.transform.Find("watchBtn"));
+        Assert.Equal(47, User.feather);
+        Assert.Contains("+2", Toasts());
+        Assert.NotNull(Scene.anchor.GetComponentInChildren<CoinPrefab>());
+        EngineLoop.RunSeconds(1f);
+        Assert.Null(Scene.anchor.GetComponentInChildren<CoinPrefab>());
+        Assert.Equal("47", Scene.feathersLabel.text);
+        Feathers.WatchVideo();
+        Feathers.WatchVideo();
+        Assert.Equal(49, User.feather);
+        Assert.Contains(StringsConstants.NO_VIDEO_AVAILABLE, Toasts());
+    }
+
+    [Fact]
+    public void SpecialOfferShowsItsPricesAndTiles()
+    {
+        Load();
+        Tap(Scene.offerBtn.GetComponent<UIButton>());
+        Assert.True(Offer.IsOpen);
+        Assert.Equal(("Starter pack", StringsConstants.ONE_TIME_OFFER), (Offer.title.text, Offer.description.text));
+        Assert.Equal(("40", "100", "60%\nOFF"), (Offer.priceDiscount.text, Offer.price.text, Offer.percent.text));
+        Assert.True(Offer.newDiamondSign.gameObject.activeSelf && !Offer.newDollarSign.gameObject.activeSelf);
+        Assert.Equal(2, Offer.offerItems.Count);
+        Assert.Single(Offer.plusSprites);
+        OfferItem chest = Offer.offerItems[0], card = Offer.offerItems[1];
+        Assert.True(chest.packTextureContainer.activeSelf && !chest.dogCardContainer.activeSelf);
+        Assert.Equal(1.2f, chest.transform.localScale.x, 3);
+        Assert.Equal(("Goldie", "x1", "card_epic", "gene_1"), (card.cardTitle.text, card.countLbl.text, card.cardSprite.spriteName, card.geneSprite.spriteName));
+        Assert.Equal(4, card.starGrid.transform.childCount);
+    }
+
+    [Fact]
+    public void DiamondOfferPaysGivesTheRewardsAndEnds()
+    {
+        Load();
+        Tap(Scene.offerBtn.GetComponent<UIButton>());
+        Tap(Offer.buyButton);
+        Assert.Equal(5, User.feather);
+        Assert.False(Offer.IsOpen || Scene.offerBtn.activeSelf);
+        Assert.Null(SpecialOfferManager.GetInstance().currOfferData);
+        Assert.True(Scene.cardDialog.IsOpen || Scene.packDialog.IsOpen);
+        Assert.True(game.RunUntil(() => game.State.UserById("1")["offer"] == null && ServerFeathers == 5), "offer ended on the server");
+    }
+
+    [Fact]
+    public void TooFewDiamondsOpensTheFeatherShopOrToastsWhenPaymentIsOff()
+    {
+        Load(u => u["feather"] = 10);
+        Tap(Scene.offerBtn.GetComponent<UIButton>());
+        Tap(Offer.buyButton);
+        Assert.True(Feathers.IsOpen);
+        Assert.Equal(10, User.feather);
+        Feathers.Hide();
+        User.configData.disablePayment = true;
+        Tap(Offer.buyButton);
+        Assert.False(Feathers.IsOpen);
+        Assert.Contains(StringsConstants.HAVE_NOT_MONEY, Toasts());
+        Assert.NotNull(SpecialOfferManager.GetInstance().currOfferData);
+    }
+
+    [Fact]
+    public void MoneyOfferIsBoughtOnlyWhenTheStorePays()
+    {
+        Load(u => u["offer"]["isDiamondCurrency"] = false);
+        Tap(Scene.offerBtn.GetComponent<UIButton>());
+        Assert.True(Offer.newDollarSign.gameObject.activeSelf);
+        Tap(Offer.buyButton);
+        EngineLoop.Frames(2);
+        Assert.Equal(("offer_starter", 40f), (Purchaser.kProductIDNonConsumable, Purchaser.dollarPrice));
+        Assert.NotNull(SpecialOfferManager.GetInstance().currOfferData);
+        UnityPurchasing.AnswerNextPurchasePaid();
+        Tap(Offer.buyButton);
+        EngineLoop.Frames(2);
+        Assert.Equal(45, User.feather);
+        Assert.Null(SpecialOfferManager.GetInstance().currOfferData);
+        Assert.True(game.RunUntil(() => game.State.UserById("1")["offer"] == null), "offer ended on the server");
+    }
+
+    [Fact]
+    public void ChestInfoShowsItsPossibleContentsUntilTheFeatherShopOpens()
+    {
+        Load();
+        DialogManager.GetInstance().ShowShopDialog(ShopDataManager.CATEGORY_CHEST);
+        Tap(Scene.ShopDialogScript.flinger.transform.Find("2/infoBtn"));
+        PossibleContentDialog popup = Scene.possibleContentDialog;
+        Assert.True(popup.IsOpen && popup.DraggablePanel.activeSelf);
+        Assert.Equal(PossibleContentDialog.BACKGROUND_BIG_HEIGHT, popup.bg.height);
+        Assert.Equal(new[] { "coin", "reward_exp" }, popup.grid.GetComponentsInChildren<PossibleRewardItem>().Select(i => i.resourceIcon.spriteName));
+        Assert.Equal((4, StringsConstants.CHANCE_OF_GETTING), (popup.starGrid.transform.childCount, popup.chanceLabel.text));
+        DialogManager.GetInstance().ShowBuyFeatherDialog();
+        Assert.False(popup.IsOpen);
+    }
+
+    [Fact]
+    public void PopupOpensTowardTheWiderHalfAndIsSmallForResourceChests()
+    {
+        Load();
+        PossibleContentDialog popup = Scene.possibleContentDialog;
+        Camera ui = InputController.GetInstance().uiCamera;
+        GameObject btn = new GameObject("btn");
+        popup.Show();
+        btn.transform.position = ui.ScreenToWorldPoint(new Vector3(100, 360, 0));
+        popup.Init(btn, ShopDataManager.GetInstance().GetChestById(1));
+        Assert.Equal((UIBasicSprite.Flip.Both, btn.transform.position.x + 0.47f), (popup.bg.flip, popup.transform.position.x));
+        Assert.Equal(PossibleContentDialog.BACKGROUND_SMALL_HEIGHT, popup.bg.height);
+        Assert.False(popup.DraggablePanel.activeSelf);
+        Assert.True(popup.possibleDogsLabelSmall.gameObject.activeSelf);
+        btn.transform.position = ui.ScreenToWorldPoint(new Vector3(1100, 360, 0));
+        popup.Init(btn, ShopDataManager.GetInstance().GetChestById(2));
+        Assert.Equal((UIBasicSprite.Flip.Vertically, btn.transform.position.x - 0.3f), (popup.bg.flip, popup.transform.position.x));
+        Assert.Equal(StringsConstants.CHANCE_OF_GETTING, popup.chanceLabel.text);
+    }
+
+    [Fact]
+    public void ShopListsACategoryAndBringsTheGoalEntryForward()
+    {
+        Load();
+        Tap(Scene.anchor.transform.Find("HUD/shopBtn"));
+        ShopDialog shop = Scene.ShopDialogScript;
+        Assert.True(shop.IsOpen);
+        Assert.Equal(10, shop.flinger.transform.childCount);
+        shop.ShowShopView(ShopDataManager.CATEGORY_ALL_BIRDS, "7");
+        shop.SetShopViewByCategory(ShopDataManager.CATEGORY_ALL_BIRDS);
+        shop.DisableStaticWidgets();
+        shop.GoToFlingerDogItem();
+        Assert.Equal(("7", "Champ"), (shop.focusedEntry.name, shop.focusedEntry.GetComponentInChildren<UILabel>().text));
+        Assert.Equal(-shop.focusedEntry.transform.localPosition.x, shop.flinger.transform.localPosition.x);
+        Assert.NotEqual(0f, shop.flinger.transform.localPosition.x);
+        Assert.False(shop.staticWidgets.activeSelf);
+        shop.SetShopViewByCategory("sofa");
+        shop.currentGoalItemId = "103";
+        shop.GoToFlingerItem();
+        Assert.Equal(("103", string.Empty), (shop.focusedEntry.name, shop.emptyLabel.text));
+        shop.SetShopViewByCategory("lamp");
+        Assert.Equal(StringsConstants.NO_ITEMS_SHOP, shop.emptyLabel.text);
+    }
+
+    [Fact]
+    public void FeatherShopStopsTheShopTouchesUntilItCloses()
+    {
+        Load();
+        DialogManager.GetInstance().ShowShopDialog();
+        BoxCollider entry = Scene.ShopDialogScript.flinger.GetComponentInChildren<BoxCollider>();
+        DialogManager.GetInstance().ShowBuyFeatherDialog();
+        Assert.False(entry.enabled || Scene.ShopDialogScript.closeBtn.GetComponent<BoxCollider>().enabled);
+        Tap(Feathers.closeBtn);
+        Assert.True(entry.enabled && !Feathers.IsOpen);
+    }
+}
