@@ -137,4 +137,21 @@ public class DataManager
         }
         return count;
     }
+
+    // goals: the player's dogs of that gene in all rooms, room by room
+    public IList<BirdData> GetDogsListByGeneId(int geneId)
+    {
+        List<BirdData> dogs = new List<BirdData>();
+        foreach (CageData cage in userData.cages)
+        {
+            foreach (BirdData bird in cage.birds)
+            {
+                if (bird.geneId == geneId)
+                {
+                    dogs.Add(bird);
+                }
+            }
+        }
+        return dogs;
+    }
 }

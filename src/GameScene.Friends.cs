@@ -34,6 +34,10 @@ public partial class GameScene
     partial void OnSetCage(FriendData friend)
     {
         homeBtn.SetActive(friend != null);
+        if (friendsBirdDialogScript.IsOpen)
+        {
+            friendsBirdDialogScript.Hide();
+        }
         if (friend == null)
         {
             return;

@@ -105,6 +105,9 @@ public partial class GameScene : MonoBehaviour
     partial void OnSetCage(FriendData friend);
     // shop (GameScene.Shop.cs): the player's special offer, the store and the reward video
     partial void OnUserLoadedShop(IDictionary user);
+    // goals (GameScene.Goals.cs): the current goals once the player is loaded; the goals dialog reopened after a room switch
+    partial void OnUserLoadedGoals();
+    partial void OnCageLoadedGoals();
 
     public void ShowOvenDoneView()
     {
@@ -144,6 +147,7 @@ public partial class GameScene : MonoBehaviour
         OnUserLoadedRewards();
         OnUserLoadedFriends((IDictionary)jsonObject);
         OnUserLoadedShop((IDictionary)((IDictionary)jsonObject)["user"]);
+        OnUserLoadedGoals();
         UserData userData = DataManager.GetInstanse().userData;
         setCage(null, userData.cages[userData.curCage].userCageId);
     }
@@ -187,6 +191,7 @@ public partial class GameScene : MonoBehaviour
             OnCageLoaded();
             OnCageLoadedQuests();
             OnCageLoadedBreed();
+            OnCageLoadedGoals();
             DialogManager.GetInstance().HideLoadingBlackScreen();
         });
     }

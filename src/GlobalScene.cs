@@ -21,6 +21,7 @@ public class GlobalScene
         InventoryManager.ClearInstance();
         ActionManager.ClearInstance();
         GoalManager.ClearInstance();
+        DbAdapter.ClearInstance();
         ChestManager.ClearInstance();
         RewardManager.ClearInstance();
         AnalyticsManager.ClearInstance();

@@ -1,13 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// One reward tile of a quest or a goal: the reward's icon and its count.
+// One reward tile of a quest or a goal: the reward's icon (named after its type) and its count.
 public class QuestReward : MonoBehaviour
 {
     private static readonly Dictionary<string, string> SPRITES = new Dictionary<string, string>
     {
-        { "coin", "coin" }, { "diamond", "feather" }, { "exp", "exp" }, { "food", "hungerIcon" }, { "bone", "bone" },
-        { "card", "card_common" }, { "chest", "chest" }, { "item", "item" }, { "creature", "creature" }
+        { "diamond", "feather" }, { "food", "hungerIcon" }, { "card", "card_common" }
     };
 
     public UISprite rewardImage;

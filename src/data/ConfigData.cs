@@ -44,6 +44,9 @@ namespace data
         public bool showDiscountOnFeatherPackages;
         public bool showDiscountBadge;
         public int discountBadgeValue;
+        // goals: the feathers a goal's skip costs; the level from which a goal row shows the room it names
+        public int goalSkipFeather;
+        public int elixirUnlockLevel;
 
         public ConfigData() { }
 
@@ -76,6 +79,11 @@ namespace data
                 showDiscountOnFeatherPackages = Convert.ToBoolean(map["showDiscountOnFeatherPackages"]);
                 showDiscountBadge = Convert.ToBoolean(map["showDiscountBadge"]);
                 discountBadgeValue = Convert.ToInt32(map["discountBadgeValue"]);
+            }
+            if (map.Contains("goalSkipFeather"))
+            {
+                goalSkipFeather = Convert.ToInt32(map["goalSkipFeather"]);
+                elixirUnlockLevel = Convert.ToInt32(map["elixirUnlockLevel"]);
             }
             if (map.Contains("friendsLimit"))
                 friendsLimit = Convert.ToInt32(map["friendsLimit"]);

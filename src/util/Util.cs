@@ -78,6 +78,7 @@ namespace util
                 case "dog": return UtilConstants.SHOP_BIRDS_SMALL_URL + id + ".png";
                 case "item": return UtilConstants.SHOP_ITEMS_URL + id + ".png";
                 case "avatar": return UtilConstants.AVATAR_ICON_URL + id + ".png";
+                case "goal": return UtilConstants.GOAL_ICON_URL + id + ".png";
             }
             throw new ArgumentException("no image type " + type);
         }
@@ -91,6 +92,7 @@ namespace util
                 case "dog": return UtilConstants.SHOP_BIRD_SMALL_PATH;
                 case "item": return UtilConstants.SHOP_ITEM_PATH;
                 case "avatar": return UtilConstants.AVATAR_ICONS_PATH;
+                case "goal": return UtilConstants.GOAL_ICON_PATH;
             }
             throw new ArgumentException("no image type " + type);
         }

@@ -211,13 +211,13 @@ namespace Game.Tests
             Tap(Scene.getBirdById("201"));
             Assert.Equal(FriendsBirdDialog.MALE_SPRITE, card.birdSexSprite.spriteName);
             Assert.Equal((Color)new Color32(107, 218, 255, 255), card.bgOverSprite.color);
-            card.Hide();
 
             Tap(Scene.homeBtn);
             Assert.True(RoomLoaded("101"));
+            Assert.False(card.IsOpen);
             Assert.Equal(Global.ViewMode.HOME, Global.currentViewMode);
             Assert.False(Scene.homeBtn.activeSelf);
-            Tap(Scene.getBirdById("101"));
+            Tap(Scene.getBirdById("101"));   // the player's own dogs: no friend's card
             Assert.False(card.IsOpen);
         }
 

@@ -395,8 +395,9 @@ namespace UnityEngine
 
         // ---- the editor's defaults ----
         static bool IsGameType(Type t) => t.Assembly != typeof(Object).Assembly;
-        static bool IsSingleton(Type t) => IsGameType(t) && (t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == t)
-            || t.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(p => p.PropertyType == t));
+        // NGUI's static "current" fields (UIButton, UIToggle, ...) name the widget being handled, not a single instance.
+        static bool IsSingleton(Type t) => (IsGameType(t) && t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == t))
+            || t.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(p => p.PropertyType == t);
         static IEnumerable<FieldInfo> SerializedFields(Type t)
         {
             for (var ty = t; ty != null && ty != typeof(MonoBehaviour) && ty != typeof(Behaviour) && ty != typeof(Component) && ty != typeof(object); ty = ty.BaseType)

@@ -1,0 +1,220 @@
+// Goals (issue 11): the goals dialog and its rows, progress, claim, skip, the go-to jobs and the local goal store, through
+// the scene as the host builds it, the seed (player 1 L3, 45 feathers, goal skip 10; rooms 11 with dogs of genes 1-4 and 12)
+// and the goal content (Data/goals.json: 1 breed, 2 spend 500 coins in room 1, 3 a gene-1 puppy, 4 Luna (L3), 5 room upgrade (L3), 6 club (L5)).
+using System;
+using System.Linq;
+using data;
+using manager;
+using UnityEngine;
+using Xunit;
+
+public class GoalsTests : IDisposable
+{
+    readonly GameFixture game;
+
+    public GoalsTests()
+    {
+        game = new GameFixture(loadScene: false);
+        PreferenceManager.getInstance().SetTutorialPassed(true);
+        Application.LoadLevel(GameFixture.SceneName);
+        Assert.True(game.RunUntil(game.SceneLoaded), "scene loaded");
+    }
+
+    public void Dispose() => game.Dispose();
+
+    static GameScene Scene => GameScene.instance;
+    static UserData User => DataManager.GetInstanse().userData;
+    static GoalManager Goals => GoalManager.getInstance();
+    static GoalData Goal(int id) => Goals.goals.First(g => g.Id == id);
+    static GoalItem[] Rows => Scene.goalsDialogScript.grid.GetComponentsInChildren<GoalItem>();
+    static string[] Titles => Rows.Select(r => r.Title.text).ToArray();
+    static string[] Toasts() => Scene.anchor.GetComponentsInChildren<ToastLabel>().Select(t => t.label.text).ToArray();
+
+    static void Tap(Component c)
+    {
+        Assert.True(c.gameObject.activeInHierarchy, c.name + " shown");
+        UICamera.Tap(c.gameObject);
+        EngineLoop.Frames(2);
+    }
+
+    static void OpenGoals()
+    {
+        Tap(Scene.anchor.transform.Find("HUD/goalsBtn"));
+        EngineLoop.RunSeconds(0.5f);
+    }
+
+    static int StoredStatus(int id)
+    {
+        GoalData goal = new GoalData { Id = id, Status = -1 };
+        DbAdapter.GetInstance().ReadGoals(new[] { goal });
+        return goal.Status;
+    }
+
+    [Fact]
+    public void GoalsButtonShowsTheCurrentGoals()
+    {
+        OpenGoals();
+        Assert.True(Scene.goalsDialogScript.IsOpen);
+        Assert.Equal(new[] { "Proud Parents", "Big Spender", "Retriever Puppy" }, Titles);
+        GoalItem spend = Rows[1];
+        Assert.Equal("Spend 500 coins", spend.Desc.text);
+        Assert.Equal("0 / 500", spend.Value.text);
+        Assert.Equal(StringsConstants.hint_colon + "Upgrade a room", spend.Hint.text);
+        Assert.Equal("10", spend.skipPriceLbl.text);
+        Assert.Equal("Living room", spend.cageInfo.text);
+        Assert.False(Rows[0].cageInfoContainer.activeSelf);
+        Assert.False(spend.ClaimBtn.gameObject.activeSelf);
+        Assert.Equal(new[] { "coin", "exp" }, Rows[0].gridView.GetComponentsInChildren<QuestReward>().Select(r => r.rewardImage.spriteName));
+        Assert.Equal("150", Rows[0].gridView.GetComponentInChildren<QuestReward>().rewardCount.text);
+        Assert.False(Scene.goalsDialogScript.emptyLabel.gameObject.activeSelf);
+        Assert.True(game.RunUntil(() => Rows.All(r => r.IconTexture.mainTexture != null)), "icons downloaded");
+    }
+
+    [Fact]
+    public void RoomUpgradeSpendingCompletesTheCoinsGoal()
+    {
+        Tap(Scene.anchor.transform.Find("HUD/roomMenuBtn"));
+        EngineLoop.RunSeconds(0.5f);
+        Tap(Scene.roomMenuDialogScript.upgradeBtn);
+        EngineLoop.RunSeconds(0.5f);
+        Assert.True(false, "upg open " + User.configData.cageLevelsList[0].cageUpgradeList.Count + " " + User.cageData.cageId + " " + Scene.roomUpgradeDialog.itemsGrid.transform.childCount + " " + Scene.roomUpgradeDialog.itemsGrid.GetComponentsInChildren<CageUpgradeItem>(true).Length);
+        Tap(Scene.roomUpgradeDialog.itemsGrid.GetComponentsInChildren<CageUpgradeItem>()[2].upgradeBtn);
+        Tap(Scene.alertDialogScript.okBtn);
+        Assert.Equal(1000, User.coin);
+        Assert.Equal(500, Goal(2).CurCount);
+        Assert.Equal(GoalData.STATUS_COMPLETED, Goal(2).Status);
+        Assert.True(Scene.goalsBtn.transform.localScale.x > 1f, "goals button punched");
+        Assert.Equal(GoalData.STATUS_COMPLETED, StoredStatus(2));
+        OpenGoals();
+        Assert.True(Rows[1].ClaimBtn.gameObject.activeSelf);
+        Assert.False(Rows[1].Value.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void HandleGoalMatchesTypeAndIdAndCompletesAtCount()
+    {
+        Goals.HandleGoal(39, 0, 2, string.Empty);
+        Goals.HandleGoal(10, 0, 1, string.Empty);
+        Assert.Equal(0, Goal(3).CurCount);
+        Goals.HandleGoal(39, 0, 1, string.Empty);
+        Assert.Equal(GoalData.STATUS_COMPLETED, Goal(3).Status);
+        Goals.HandleGoal(39, 0, 1, string.Empty);
+        Assert.Equal(1, Goal(3).CurCount);
+        Goals.SpendCoin(300);
+        Assert.Equal(GoalData.STATUS_ACTIVE, Goal(2).Status);
+        Goals.SpendCoin(300);
+        Assert.Equal(500, Goal(2).CurCount);
+        Goals.HandleGoal(1, 0, 4, string.Empty);
+        Assert.Equal(0, Goal(4).CurCount);
+    }
+
+    [Fact]
+    public void ClaimShowsTheCompleteDialogAndTheRewardsAndTheNextGoals()
+    {
+        Goals.HandleGoal(22);
+        OpenGoals();
+        Tap(Rows[0].ClaimBtn);
+        Assert.Equal(GoalData.STATUS_CLAIMED, Goal(1).Status);
+        Assert.Equal(GoalData.STATUS_CLAIMED, StoredStatus(1));
+        Assert.True(Scene.goalCompleteDialog.IsOpen);
+        Assert.Equal("You just completed the following goal: Proud Parents!", Scene.goalCompleteDialog.noteLabel.text);
+        Assert.Equal(new[] { "Big Spender", "Retriever Puppy", "Meet Luna" }, Titles);
+        Assert.Equal(new[] { false, false, true }, Rows.Select(r => r.newIcon.gameObject.activeSelf));
+        Tap(Scene.goalCompleteDialog.transform.Find("okBtn"));
+        Tap(Scene.goalsDialogScript.transform.Find("closeBtn"));
+        Assert.False(Goal(4).newGoal);
+        Assert.True(game.RunUntil(() => Scene.cardDialog.IsOpen), "reward cards");
+    }
+
+    [Fact]
+    public void SkipPaysFeathersOrOffersMore()
+    {
+        OpenGoals();
+        Tap(Rows[0].SkipBtn);
+        Assert.Equal("Are you sure you want to skip this goal for 10 diamonds?", Scene.alertDialogScript.text.text);
+        Tap(Scene.alertDialogScript.okBtn);
+        Assert.Equal(35, User.feather);
+        Assert.Equal(GoalData.STATUS_CLAIMED, StoredStatus(1));
+        Assert.Equal("Big Spender", Titles[0]);
+        Assert.False(Scene.alertDialogScript.IsOpen);
+
+        User.feather = 9;
+        Tap(Rows[0].SkipBtn);
+        Tap(Scene.alertDialogScript.okBtn);
+        Assert.True(Scene.buyFeathersDialog.IsOpen);
+        Assert.Equal(GoalData.STATUS_ACTIVE, Goal(2).Status);
+        Assert.Equal(9, User.feather);
+    }
+
+    void GoTo(int row, string path, int value = -1)
+    {
+        GoalData goal = Goals.currentGoals[row];
+        goal.GoalPath = path;
+        if (value >= 0) goal.Value = value;
+        OpenGoals();
+        Tap(Rows[row].GoToItemBtn);
+        Assert.False(Scene.goalsDialogScript.IsOpen);
+        EngineLoop.RunSeconds(0.5f);
+    }
+
+    [Fact]
+    public void GoToFollowsTheGoalPath()
+    {
+        GoTo(2, ShopDataManager.CATEGORY_SCENE_DOG);
+        Assert.True(Scene.dogInfoNewDialog.IsOpen);
+        Assert.Equal("101", Scene.dogInfoNewDialog.petData.userBirdId);
+        Scene.dogInfoNewDialog.Hide();
+
+        GoTo(2, ShopDataManager.CATEGORY_SCENE_DOG, 9);
+        Assert.Contains(StringsConstants.DOG_IS_NOT_AVAILABLE, Toasts());
+
+        GoTo(0, ShopDataManager.CATEGORY_BREED_QUEST);
+        Assert.True(Scene.questStoryDialog.IsOpen);
+        Scene.questStoryDialog.Hide();
+
+        GoTo(1, GoalManager.CATEGORY_CAGE);
+        Assert.True(Scene.cagesDialog.IsOpen);
+        Scene.cagesDialog.Hide();
+
+        GoTo(0, ShopDataManager.CATEGORY_ALL_BIRDS, 4);
+        Assert.True(Scene.ShopDialogScript.IsOpen);
+        Assert.Equal("4", Scene.ShopDialogScript.currentGoalItemId);
+        Scene.ShopDialogScript.Hide();
+
+        util.Global.currentViewMode = util.Global.ViewMode.viewModeFriend;
+        OpenGoals();
+        Tap(Rows[0].GoToItemBtn);
+        Assert.Contains(StringsConstants.friendsCageWarning, Toasts());
+        Assert.True(Scene.goalsDialogScript.IsOpen);
+    }
+
+    [Fact]
+    public void RoomLabelSwitchesRoomAndReopensTheGoals()
+    {
+        Goal(2).Cage = 2;
+        OpenGoals();
+        Assert.Equal("Garden", Rows[1].cageInfo.text);
+        Tap(Rows[1].cageInfoContainer.transform);
+        Assert.True(GoalsDialog.reopenFlag);
+        Assert.True(game.RunUntil(() => User.cageData.userCageId == "12" && game.SceneLoaded() && !GoalsDialog.reopenFlag));
+        Assert.True(Scene.goalsDialogScript.IsOpen);
+        Assert.Equal(3, Rows.Length);
+    }
+
+    [Fact]
+    public void StoredProgressIsReadBackAfterARestart()
+    {
+        Goals.SpendCoin(200);
+        Goals.HandleGoal(22);
+        Goal(1).Status = GoalData.STATUS_CLAIMED;
+        DbAdapter.GetInstance().CreateOrUpdateGoal(Goal(1));
+        GoalManager.ClearInstance();
+        DbAdapter.ClearInstance();
+        Assert.Equal(200, Goal(2).CurCount);
+        Assert.Equal(GoalData.STATUS_CLAIMED, Goal(1).Status);
+        Assert.Equal(new[] { 2, 3, 4 }, Goals.GetCurrentGoals(true).Select(g => g.Id));
+
+        PreferenceManager.getInstance().SetTutorialPassed(false);
+        Assert.Empty(Goals.GetCurrentGoals(true));
+    }
+}
