@@ -14,6 +14,11 @@ public class GoalsDialog : Dialog
 
     private IList<GoalData> shownGoals = new List<GoalData>();
 
+    public override void InitDialogMode()
+    {
+        dialogModes.Add(MODE_TYPE_FORCE_SHOW);
+    }
+
     public override void Show()
     {
         base.Show();

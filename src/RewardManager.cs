@@ -164,7 +164,7 @@ public class RewardManager
                 GoalManager.getInstance().HandleGoal(10, birdData.price, int.Parse(birdData.specie), string.Empty);
                 GoalManager.getInstance().HandleGoal(1, birdData.price, int.Parse(birdData.birdId), string.Empty);
                 GoalManager.getInstance().HandleGoal(70, birdData.price, birdData.rarityID, string.Empty);
-                GoalManager.getInstance().HandleGoal(39, birdData.price, int.Parse(birdData.birdId), string.Empty);
+                GoalManager.getInstance().HandleGoal(39, birdData.price, birdData.geneId, string.Empty);
                 GoalManager.getInstance().HandleGoal(45, 0, birdData.rarityID, string.Empty);
                 DataManager.GetInstanse().userData.userUnlockedPetIds.Add(birdData.birdId);
                 DialogManager.GetInstance().HideLoadingScreen();

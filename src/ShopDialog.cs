@@ -16,11 +16,17 @@ public class ShopDialog : Dialog
 
     public string curCategory;
     public string currentGoalItemId;
-    public GameObject focusedEntry;
+    public GameObject focusedEntry { get; private set; }
 
+    // The category tabs (staticWidgets' buttons) are named by their categories.
     void Awake()
     {
         EventDelegate.Add(closeBtn.onClick, Hide);
+        foreach (UIButton tab in staticWidgets.GetComponentsInChildren<UIButton>(true))
+        {
+            string category = tab.name;
+            EventDelegate.Add(tab.onClick, () => SetShopViewByCategory(category));
+        }
     }
 
     public void ShowShopView(string category, string itemId)

@@ -8,13 +8,13 @@ namespace manager
             GameScene.instance.buyFeathersDialog.Show();
         }
 
-        public void ShowShopDialog(string category = null)
+        // The shop opens on its dogs.
+        public void ShowShopDialog()
         {
             ShopDialog shop = GameScene.instance.ShopDialogScript;
-            category = category ?? ShopDataManager.CATEGORY_ALL_BIRDS;
             shop.Show();
-            shop.ShowShopView(category, string.Empty);
-            shop.SetShopViewByCategory(category);
+            shop.ShowShopView(ShopDataManager.CATEGORY_ALL_BIRDS, string.Empty);
+            shop.SetShopViewByCategory(ShopDataManager.CATEGORY_ALL_BIRDS);
         }
     }
 }

@@ -77,8 +77,9 @@ public class GoalsTests : IDisposable
         EngineLoop.RunSeconds(0.5f);
         Tap(Scene.roomMenuDialogScript.upgradeBtn);
         EngineLoop.RunSeconds(0.5f);
-        Assert.True(false, "upg open " + User.configData.cageLevelsList[0].cageUpgradeList.Count + " " + User.cageData.cageId + " " + Scene.roomUpgradeDialog.itemsGrid.transform.childCount + " " + Scene.roomUpgradeDialog.itemsGrid.GetComponentsInChildren<CageUpgradeItem>(true).Length);
-        Tap(Scene.roomUpgradeDialog.itemsGrid.GetComponentsInChildren<CageUpgradeItem>()[2].upgradeBtn);
+        CageUpgradeItem[] rows = null;
+        Assert.True(game.RunUntil(() => (rows = Scene.roomUpgradeDialog.itemsGrid.GetComponentsInChildren<CageUpgradeItem>()).Length == 4));
+        Tap(rows[2].upgradeBtn);
         Tap(Scene.alertDialogScript.okBtn);
         Assert.Equal(1000, User.coin);
         Assert.Equal(500, Goal(2).CurCount);
@@ -194,11 +195,12 @@ public class GoalsTests : IDisposable
         Goal(2).Cage = 2;
         OpenGoals();
         Assert.Equal("Garden", Rows[1].cageInfo.text);
-        Tap(Rows[1].cageInfoContainer.transform);
-        Assert.True(GoalsDialog.reopenFlag);
+        GoalItem row = Rows[1];
+        Tap(row.cageInfoContainer.transform);
         Assert.True(game.RunUntil(() => User.cageData.userCageId == "12" && game.SceneLoaded() && !GoalsDialog.reopenFlag));
         Assert.True(Scene.goalsDialogScript.IsOpen);
         Assert.Equal(3, Rows.Length);
+        Assert.DoesNotContain(row, Rows);
     }
 
     [Fact]

@@ -188,7 +188,8 @@ public class ShopTests : IDisposable
     public void ChestInfoShowsItsPossibleContentsUntilTheFeatherShopOpens()
     {
         Load();
-        DialogManager.GetInstance().ShowShopDialog(ShopDataManager.CATEGORY_CHEST);
+        Tap(Scene.anchor.transform.Find("HUD/shopBtn"));
+        Tap(Scene.ShopDialogScript.staticWidgets.transform.Find("chests"));
         Tap(Scene.ShopDialogScript.flinger.transform.Find("2/infoBtn"));
         PossibleContentDialog popup = Scene.possibleContentDialog;
         Assert.True(popup.IsOpen && popup.DraggablePanel.activeSelf);
@@ -227,6 +228,10 @@ public class ShopTests : IDisposable
         ShopDialog shop = Scene.ShopDialogScript;
         Assert.True(shop.IsOpen);
         Assert.Equal(10, shop.flinger.transform.childCount);
+        Tap(shop.staticWidgets.transform.Find("sofa"));
+        Assert.Equal(("103", string.Empty), (shop.flinger.transform.GetChild(0).name, shop.emptyLabel.text));
+        shop.SetShopViewByCategory("lamp");
+        Assert.Equal(StringsConstants.NO_ITEMS_SHOP, shop.emptyLabel.text);
         shop.ShowShopView(ShopDataManager.CATEGORY_ALL_BIRDS, "7");
         shop.SetShopViewByCategory(ShopDataManager.CATEGORY_ALL_BIRDS);
         shop.DisableStaticWidgets();
@@ -235,12 +240,6 @@ public class ShopTests : IDisposable
         Assert.Equal(-shop.focusedEntry.transform.localPosition.x, shop.flinger.transform.localPosition.x);
         Assert.NotEqual(0f, shop.flinger.transform.localPosition.x);
         Assert.False(shop.staticWidgets.activeSelf);
-        shop.SetShopViewByCategory("sofa");
-        shop.currentGoalItemId = "103";
-        shop.GoToFlingerItem();
-        Assert.Equal(("103", string.Empty), (shop.focusedEntry.name, shop.emptyLabel.text));
-        shop.SetShopViewByCategory("lamp");
-        Assert.Equal(StringsConstants.NO_ITEMS_SHOP, shop.emptyLabel.text);
     }
 
     [Fact]
