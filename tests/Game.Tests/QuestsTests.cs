@@ -206,7 +206,7 @@ namespace Game.Tests
                 t.OpenDialog();
                 t.Tap(d.dailyQuestTabBtn);
                 Assert.True(d.dailyQuestRemainingTimeContainer.activeSelf);
-                Assert.StartsWith("3h", d.dailyQuestRemainingTime.text);
+                Assert.Matches(@"^(3h 5\dm|4h 00m)", d.dailyQuestRemainingTime.text);
             }
         }
 
