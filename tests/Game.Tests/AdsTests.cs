@@ -17,8 +17,7 @@ public class AdsTests
     // The ad server offers only the given ads of the seed (so a test knows which one is picked).
     static GameFixture StartWithAds(params int[] adIds)
     {
-        var game = new GameFixture(false);
-        PreferenceManager.getInstance().SetTutorialPassed(true);
+        var game = new GameFixture(loadScene: false, pastTutorial: true);
         if (adIds.Length > 0)
         {
             JsonArray ads = game.State.Data["ads"].AsArray();
@@ -111,7 +110,7 @@ public class AdsTests
         using (var game = StartWithAds(1))
         {
             Assert.True(game.RunUntil(() => IconReady(game)));
-            JsonObject user = game.State.Users["1"].AsObject();
+            JsonObject user = game.SeedUser;
             int feathers = (int)user["feather"];
             PlayerPrefs.SetString(AdManager.AD_APP_ID, "1");
             AdManager.GetInstance().SetRewardTimer();
@@ -272,7 +271,7 @@ public class AdsTests
             Assert.Equal("&ad_id=1&reward_type=feather&reward_value=3&anim_quality=" + Global.animQualityString
                 + "&position=icon&size=" + Global.sizeString, request.requestParams);
 
-            int feathers = (int)game.State.Users["1"]["feather"];
+            int feathers = (int)game.SeedUser["feather"];
             Assert.True(game.RunUntil(() => { lock (answers) return answers.Count == 1; }));
             Assert.Equal(feathers + 3, System.Convert.ToInt32(answers[0]["feather"]));
 
@@ -281,7 +280,7 @@ public class AdsTests
             APIManager.GetInstance().setAdRewardRecieved(1, "feather", 3, "icon", again);
             Assert.True(game.RunUntil(() => { lock (answers) return answers.Count == 2; }));
             Assert.Equal("ad reward already received: 1", answers[1]["error"]);
-            Assert.Equal(feathers + 3, (int)game.State.Users["1"]["feather"]);
+            Assert.Equal(feathers + 3, (int)game.SeedUser["feather"]);
         }
     }
 }

@@ -13,6 +13,7 @@ using manager;
 using UnityEngine;
 using util;
 using Xunit;
+using static GameFixture;
 
 public class BreedingTests : IDisposable
 {
@@ -20,10 +21,7 @@ public class BreedingTests : IDisposable
 
     public BreedingTests()
     {
-        game = new GameFixture(false);
-        PreferenceManager.getInstance().SetTutorialPassed(true);
-        Application.LoadLevel(GameFixture.SceneName);
-        Assert.True(game.RunUntil(() => game.SceneLoaded() && Nest != null && Nest.nestBubble != null), "scene loaded");
+        game = PastTutorial(until: () => Nest != null && Nest.nestBubble != null);
         LocalNotification.scheduled.Clear();
     }
 
@@ -32,16 +30,8 @@ public class BreedingTests : IDisposable
     static QuestsBreedManager Breed => QuestsBreedManager.GetInstance();
     static Nest Nest => Breed.nest;
     static QuestStoryDialog Dialog => GameScene.instance.questStoryDialog;
-    static UserData User => DataManager.GetInstanse().userData;
     static BirdData Dog(string id) => User.cages[0].birds.First(b => b.userBirdId == id);
     static DogAI DogObject(string id) => GameScene.instance.getBirdById(id).GetComponent<DogAI>();
-    static string[] Toasts() => GameScene.instance.anchor.GetComponentsInChildren<ToastLabel>().Select(t => t.label.text).ToArray();
-
-    static void Tap(GameObject go)
-    {
-        UICamera.Tap(go);
-        EngineLoop.Frames(2);
-    }
 
     // The breed-now bubble over the free nest opens the quests dialog on its breed tab.
     static void OpenBreedTab()
@@ -105,7 +95,7 @@ public class BreedingTests : IDisposable
         Assert.False(DogObject("101").gameObject.activeSelf);
         Assert.False(DogObject("102").gameObject.activeSelf);
         Assert.Contains("breed_birds", game.State.Log);
-        var bird = game.State.UserById("1")["cages"][0]["birds"].AsArray().First(b => (string)b["userBirdId"] == "101");
+        var bird = game.SeedUser["cages"][0]["birds"].AsArray().First(b => (string)b["userBirdId"] == "101");
         Assert.True((bool)bird["isBreeding"]);
         EngineLoop.RunSeconds(3f);
         Assert.InRange(Nest.firstDogData.breedTime, 296, 298);
@@ -196,7 +186,7 @@ public class BreedingTests : IDisposable
     [Fact]
     public void ABasketDogGrowsAndClaimingItMakesATeenInTheRoom()
     {
-        var luna = game.State.UserById("1")["cages"][0]["birds"].AsArray().First(b => (string)b["userBirdId"] == "104");
+        var luna = game.SeedUser["cages"][0]["birds"].AsArray().First(b => (string)b["userBirdId"] == "104");
         luna["isBusket"] = true;
         luna["age"] = BirdData.egg;
         GameScene.instance.setCage(null, "11");

@@ -3,12 +3,12 @@
 // Cleo 4; gifts from Anna and Ben; chat by Anna (co-owner) and Dan 5; Anna's room 21 with Toby 201 and Daisy 202 (teen girl)).
 using System;
 using System.Linq;
-using System.Text.Json.Nodes;
 using data;
 using manager;
 using UnityEngine;
 using util;
 using Xunit;
+using static GameFixture;
 
 namespace Game.Tests
 {
@@ -18,35 +18,17 @@ namespace Game.Tests
 
         public FriendsTests()
         {
-            game = new GameFixture(loadScene: false);
-            PreferenceManager.getInstance().SetTutorialPassed(true);
-            Application.LoadLevel(GameFixture.SceneName);
-            Assert.True(game.RunUntil(game.SceneLoaded), "scene loaded");
+            game = PastTutorial();
         }
 
         public void Dispose() => game.Dispose();
 
-        static GameScene Scene => GameScene.instance;
         static FriendsDialog Dialog => Scene.friendsDialogScript;
-        static UserData User => DataManager.GetInstanse().userData;
-        JsonObject SeedUser => game.State.UserById("1");
-
-        static void Tap(Component c) => Tap(c.gameObject);
-
-        static void Tap(GameObject go)
-        {
-            Assert.True(go.activeInHierarchy, go.name + " shown");
-            UICamera.Tap(go);
-            EngineLoop.Frames(2);
-        }
-
-        static string[] Toasts() => Scene.anchor.GetComponentsInChildren<ToastLabel>().Select(t => t.label.text).ToArray();
-
         static GameObject[] Rows(Component grid) => Enumerable.Range(0, grid.transform.childCount).Select(i => grid.transform.GetChild(i).gameObject).ToArray();
 
         static void OpenDialog()
         {
-            Tap(GameObject.Find("friendsBtn"));
+            TapShown(GameObject.Find("friendsBtn"));
             EngineLoop.RunSeconds(0.5f);
             Assert.True(Dialog.IsOpen);
         }
@@ -55,7 +37,7 @@ namespace Game.Tests
         {
             OpenDialog();
             User.serverTime = (long)game.State.Data["chat"].AsArray().Last()["timestamp"];
-            Tap(Dialog.communityToggle);
+            TapShown(Dialog.communityToggle);
             Assert.True(game.RunUntil(() => Scene.chatScript.grid.transform.childCount == 7));
             return Scene.chatScript.grid.GetComponentsInChildren<ChatMessageItem>();
         }
@@ -78,13 +60,13 @@ namespace Game.Tests
         public void FriendsTabListsTheNeighboursAndItsVisitButtonVisitsTheirRoom()
         {
             OpenDialog();
-            Tap(Dialog.friendsToggle);
+            TapShown(Dialog.friendsToggle);
             GameObject row = Assert.Single(Rows(Dialog.friendsTabScript.grid));
             Assert.Equal("Anna", row.GetComponent<UILabel>().text);
             Assert.Equal("Level 5", row.transform.Find("level").GetComponent<UILabel>().text);
             Assert.Equal(2, User.friendsDataList.Count);   // the player's own entry, then Anna; Facebook adds none
 
-            Tap(row.transform.Find("visitBtn").gameObject);
+            TapShown(row.transform.Find("visitBtn").gameObject);
             Assert.True(RoomLoaded("201"));
             Assert.Equal(Global.ViewMode.viewModeFriend, Global.currentViewMode);
             Assert.Equal("2", HttpClientManager.getInstance().cageOwnerId);
@@ -96,7 +78,7 @@ namespace Game.Tests
         public void RequestsTabAcceptsAReceivedRequestAndRemovesASentOne()
         {
             OpenDialog();
-            Tap(Dialog.requestToggle);
+            TapShown(Dialog.requestToggle);
             RequestItem[] items = Dialog.requestPanelScript.grid.GetComponentsInChildren<RequestItem>();
             Assert.Equal(2, items.Length);
             RequestItem received = items.Single(i => i.userName.text == "Ben"), sent = items.Single(i => i.userName.text == "Cleo");
@@ -105,17 +87,17 @@ namespace Game.Tests
             Assert.True(sent.waitingContainer.activeSelf && !sent.acceptContainer.activeSelf);
             Assert.Equal(StringsConstants.WAITING_FOR_RESPONSE, sent.waitingForResponseLbl.text);
 
-            Tap(received.acceptBtn);
+            TapShown(received.acceptBtn);
             Assert.True(game.RunUntil(() => received == null));
             Assert.Contains(User.friendsDataList, f => f.Id == "3" && f.FirstName == "Ben");
-            Assert.Contains("3", SeedUser["friends"].AsArray().Select(f => (string)f));
+            Assert.Contains("3", game.SeedUser["friends"].AsArray().Select(f => (string)f));
             Assert.Empty(FriendsManager.GetInstance().receivedRequestsList);
             EngineLoop.Frames(2);
             Assert.False(Dialog.requestNotification.gameObject.activeSelf);
 
-            Tap(sent.removeRequestBtn);
+            TapShown(sent.removeRequestBtn);
             Assert.True(sent == null);
-            Assert.True(game.RunUntil(() => SeedUser["requests"].AsArray().Count == 0));
+            Assert.True(game.RunUntil(() => game.SeedUser["requests"].AsArray().Count == 0));
             Assert.Empty(FriendsManager.GetInstance().allRequestsList);
         }
 
@@ -124,13 +106,13 @@ namespace Game.Tests
         {
             User.configData.friendsLimit = 1;   // Anna is the one neighbour
             OpenDialog();
-            Tap(Dialog.requestToggle);
-            Tap(Dialog.requestPanelScript.grid.GetComponentsInChildren<RequestItem>().Single(i => i.userName.text == "Ben").acceptBtn);
+            TapShown(Dialog.requestToggle);
+            TapShown(Dialog.requestPanelScript.grid.GetComponentsInChildren<RequestItem>().Single(i => i.userName.text == "Ben").acceptBtn);
             Assert.Equal(new[] { StringsConstants.friendsLimit }, Toasts());
             ChatMessageItem dan = OpenChat().Last();
-            Tap(dan);
+            TapShown(dan);
             EngineLoop.RunSeconds(3f);
-            Tap(dan.addFriendBtn);
+            TapShown(dan.addFriendBtn);
             Assert.Equal(new[] { StringsConstants.friendsLimit }, Toasts());
             EngineLoop.RunSeconds(0.5f);
             Assert.DoesNotContain("accept_friend_request", game.State.Log);
@@ -141,10 +123,10 @@ namespace Game.Tests
         public void GiftsTabListsTheGiftsAndARowShowsItsRewards()
         {
             OpenDialog();
-            Tap(Dialog.giftToggle);
+            TapShown(Dialog.giftToggle);
             GameObject[] rows = Rows(Dialog.giftPanelScript.grid);
             Assert.Equal(new[] { "Anna", "Ben" }, rows.Select(r => r.GetComponent<UILabel>().text));
-            Tap(rows[0]);
+            TapShown(rows[0]);
             Assert.True(Scene.giftPopupDialog.IsOpen);
             Assert.Equal("Anna: 50 coin", Scene.giftPopupDialog.infoText.text);
         }
@@ -172,14 +154,14 @@ namespace Game.Tests
             GoalData goal = new GoalData { Type = 25, Count = 1, Status = GoalData.STATUS_ACTIVE };
             GoalManager.getInstance().currentGoals.Add(goal);
             ChatMessageItem[] rows = OpenChat();
-            Tap(rows[0]);   // Anna, a neighbour: visit only
+            TapShown(rows[0]);   // Anna, a neighbour: visit only
             Assert.True(rows[0].visitButton.gameObject.activeSelf);
             Assert.False(rows[0].addFriendBtn.gameObject.activeSelf);
-            Tap(rows[6]);   // Dan: visit and add friend; Anna's buttons close
+            TapShown(rows[6]);   // Dan: visit and add friend; Anna's buttons close
             Assert.False(rows[0].visitButton.gameObject.activeSelf);
             Assert.True(rows[6].visitButton.gameObject.activeSelf && rows[6].addFriendBtn.gameObject.activeSelf);
 
-            Tap(rows[6].addFriendBtn);
+            TapShown(rows[6].addFriendBtn);
             Assert.True(game.RunUntil(() => !Scene.chatScript.gameObject.activeSelf));
             Assert.Contains(User.friendsDataList, f => f.Id == "5" && f.FirstName == "Dan" && f.Level == 7);
             Assert.Contains("1", game.State.UserById("5")["friends"].AsArray().Select(f => (string)f));
@@ -192,14 +174,14 @@ namespace Game.Tests
         public void VisitFromChatShowsTheFriendsDogCardsAndHomeReturns()
         {
             ChatMessageItem anna = OpenChat()[0];
-            Tap(anna);
-            Tap(anna.visitButton);
+            TapShown(anna);
+            TapShown(anna.visitButton);
             Assert.True(RoomLoaded("201"));
             Assert.Equal(2, Scene.dogsContainer.childCount);
             Assert.Equal("11", User.cages[0].userCageId);   // the player's rooms stay
             Assert.True(Scene.homeBtn.activeSelf);
 
-            Tap(Scene.getBirdById("202"));
+            TapShown(Scene.getBirdById("202"));
             FriendsBirdDialog card = Scene.friendsBirdDialogScript;
             Assert.True(card.IsOpen);
             Assert.Equal("Daisy", card.birdName.text);
@@ -208,16 +190,16 @@ namespace Game.Tests
             Assert.Equal(0.9f, card.hungerProgressBar.value, 3);
             Assert.Equal((Color)new Color32(240, 189, 125, 255), card.bgOverSprite.color);
             card.Hide();
-            Tap(Scene.getBirdById("201"));
+            TapShown(Scene.getBirdById("201"));
             Assert.Equal(FriendsBirdDialog.MALE_SPRITE, card.birdSexSprite.spriteName);
             Assert.Equal((Color)new Color32(107, 218, 255, 255), card.bgOverSprite.color);
 
-            Tap(Scene.homeBtn);
+            TapShown(Scene.homeBtn);
             Assert.True(RoomLoaded("101"));
             Assert.False(card.IsOpen);
             Assert.Equal(Global.ViewMode.HOME, Global.currentViewMode);
             Assert.False(Scene.homeBtn.activeSelf);
-            Tap(Scene.getBirdById("101"));   // the player's own dogs: no friend's card
+            TapShown(Scene.getBirdById("101"));   // the player's own dogs: no friend's card
             Assert.False(card.IsOpen);
         }
 
@@ -225,11 +207,11 @@ namespace Game.Tests
         public void FriendsTabInfoButtonTogglesTheFriendInfoSubDialog()
         {
             OpenDialog();
-            Tap(Dialog.friendsToggle);
-            Tap(Dialog.friendsTabScript.infoBtn);
+            TapShown(Dialog.friendsToggle);
+            TapShown(Dialog.friendsTabScript.infoBtn);
             Assert.True(Scene.friendInfoDialog.IsOpen && Dialog.IsOpen);
             Assert.Equal(StringsConstants.FRIENDINFO_TEXT, Scene.friendInfoDialog.infoText.text);
-            Tap(Dialog.friendsTabScript.infoBtn);
+            TapShown(Dialog.friendsTabScript.infoBtn);
             Assert.False(Scene.friendInfoDialog.IsOpen);
         }
     }

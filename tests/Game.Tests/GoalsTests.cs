@@ -7,6 +7,7 @@ using data;
 using manager;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 public class GoalsTests : IDisposable
 {
@@ -14,32 +15,19 @@ public class GoalsTests : IDisposable
 
     public GoalsTests()
     {
-        game = new GameFixture(loadScene: false);
-        PreferenceManager.getInstance().SetTutorialPassed(true);
-        Application.LoadLevel(GameFixture.SceneName);
-        Assert.True(game.RunUntil(game.SceneLoaded), "scene loaded");
+        game = PastTutorial();
     }
 
     public void Dispose() => game.Dispose();
 
-    static GameScene Scene => GameScene.instance;
-    static UserData User => DataManager.GetInstanse().userData;
     static GoalManager Goals => GoalManager.getInstance();
     static GoalData Goal(int id) => Goals.goals.First(g => g.Id == id);
     static GoalItem[] Rows => Scene.goalsDialogScript.grid.GetComponentsInChildren<GoalItem>();
     static string[] Titles => Rows.Select(r => r.Title.text).ToArray();
-    static string[] Toasts() => Scene.anchor.GetComponentsInChildren<ToastLabel>().Select(t => t.label.text).ToArray();
-
-    static void Tap(Component c)
-    {
-        Assert.True(c.gameObject.activeInHierarchy, c.name + " shown");
-        UICamera.Tap(c.gameObject);
-        EngineLoop.Frames(2);
-    }
 
     static void OpenGoals()
     {
-        Tap(Scene.anchor.transform.Find("HUD/goalsBtn"));
+        TapShown(Scene.anchor.transform.Find("HUD/goalsBtn"));
         EngineLoop.RunSeconds(0.5f);
     }
 
@@ -73,14 +61,14 @@ public class GoalsTests : IDisposable
     [Fact]
     public void RoomUpgradeSpendingCompletesTheCoinsGoal()
     {
-        Tap(Scene.anchor.transform.Find("HUD/roomMenuBtn"));
+        TapShown(Scene.anchor.transform.Find("HUD/roomMenuBtn"));
         EngineLoop.RunSeconds(0.5f);
-        Tap(Scene.roomMenuDialogScript.upgradeBtn);
+        TapShown(Scene.roomMenuDialogScript.upgradeBtn);
         EngineLoop.RunSeconds(0.5f);
         CageUpgradeItem[] rows = null;
         Assert.True(game.RunUntil(() => (rows = Scene.roomUpgradeDialog.itemsGrid.GetComponentsInChildren<CageUpgradeItem>()).Length == 4));
-        Tap(rows[2].upgradeBtn);
-        Tap(Scene.alertDialogScript.okBtn);
+        TapShown(rows[2].upgradeBtn);
+        TapShown(Scene.alertDialogScript.okBtn);
         Assert.Equal(1000, User.coin);
         Assert.Equal(500, Goal(2).CurCount);
         Assert.Equal(GoalData.STATUS_COMPLETED, Goal(2).Status);
@@ -114,15 +102,15 @@ public class GoalsTests : IDisposable
     {
         Goals.HandleGoal(22);
         OpenGoals();
-        Tap(Rows[0].ClaimBtn);
+        TapShown(Rows[0].ClaimBtn);
         Assert.Equal(GoalData.STATUS_CLAIMED, Goal(1).Status);
         Assert.Equal(GoalData.STATUS_CLAIMED, StoredStatus(1));
         Assert.True(Scene.goalCompleteDialog.IsOpen);
         Assert.Equal("You just completed the following goal: Proud Parents!", Scene.goalCompleteDialog.noteLabel.text);
         Assert.Equal(new[] { "Big Spender", "Retriever Puppy", "Meet Luna" }, Titles);
         Assert.Equal(new[] { false, false, true }, Rows.Select(r => r.newIcon.gameObject.activeSelf));
-        Tap(Scene.goalCompleteDialog.transform.Find("okBtn"));
-        Tap(Scene.goalsDialogScript.transform.Find("closeBtn"));
+        TapShown(Scene.goalCompleteDialog.transform.Find("okBtn"));
+        TapShown(Scene.goalsDialogScript.transform.Find("closeBtn"));
         Assert.False(Goal(4).newGoal);
         Assert.True(game.RunUntil(() => Scene.cardDialog.IsOpen), "reward cards");
     }
@@ -131,17 +119,17 @@ public class GoalsTests : IDisposable
     public void SkipPaysFeathersOrOffersMore()
     {
         OpenGoals();
-        Tap(Rows[0].SkipBtn);
+        TapShown(Rows[0].SkipBtn);
         Assert.Equal("Are you sure you want to skip this goal for 10 diamonds?", Scene.alertDialogScript.text.text);
-        Tap(Scene.alertDialogScript.okBtn);
+        TapShown(Scene.alertDialogScript.okBtn);
         Assert.Equal(35, User.feather);
         Assert.Equal(GoalData.STATUS_CLAIMED, StoredStatus(1));
         Assert.Equal("Big Spender", Titles[0]);
         Assert.False(Scene.alertDialogScript.IsOpen);
 
         User.feather = 9;
-        Tap(Rows[0].SkipBtn);
-        Tap(Scene.alertDialogScript.okBtn);
+        TapShown(Rows[0].SkipBtn);
+        TapShown(Scene.alertDialogScript.okBtn);
         Assert.True(Scene.buyFeathersDialog.IsOpen);
         Assert.Equal(GoalData.STATUS_ACTIVE, Goal(2).Status);
         Assert.Equal(9, User.feather);
@@ -153,7 +141,7 @@ public class GoalsTests : IDisposable
         goal.GoalPath = path;
         if (value >= 0) goal.Value = value;
         OpenGoals();
-        Tap(Rows[row].GoToItemBtn);
+        TapShown(Rows[row].GoToItemBtn);
         Assert.False(Scene.goalsDialogScript.IsOpen);
         EngineLoop.RunSeconds(0.5f);
     }
@@ -184,7 +172,7 @@ public class GoalsTests : IDisposable
 
         util.Global.currentViewMode = util.Global.ViewMode.viewModeFriend;
         OpenGoals();
-        Tap(Rows[0].GoToItemBtn);
+        TapShown(Rows[0].GoToItemBtn);
         Assert.Contains(StringsConstants.friendsCageWarning, Toasts());
         Assert.True(Scene.goalsDialogScript.IsOpen);
     }
@@ -196,7 +184,7 @@ public class GoalsTests : IDisposable
         OpenGoals();
         Assert.Equal("Garden", Rows[1].cageInfo.text);
         GoalItem row = Rows[1];
-        Tap(row.cageInfoContainer.transform);
+        TapShown(row.cageInfoContainer.transform);
         Assert.True(game.RunUntil(() => User.cageData.userCageId == "12" && game.SceneLoaded() && !GoalsDialog.reopenFlag));
         Assert.True(Scene.goalsDialogScript.IsOpen);
         Assert.Equal(3, Rows.Length);

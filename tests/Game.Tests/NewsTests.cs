@@ -7,19 +7,9 @@ using UnityEngine;
 using util;
 using Xunit;
 
+// Each test runs the scene past the tutorial (its dialogs would queue the news dialog).
 public class NewsTests
 {
-    // The scene past the tutorial (its dialogs would queue the news dialog).
-    static GameFixture Start(System.Action<GameFixture> before = null)
-    {
-        var game = new GameFixture(false);
-        PreferenceManager.getInstance().SetTutorialPassed(true);
-        before?.Invoke(game);
-        Application.LoadLevel(GameFixture.SceneName);
-        Assert.True(game.RunUntil(game.SceneLoaded));
-        return game;
-    }
-
     static NewsItem[] OpenNews(GameFixture game)
     {
         UICamera.Tap(GameScene.instance.anchor.transform.Find("HUD/newsBtn").gameObject);
@@ -35,7 +25,7 @@ public class NewsTests
     [Fact]
     public void NewsDialogShowsACardPerNewsWithItsImages()
     {
-        using (var game = Start())
+        using (var game = GameFixture.PastTutorial())
         {
             NewsItem[] items = OpenNews(game);
             Assert.True(GameScene.instance.newsDialog.IsOpen);
@@ -53,7 +43,7 @@ public class NewsTests
     [Fact]
     public void TutorialButtonOpensPagedCardsThatMoveAndClose()
     {
-        using (var game = Start())
+        using (var game = GameFixture.PastTutorial())
         {
             NewsItem[] items = OpenNews(game);
             UICamera.Tap(items[1].tutorialBtn.gameObject);
@@ -101,7 +91,7 @@ public class NewsTests
     [Fact]
     public void ASingleCardShowsOnlyFinish()
     {
-        using (var game = Start())
+        using (var game = GameFixture.PastTutorial())
         {
             var news = new NewsData(new Dictionary<string, object> { { "id", 9 }, { "title", "t" }, { "descrpition", "d" }, { "imgUrl", "http://news.example/x.png" }, { "texts", new List<object> { "only" } } });
             TutorialDialogDynamic dialog = GameScene.instance.tutorialDialogDynamic;
@@ -117,7 +107,7 @@ public class NewsTests
     [InlineData(3f, false)]
     public void PetInfoListsTheTraitsBesideTheButtonOnItsSide(float buttonX, bool left)
     {
-        using (var game = Start())
+        using (var game = GameFixture.PastTutorial())
         {
             ShopBirdData dog = ShopDataManager.GetInstance().GetBirdById("3");
             UIButton infoBtn = new GameObject("infoBtn").AddComponent<UIButton>();
@@ -155,7 +145,7 @@ public class NewsTests
     [Fact]
     public void ClanBoostRowsShowBoostsRequiredExpAndTheClansLevel()
     {
-        using (var game = Start())
+        using (var game = GameFixture.PastTutorial())
         {
             Assert.Equal(2, DataManager.GetInstanse().userData.clanData.level);
             ClanBoostItem[] rows = BoostRows();
@@ -175,7 +165,7 @@ public class NewsTests
     [Fact]
     public void WithoutAClanBoostRowsShowOnlyLevelNameAndPercent()
     {
-        using (var game = Start(g => g.State.Users["1"].AsObject().Remove("clanData")))
+        using (var game = GameFixture.PastTutorial(u => u.Remove("clanData")))
         {
             ClanBoostItem row = BoostRows()[2];
             Assert.Equal("Coin bonus", row.boostName.text);

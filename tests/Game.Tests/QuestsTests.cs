@@ -9,6 +9,7 @@ using data;
 using manager;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 namespace Game.Tests
 {
@@ -20,25 +21,13 @@ namespace Game.Tests
 
         QuestsTests(Action<JsonObject> seed)
         {
-            game = new GameFixture(loadScene: false);
-            seed?.Invoke(game.State.UserById("1"));
-            PreferenceManager.getInstance().SetTutorialPassed(true);
-            Application.LoadLevel(GameFixture.SceneName);
-            Assert.True(game.RunUntil(game.SceneLoaded), "scene loaded");
+            game = PastTutorial(seed);
         }
 
         public void Dispose() => game.Dispose();
 
         QuestStoryDialog Dialog => GameScene.instance.questStoryDialog;
         QuestsManager Quests => QuestsManager.GetInstance();
-
-        void Tap(Component c) => Tap(c.gameObject);
-
-        void Tap(GameObject go)
-        {
-            UICamera.Tap(go);
-            EngineLoop.Frames(2);
-        }
 
         QuestStoryDialog OpenDialog()
         {
@@ -49,8 +38,6 @@ namespace Game.Tests
         }
 
         QuestStoryItem Card(string userBirdId) => Dialog.dogItemsList.First(c => c != null && c.dogData.userBirdId == userBirdId);
-
-        string[] Toasts() => GameScene.instance.anchor.GetComponentsInChildren<ToastLabel>().Select(t => t.label.text).ToArray();
 
         int Coins => DataManager.GetInstanse().userData.coin;
 
@@ -92,8 +79,8 @@ namespace Game.Tests
             Assert.Equal(2400, Coins);
             Assert.True(Quests.GetStoryQuestData().isQuestStarted);
             Assert.True(Card("101").dogData.inQuest);
-            Assert.True(game.RunUntil(() => game.State.UserById("1")["quests"]["story"] != null), "start reached the server");
-            Assert.Equal(2400, (int)game.State.UserById("1")["coin"]);
+            Assert.True(game.RunUntil(() => game.SeedUser["quests"]["story"] != null), "start reached the server");
+            Assert.Equal(2400, (int)game.SeedUser["coin"]);
 
             Wait(61);
             var button = GameScene.instance.questsBtn.GetComponent<QuestButton>();
@@ -171,8 +158,8 @@ namespace Game.Tests
             public void DailyTabBelowItsLevelAnswersWithTheUnlockToast()
             {
                 var d = t.OpenDialog();
-                t.Tap(d.dailyQuestTabBtn);
-                Assert.Contains(string.Format(StringsConstants.UNLOCKS_AT_LEVEL, 3), t.Toasts());
+                Tap(d.dailyQuestTabBtn);
+                Assert.Contains(string.Format(StringsConstants.UNLOCKS_AT_LEVEL, 3), Toasts());
                 Assert.Equal(QuestStoryDialog.QuestMode.story_quest, d.CurrentMode);
                 Assert.False(d.dailyTabCheckmark.gameObject.activeSelf);
             }
@@ -187,24 +174,24 @@ namespace Game.Tests
             public void DailyQuestRunsAndThenTheNewQuestsCountdownShows()
             {
                 var d = t.OpenDialog();
-                t.Tap(d.dailyQuestTabBtn);
+                Tap(d.dailyQuestTabBtn);
                 Assert.Equal(QuestStoryDialog.QuestMode.daily_story_quest, d.CurrentMode);
                 Assert.Equal("Evening show ( 3/3 )", d.dailyQuestChapterValue.text);
-                t.Tap(t.Card("102"));
+                Tap(t.Card("102"));
                 Assert.Equal("100%", d.dailySliderValue.text);
-                t.Tap(d.dailyStartBtn);
+                Tap(d.dailyStartBtn);
                 Assert.False(d.IsOpen);
                 Assert.Equal(2400, t.Coins);
                 Assert.True(t.Card("102").dogData.inDailyQuest);
                 t.Wait(181);
                 t.OpenDialog();
-                t.Tap(d.dailyQuestTabBtn);
+                Tap(d.dailyQuestTabBtn);
                 Assert.True(d.dailyClaimBtn.gameObject.activeInHierarchy);
-                t.Tap(d.dailyClaimBtn);
+                Tap(d.dailyClaimBtn);
                 Assert.True(t.game.RunUntil(() => t.Quests.GetDailyQuestData() == null), "daily set done");
                 Assert.InRange(t.Quests.dailyQuestRemainingTime, 14000, 14400);
                 t.OpenDialog();
-                t.Tap(d.dailyQuestTabBtn);
+                Tap(d.dailyQuestTabBtn);
                 Assert.True(d.dailyQuestRemainingTimeContainer.activeSelf);
                 Assert.Matches(@"^(3h 5\dm|4h 00m)", d.dailyQuestRemainingTime.text);
             }

@@ -2,12 +2,12 @@
 // the catalogue src/Resources/Data/shop.json (dog 5 "Goldie" rarity 4; chest 1 = coin 200 + food 30 + bone 5).
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json.Nodes;
 using data;
 using Firebase.Analytics;
 using manager;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 using UnityAnalytics = UnityEngine.Analytics.Analytics;
 
 public class RewardsTests : System.IDisposable
@@ -18,10 +18,7 @@ public class RewardsTests : System.IDisposable
     {
         FirebaseAnalytics.Clear();
         UnityAnalytics.Clear();
-        game = new GameFixture(loadScene: false);
-        PreferenceManager.getInstance().SetTutorialPassed(true);
-        Application.LoadLevel(GameFixture.SceneName);
-        Assert.True(game.RunUntil(game.SceneLoaded), "scene loaded");
+        game = PastTutorial();
     }
 
     public void Dispose() => game.Dispose();
@@ -34,17 +31,6 @@ public class RewardsTests : System.IDisposable
         reward.valueObject.count = count;
         return reward;
     }
-
-    static UserData User => DataManager.GetInstanse().userData;
-    JsonObject ServerUser => game.State.UserById("1");
-
-    static void Tap(Component c)
-    {
-        UICamera.Tap(c.gameObject);
-        EngineLoop.Frames(2);
-    }
-
-    static string[] Toasts() => GameScene.instance.anchor.GetComponentsInChildren<ToastLabel>().Select(t => t.label.text).ToArray();
 
     static List<RewardData> Saved()
     {
@@ -82,7 +68,7 @@ public class RewardsTests : System.IDisposable
         Assert.Equal(5, Saved().Count);
         EngineLoop.RunSeconds(1.5f);
         Assert.Equal((coins + 50).ToString(), GameScene.instance.coinsLabel.text);
-        Assert.True(game.RunUntil(() => (int)ServerUser["coin"] == coins + 50));
+        Assert.True(game.RunUntil(() => (int)game.SeedUser["coin"] == coins + 50));
     }
 
     [Fact]
@@ -105,7 +91,7 @@ public class RewardsTests : System.IDisposable
         Assert.Equal("5", nest.basketParrot.birdId);
         Assert.Equal(Nest.FULL_BASKET, nest.nestState);
         Assert.DoesNotContain(User.cards, c => c.id == 5);
-        Assert.Contains(ServerUser["cages"][0]["birds"].AsArray(), b => (int)b["birdId"] == 5 && (bool)b["isBusket"]);
+        Assert.Contains(game.SeedUser["cages"][0]["birds"].AsArray(), b => (int)b["birdId"] == 5 && (bool)b["isBusket"]);
     }
 
     [Fact]
@@ -122,9 +108,9 @@ public class RewardsTests : System.IDisposable
         Tap(pack.rewardItems[1]);
         Assert.Equal(food + 30, User.food);
         Assert.Equal(new[] { "coin", "bone" }, Saved().Select(r => r.type));
-        Assert.True(game.RunUntil(() => (int)ServerUser["food"] == food + 30));
+        Assert.True(game.RunUntil(() => (int)game.SeedUser["food"] == food + 30));
 
-        int coins = (int)ServerUser["coin"], bones = (int)ServerUser["bone"];
+        int coins = (int)game.SeedUser["coin"], bones = (int)game.SeedUser["bone"];
         manager.SceneManager.Load(GameFixture.SceneName);
         Assert.True(game.RunUntil(() => game.SceneLoaded() && User.coin == coins + 200));
         Assert.Equal(bones + 5, User.bone);
@@ -141,13 +127,13 @@ public class RewardsTests : System.IDisposable
         Assert.Equal("6", dog.birdId);
         Assert.Contains("6", User.userUnlockedPetIds);
         Assert.Contains(StringsConstants.MOVED_REWARD_CREATURE_INVENTORY, Toasts());
-        Assert.Equal(dog.userBirdId, ServerUser["inventory"]["birds"][0]["userBirdId"].ToString());
+        Assert.Equal(dog.userBirdId, game.SeedUser["inventory"]["birds"][0]["userBirdId"].ToString());
 
         RewardManager.GetInstance().AddAllRewards(Reward("item", 105, 1));
         Assert.True(game.RunUntil(() => InventoryManager.GetInstance().items.Count == 1));
         Assert.Equal("TV", InventoryManager.GetInstance().items[0].name);
         Assert.Single(ShopDataManager.GetInstance().inventoryItems);
-        Assert.Equal("105", ServerUser["inventory"]["items"][0]["itemId"].ToString());
+        Assert.Equal("105", game.SeedUser["inventory"]["items"][0]["itemId"].ToString());
     }
 
     [Fact]
@@ -161,7 +147,7 @@ public class RewardsTests : System.IDisposable
         Assert.Equal(2, User.cards.Single(c => c.id == 2).count);
         Assert.Equal(1, ShopDataManager.GetInstance().GetCardById(2).count);
         Assert.Contains(FirebaseAnalytics.events, e => e.name == AnalyticsManager.EVENT_LEVEL_UP);
-        Assert.True(game.RunUntil(() => ServerUser["cards"]?.AsArray().Count == 1 && (int)ServerUser["level"] == level + 1));
+        Assert.True(game.RunUntil(() => game.SeedUser["cards"]?.AsArray().Count == 1 && (int)game.SeedUser["level"] == level + 1));
     }
 
     [Fact]

@@ -3,12 +3,11 @@
 // 12 "Garden" L1 (Max 105, a producer 504); slot 3 for 2000 coins from L3, slot 4 from L8).
 using System;
 using System.Linq;
-using System.Text.Json.Nodes;
 using data;
 using item;
-using manager;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 public class RoomsTests : IDisposable
 {
@@ -16,34 +15,20 @@ public class RoomsTests : IDisposable
 
     public RoomsTests()
     {
-        game = new GameFixture(loadScene: false);
-        PreferenceManager.getInstance().SetTutorialPassed(true);
-        Application.LoadLevel(GameFixture.SceneName);
-        Assert.True(game.RunUntil(game.SceneLoaded), "scene loaded");
+        game = PastTutorial();
     }
 
     public void Dispose() => game.Dispose();
 
-    static GameScene Scene => GameScene.instance;
-    static UserData User => DataManager.GetInstanse().userData;
-    JsonObject SeedUser => game.State.UserById("1");
     static CageCell[] Cells => Scene.cagesDialog.gridView.GetComponentsInChildren<CageCell>(true);
     static Transform Anchor => Scene.anchor.transform;
 
-    static void Tap(Component c)
-    {
-        Assert.True(c.gameObject.activeInHierarchy, c.name + " shown");
-        UICamera.Tap(c.gameObject);
-        EngineLoop.Frames(2);
-    }
-
     static void OpenRooms()
     {
-        Tap(Anchor.Find("HUD/roomsBtn"));
+        TapShown(Anchor.Find("HUD/roomsBtn"));
         EngineLoop.RunSeconds(0.5f);
     }
 
-    static string[] Toasts() => Anchor.GetComponentsInChildren<ToastLabel>().Select(t => t.label.text).ToArray();
     static AlertDialog Alert => Scene.alertDialogScript;
 
     bool Loaded(string userCageId) => DataManager.GetInstanse().GetUserCurCage().userCageId == userCageId && game.SceneLoaded()
@@ -79,7 +64,7 @@ public class RoomsTests : IDisposable
     public void TappingAnotherRoomLoadsItsDogsAndItems()
     {
         OpenRooms();
-        Tap(Cells[1]);
+        TapShown(Cells[1]);
         Assert.False(Scene.cagesDialog.IsOpen);
         Assert.True(game.RunUntil(() => Loaded("12")));
         Assert.Equal(new[] { "105" }, Scene.dogsContainer.GetComponentsInChildren<DogAI>().Select(d => d.dogData.userBirdId));
@@ -93,26 +78,26 @@ public class RoomsTests : IDisposable
     public void BuyingARoomAsksThenPaysOrTellsWhatIsMissing()
     {
         OpenRooms();
-        Tap(Cells[3]);
+        TapShown(Cells[3]);
         Assert.Contains("You will be able to buy this room at Level 8.", Toasts());
         Assert.False(Alert.IsOpen);
 
         User.coin = 1999;
-        Tap(Cells[2]);
+        TapShown(Cells[2]);
         Assert.Equal("Are you sure you want to buy this room for 2000 coins?", Alert.text.text);
-        Tap(Alert.okBtn);
+        TapShown(Alert.okBtn);
         Assert.Contains(StringsConstants.OUT_OF_COINS, Toasts());
         Assert.False(Alert.IsOpen);
         Assert.DoesNotContain("buy_cage", game.State.Log);
 
         User.coin = 2500;
-        Tap(Cells[2]);
-        Tap(Alert.okBtn);
+        TapShown(Cells[2]);
+        TapShown(Alert.okBtn);
         Assert.True(game.RunUntil(() => User.cages.Count == 3));
         EngineLoop.RunSeconds(1.5f);
         Assert.Equal("500", Scene.coinsLabel.text);
-        Assert.Equal(500, (int)SeedUser["coin"]);
-        Assert.Equal(3, SeedUser["cages"].AsArray().Count);
+        Assert.Equal(500, (int)game.SeedUser["coin"]);
+        Assert.Equal(3, game.SeedUser["cages"].AsArray().Count);
         CageCell bought = Cells[2];
         Assert.Equal("Room 3", bought.LockedLevel.text);
         Assert.Equal("0", bought.BirdCount.text);
@@ -126,19 +111,19 @@ public class RoomsTests : IDisposable
         OpenRooms();
         Scene.cagesDialog.Hide();
         OpenRooms();
-        Tap(Scene.cagesDialog.editBtn);
+        TapShown(Scene.cagesDialog.editBtn);
         Assert.True(Scene.cagesDialog.editDesc.gameObject.activeSelf);
         Assert.Equal("defaultBtnActivated", Cells[0].defaultBtnBg.spriteName);
         Assert.False(Cells[0].setDefaultBtn.gameObject.activeSelf);
         Assert.Equal("defaultBtnDeactivated", Cells[1].defaultBtnBg.spriteName);
 
-        Tap(Cells[1].setDefaultBtn);
+        TapShown(Cells[1].setDefaultBtn);
         Assert.True(game.RunUntil(() => User.curCage == 1));
-        Assert.Equal(1, (int)SeedUser["defaultCage"]);
+        Assert.Equal(1, (int)game.SeedUser["defaultCage"]);
         Assert.Equal("defaultBtnDeactivated", Cells[0].defaultBtnBg.spriteName);
         Assert.Equal("defaultBtnActivated", Cells[1].defaultBtnBg.spriteName);
 
-        Tap(Scene.cagesDialog.editBtn);
+        TapShown(Scene.cagesDialog.editBtn);
         Assert.False(Cells[1].defaultBtnBg.gameObject.activeSelf);
         Assert.False(Scene.cagesDialog.editDesc.gameObject.activeSelf);
         Assert.Equal(1, (int)game.State.Handle("get_user", new() { ["user_id"] = "1" })["user"]["curCage"]);
@@ -160,30 +145,30 @@ public class RoomsTests : IDisposable
         Assert.True(Cells[1].moveContainer.activeSelf);
         Assert.False(Cells[2].gameObject.activeSelf);
         Assert.Equal("Unlocks at Level 8", Cells[3].LockedLevel.text);
-        Tap(Cells[1]);
+        TapShown(Cells[1]);
         Assert.Contains("You can't have more then 4 dogs in this room", Toasts());
 
         dog.age = BirdData.egg;
         ShowSwitchView(dog, true);
-        Tap(Cells[1]);
+        TapShown(Cells[1]);
         Assert.True(game.RunUntil(() => Loaded("11") && Scene.getBirdById(dog.userBirdId) == null && User.cages[1].birds.Count == 2));
-        Assert.Contains(SeedUser["cages"][1]["birds"].AsArray(), b => b["userBirdId"].ToString() == dog.userBirdId);
+        Assert.Contains(game.SeedUser["cages"][1]["birds"].AsArray(), b => b["userBirdId"].ToString() == dog.userBirdId);
 
         CageCell.switchItemData = User.cages[0].items[0];
         ShowSwitchView(null, false);
-        Tap(Cells[1]);
+        TapShown(Cells[1]);
         Assert.True(game.RunUntil(() => Loaded("11") && User.cages[1].items.Count == 2));
         Assert.Equal(2, Scene.itemsContainer.childCount);
-        Assert.Equal(2, SeedUser["cages"][1]["items"].AsArray().Count);
+        Assert.Equal(2, game.SeedUser["cages"][1]["items"].AsArray().Count);
     }
 
     static CageUpgradeItem[] Rows => Scene.roomUpgradeDialog.itemsGrid.GetComponentsInChildren<CageUpgradeItem>();
 
     void OpenUpgradeList()
     {
-        Tap(Anchor.Find("HUD/roomMenuBtn"));
+        TapShown(Anchor.Find("HUD/roomMenuBtn"));
         EngineLoop.RunSeconds(0.5f);
-        Tap(Scene.roomMenuDialogScript.upgradeBtn);
+        TapShown(Scene.roomMenuDialogScript.upgradeBtn);
         EngineLoop.RunSeconds(0.5f);
     }
 
@@ -202,9 +187,9 @@ public class RoomsTests : IDisposable
         Assert.Equal("Unlocks at Player Level 5", rows[3].unlockLabel.text);
         Assert.Equal(200f, Scene.roomUpgradeDialog.itemsPanel.transform.localPosition.y, 1);
 
-        Tap(rows[2].upgradeBtn);
+        TapShown(rows[2].upgradeBtn);
         Assert.Equal(StringsConstants.ARE_YOU_SURE_YOU_WANT_TO_UPGRADE_UPGRADE_ROOM, Alert.text.text);
-        Tap(Alert.okBtn);
+        TapShown(Alert.okBtn);
         Assert.Equal(3, User.cageData.level);
         Assert.Equal(1000, User.coin);
         Assert.Equal("4/8", Scene.birdCountLabel.text);
@@ -213,7 +198,7 @@ public class RoomsTests : IDisposable
         Assert.False(Alert.IsOpen);
         Assert.Equal("3000", Scene.roomMenuDialogScript.upgradePrice.text);
         Scene.callSyncCage();
-        Assert.True(game.RunUntil(() => (int)SeedUser["cages"][0]["level"] == 3 && (int)SeedUser["coin"] == 1000));
+        Assert.True(game.RunUntil(() => (int)game.SeedUser["cages"][0]["level"] == 3 && (int)game.SeedUser["coin"] == 1000));
     }
 
     [Fact]
@@ -221,7 +206,7 @@ public class RoomsTests : IDisposable
     {
         OpenUpgradeList();
         User.coin = 1499;
-        Tap(Rows[2].upgradeBtn);
+        TapShown(Rows[2].upgradeBtn);
         Assert.Contains(StringsConstants.OUT_OF_COINS, Toasts());
         Assert.False(Alert.IsOpen);
 
@@ -243,7 +228,7 @@ public class RoomsTests : IDisposable
         Assert.True(game.RunUntil(() => Loaded("12")));
         ProducerItem producer = Scene.itemsContainer.GetComponentInChildren<ProducerItem>();
         producer.itemData.remainingCoolDownTime = 3725;
-        Tap(producer);
+        TapShown(producer);
         Assert.True(Scene.producerItemDialog.IsOpen);
         Assert.Equal("1h 2m 5s", Scene.producerItemDialog.timerLbl.text);
         Assert.Equal(260, Scene.producerItemDialog.background.width);

@@ -3,11 +3,11 @@
 // badge 50; offer 7 "Starter pack" 40 instead of 100 diamonds = chest 2 + card 5 "Goldie" rarity 4; adRewardFeathers 2).
 using System;
 using System.Linq;
-using data;
 using manager;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static GameFixture;
 
 public class ShopTests : IDisposable
 {
@@ -15,33 +15,21 @@ public class ShopTests : IDisposable
 
     public ShopTests()
     {
-        game = new GameFixture(loadScene: false);
-        PreferenceManager.getInstance().SetTutorialPassed(true);
+        game = new GameFixture(loadScene: false, pastTutorial: true);
     }
 
     public void Dispose() => game.Dispose();
 
     void Load(Action<System.Text.Json.Nodes.JsonObject> seed = null)
     {
-        seed?.Invoke(game.State.UserById("1"));
-        Application.LoadLevel(GameFixture.SceneName);
-        Assert.True(game.RunUntil(game.SceneLoaded), "scene loaded");
+        seed?.Invoke(game.SeedUser);
+        game.LoadScene();
         EngineLoop.Frames(2);
     }
 
-    static GameScene Scene => GameScene.instance;
-    static UserData User => DataManager.GetInstanse().userData;
     static BuyFeathersDialog Feathers => Scene.buyFeathersDialog;
     static SpecialOfferDialog Offer => Scene.specialOfferDialog;
-    static string[] Toasts() => Scene.anchor.GetComponentsInChildren<ToastLabel>().Select(t => t.label.text).ToArray();
-    int ServerFeathers => (int)game.State.UserById("1")["feather"];
-
-    static void Tap(Component c)
-    {
-        Assert.True(c.gameObject.activeInHierarchy, c.name + " shown");
-        UICamera.Tap(c.gameObject);
-        EngineLoop.Frames(2);
-    }
+    int ServerFeathers => (int)game.SeedUser["feather"];
 
     [Fact]
     public void BuyFeatherDialogShowsThePacksDiscountsAndVideoRow()
@@ -77,7 +65,7 @@ public class ShopTests : IDisposable
         DialogManager.GetInstance().ShowBuyFeatherDialog();
         Feathers.Hide();
         DialogManager.GetInstance().ShowBuyFeatherDialog();
-        Tap(Feathers.row1BuyBtn);
+        TapShown(Feathers.row1BuyBtn);
         Assert.False(Feathers.IsOpen);
         Assert.Equal(("feathers_50", 0.99f), (Purchaser.kProductIDNonConsumable, Purchaser.dollarPrice));
         EngineLoop.Frames(3);
@@ -91,7 +79,7 @@ public class ShopTests : IDisposable
         Load();
         DialogManager.GetInstance().ShowBuyFeatherDialog();
         UnityPurchasing.AnswerNextPurchasePaid();
-        Tap(Feathers.row2BuyBtn);
+        TapShown(Feathers.row2BuyBtn);
         EngineLoop.Frames(2);
         Assert.Equal(165, User.feather);
         Assert.Contains("+120", Toasts());
@@ -106,7 +94,7 @@ public class ShopTests : IDisposable
     {
         Load();
         DialogManager.GetInstance().ShowBuyFeatherDialog();
-        Tap(Feathers.videoRow.transform.Find("watchBtn"));
+        TapShown(Feathers.videoRow.transform.Find("watchBtn"));
         Assert.Equal(47, User.feather);
         Assert.Contains("+2", Toasts());
         Assert.NotNull(Scene.anchor.GetComponentInChildren<CoinPrefab>());
@@ -123,7 +111,7 @@ public class ShopTests : IDisposable
     public void SpecialOfferShowsItsPricesAndTiles()
     {
         Load();
-        Tap(Scene.offerBtn.GetComponent<UIButton>());
+        TapShown(Scene.offerBtn.GetComponent<UIButton>());
         Assert.True(Offer.IsOpen);
         Assert.Equal(("Starter pack", StringsConstants.ONE_TIME_OFFER), (Offer.title.text, Offer.description.text));
         Assert.Equal(("40", "100", "60%\nOFF"), (Offer.priceDiscount.text, Offer.price.text, Offer.percent.text));
@@ -141,26 +129,26 @@ public class ShopTests : IDisposable
     public void DiamondOfferPaysGivesTheRewardsAndEnds()
     {
         Load();
-        Tap(Scene.offerBtn.GetComponent<UIButton>());
-        Tap(Offer.buyButton);
+        TapShown(Scene.offerBtn.GetComponent<UIButton>());
+        TapShown(Offer.buyButton);
         Assert.Equal(5, User.feather);
         Assert.False(Offer.IsOpen || Scene.offerBtn.activeSelf);
         Assert.Null(SpecialOfferManager.GetInstance().currOfferData);
         Assert.True(Scene.cardDialog.IsOpen || Scene.packDialog.IsOpen);
-        Assert.True(game.RunUntil(() => game.State.UserById("1")["offer"] == null && ServerFeathers == 5), "offer ended on the server");
+        Assert.True(game.RunUntil(() => game.SeedUser["offer"] == null && ServerFeathers == 5), "offer ended on the server");
     }
 
     [Fact]
     public void TooFewDiamondsOpensTheFeatherShopOrToastsWhenPaymentIsOff()
     {
         Load(u => u["feather"] = 10);
-        Tap(Scene.offerBtn.GetComponent<UIButton>());
-        Tap(Offer.buyButton);
+        TapShown(Scene.offerBtn.GetComponent<UIButton>());
+        TapShown(Offer.buyButton);
         Assert.True(Feathers.IsOpen);
         Assert.Equal(10, User.feather);
         Feathers.Hide();
         User.configData.disablePayment = true;
-        Tap(Offer.buyButton);
+        TapShown(Offer.buyButton);
         Assert.False(Feathers.IsOpen);
         Assert.Contains(StringsConstants.HAVE_NOT_MONEY, Toasts());
         Assert.NotNull(SpecialOfferManager.GetInstance().currOfferData);
@@ -170,27 +158,27 @@ public class ShopTests : IDisposable
     public void MoneyOfferIsBoughtOnlyWhenTheStorePays()
     {
         Load(u => u["offer"]["isDiamondCurrency"] = false);
-        Tap(Scene.offerBtn.GetComponent<UIButton>());
+        TapShown(Scene.offerBtn.GetComponent<UIButton>());
         Assert.True(Offer.newDollarSign.gameObject.activeSelf);
-        Tap(Offer.buyButton);
+        TapShown(Offer.buyButton);
         EngineLoop.Frames(2);
         Assert.Equal(("offer_starter", 40f), (Purchaser.kProductIDNonConsumable, Purchaser.dollarPrice));
         Assert.NotNull(SpecialOfferManager.GetInstance().currOfferData);
         UnityPurchasing.AnswerNextPurchasePaid();
-        Tap(Offer.buyButton);
+        TapShown(Offer.buyButton);
         EngineLoop.Frames(2);
         Assert.Equal(45, User.feather);
         Assert.Null(SpecialOfferManager.GetInstance().currOfferData);
-        Assert.True(game.RunUntil(() => game.State.UserById("1")["offer"] == null), "offer ended on the server");
+        Assert.True(game.RunUntil(() => game.SeedUser["offer"] == null), "offer ended on the server");
     }
 
     [Fact]
     public void ChestInfoShowsItsPossibleContentsUntilTheFeatherShopOpens()
     {
         Load();
-        Tap(Scene.anchor.transform.Find("HUD/shopBtn"));
-        Tap(Scene.ShopDialogScript.staticWidgets.transform.Find("chests"));
-        Tap(Scene.ShopDialogScript.flinger.transform.Find("2/infoBtn"));
+        TapShown(Scene.anchor.transform.Find("HUD/shopBtn"));
+        TapShown(Scene.ShopDialogScript.staticWidgets.transform.Find("chests"));
+        TapShown(Scene.ShopDialogScript.flinger.transform.Find("2/infoBtn"));
         PossibleContentDialog popup = Scene.possibleContentDialog;
         Assert.True(popup.IsOpen && popup.DraggablePanel.activeSelf);
         Assert.Equal(PossibleContentDialog.BACKGROUND_BIG_HEIGHT, popup.bg.height);
@@ -224,11 +212,11 @@ public class ShopTests : IDisposable
     public void ShopListsACategoryAndBringsTheGoalEntryForward()
     {
         Load();
-        Tap(Scene.anchor.transform.Find("HUD/shopBtn"));
+        TapShown(Scene.anchor.transform.Find("HUD/shopBtn"));
         ShopDialog shop = Scene.ShopDialogScript;
         Assert.True(shop.IsOpen);
         Assert.Equal(10, shop.flinger.transform.childCount);
-        Tap(shop.staticWidgets.transform.Find("sofa"));
+        TapShown(shop.staticWidgets.transform.Find("sofa"));
         Assert.Equal(("103", string.Empty), (shop.flinger.transform.GetChild(0).name, shop.emptyLabel.text));
         shop.SetShopViewByCategory("lamp");
         Assert.Equal(StringsConstants.NO_ITEMS_SHOP, shop.emptyLabel.text);
@@ -250,7 +238,7 @@ public class ShopTests : IDisposable
         BoxCollider entry = Scene.ShopDialogScript.flinger.GetComponentInChildren<BoxCollider>();
         DialogManager.GetInstance().ShowBuyFeatherDialog();
         Assert.False(entry.enabled || Scene.ShopDialogScript.closeBtn.GetComponent<BoxCollider>().enabled);
-        Tap(Feathers.closeBtn);
+        TapShown(Feathers.closeBtn);
         Assert.True(entry.enabled && !Feathers.IsOpen);
     }
 }

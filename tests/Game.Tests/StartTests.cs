@@ -9,8 +9,6 @@ using Xunit;
 
 public class StartTests
 {
-    static JsonObject SeedUser(GameFixture game) => game.State.Users["1"].AsObject();
-
     [Fact]
     public void StartLoadsThePlayerAndShowsTheRoomWithItsDogsAndHud()
     {
@@ -18,7 +16,7 @@ public class StartTests
         {
             Assert.True(game.RunUntil(game.SceneLoaded));
             GameScene scene = GameScene.instance;
-            JsonObject user = SeedUser(game);
+            JsonObject user = game.SeedUser;
             Assert.Equal(user["coin"].ToString(), scene.coinsLabel.text);
             Assert.Equal(user["feather"].ToString(), scene.feathersLabel.text);
             Assert.Equal(user["food"].ToString(), scene.foodLabel.text);
@@ -51,7 +49,7 @@ public class StartTests
             userData.coin = 1234;
             userData.cageData.birds[0].x = 2.25f;
             GameScene.instance.callSyncCage();
-            JsonObject user = SeedUser(game);
+            JsonObject user = game.SeedUser;
             Assert.True(game.RunUntil(() => (double)user["cages"][0]["birds"][0]["x"] == 2.25));
             Assert.Equal(1234, (int)user["coin"]);
             Assert.Contains("sync_cage", game.State.Log);
@@ -66,7 +64,7 @@ public class StartTests
             Assert.True(game.RunUntil(game.SceneLoaded));
             GameScene first = GameScene.instance;
             DataManager oldData = DataManager.GetInstanse();
-            SeedUser(game)["coin"] = 777;
+            game.SeedUser["coin"] = 777;
 
             manager.SceneManager.Load(GameFixture.SceneName);
             Assert.True(game.RunUntil(() => GameScene.instance != null && GameScene.instance != first && game.SceneLoaded()));

@@ -5,10 +5,10 @@ using manager;
 using UnityEngine;
 using util;
 using Xunit;
+using static GameFixture;
 
 public class TutorialTests
 {
-    static JsonObject SeedUser(GameFixture game) => game.State.Users["1"].AsObject();
     static TutorialManager Tutorial => TutorialManager.instance;
     static TutorialBubble Bubble => GameScene.instance.tutorialBubbleScript;
     static FoodDeliveryDialog Oven => GameScene.instance.foodDeliveryDialog;
@@ -16,12 +16,6 @@ public class TutorialTests
     static bool TutorialReady() => Tutorial != null && Tutorial.IsTutorialInited() && Bubble.IsOpen;
 
     static int ActiveStepId() => Tutorial.tutorialSteps.Single(s => s.gameObject.activeSelf).stepData.id;
-
-    static void Tap(GameObject go)
-    {
-        UICamera.Tap(go);
-        EngineLoop.Frames(2);
-    }
 
     // Waits for the bubble to show (it slides in after the previous one slid out) and taps its More button.
     static void More(GameFixture game)
@@ -32,19 +26,8 @@ public class TutorialTests
     }
 
     // A player past the tutorial: the saved preference "tutorial_passed" decides.
-    static GameFixture PastTutorial(System.Action<JsonObject> seed = null)
-    {
-        var game = new GameFixture(false);
-        seed?.Invoke(SeedUser(game));
-        PreferenceManager.getInstance().SetTutorialPassed(true);
-        Application.LoadLevel(GameFixture.SceneName);
-        if (!game.RunUntil(() => game.SceneLoaded() && FoodDelivery.instance.userFoodContractData != null && Tutorial != null))
-        {
-            game.Dispose();
-            Assert.Fail("the scene did not load");
-        }
-        return game;
-    }
+    static GameFixture PastTutorial(System.Action<JsonObject> seed = null) =>
+        GameFixture.PastTutorial(seed, () => FoodDelivery.instance.userFoodContractData != null && Tutorial != null);
 
     [Fact]
     public void NewPlayerRunsTheSeedTutorialThroughTheOvenUntilPassed()
@@ -213,7 +196,7 @@ public class TutorialTests
             Tap(Oven.tapToClaimBtn.gameObject);
             Assert.Equal(food + 40, user.food);
             Assert.Equal("0", Oven.foodLabel.text);
-            JsonObject seed = SeedUser(game);
+            JsonObject seed = game.SeedUser;
             Assert.True(game.RunUntil(() => game.State.Log.Count(c => c == "claim_food") == 1 && (int)seed["food"] == food + 40));
             Assert.Equal(2200, (int)seed["coin"]);
         }
@@ -238,7 +221,7 @@ public class TutorialTests
             Assert.Equal("LV. 2", Oven.levelLabel.text);
             Assert.True(Oven.orderBtn.gameObject.activeSelf);
             Assert.Equal("btn_disabled", Oven.upgradeBtn.normalSprite);
-            JsonObject seed = SeedUser(game);
+            JsonObject seed = game.SeedUser;
             Assert.True(game.RunUntil(() => (int)seed["userFoodContract"]["contractId"] == 2));
             Assert.Equal(1500, (int)seed["coin"]);
 
@@ -262,9 +245,9 @@ public class TutorialTests
             Tap(Oven.orderBtn.gameObject);
             Assert.Equal(1, oven.userFoodContractData.orderCount);
 
-            Assert.True(game.RunUntil(() => (int)SeedUser(game)["coin"] == 150));
+            Assert.True(game.RunUntil(() => (int)game.SeedUser["coin"] == 150));
             user.coin = 5000;
-            SeedUser(game)["coin"] = 5000;
+            game.SeedUser["coin"] = 5000;
             Tap(Oven.orderBtn.gameObject);
             Assert.Equal(2, oven.GetCostIndex());
             Assert.Equal("btn_disabled", Oven.orderBtn.normalSprite);
@@ -274,7 +257,7 @@ public class TutorialTests
             Tap(Oven.orderBtn.gameObject);
             Assert.Equal(4400, user.coin);
             Assert.Equal(3, oven.userFoodContractData.orderCount);
-            Assert.True(game.RunUntil(() => (int)SeedUser(game)["coin"] == 4400));
+            Assert.True(game.RunUntil(() => (int)game.SeedUser["coin"] == 4400));
         }
     }
 }

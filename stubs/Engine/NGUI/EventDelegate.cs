@@ -18,8 +18,6 @@ public class EventDelegate
         [NonSerialized] bool mHasValue;
 
         public Parameter() { }
-        public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
-        public Parameter(object val) { value = val; }
 
         public object value
         {
@@ -58,27 +56,6 @@ public class EventDelegate
         set { mTarget = value; mCallback = null; mRaw = false; mParameters = null; }
     }
 
-    public string methodName
-    {
-        get { return mMethodName; }
-        set { mMethodName = value; mCallback = null; mRaw = false; mParameters = null; }
-    }
-
-    public Parameter[] parameters
-    {
-        get
-        {
-            if (mParameters == null && !mRaw && mTarget != null && !string.IsNullOrEmpty(mMethodName))
-            {
-                MethodInfo m = FindMethod(-1);
-                int n = m == null ? 0 : m.GetParameters().Length;
-                mParameters = new Parameter[n];
-                for (int i = 0; i < n; i++) mParameters[i] = new Parameter();
-            }
-            return mParameters;
-        }
-    }
-
     public bool isValid
     {
         get
@@ -87,8 +64,6 @@ public class EventDelegate
             return mTarget != null && !string.IsNullOrEmpty(mMethodName);
         }
     }
-
-    public bool isEnabled { get { return isValid && (mRaw || mTarget.enabled); } }
 
     public void Set(Callback call)
     {
@@ -215,13 +190,6 @@ public class EventDelegate
         return del;
     }
 
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null) return;
-        list.Clear();
-        list.Add(del);
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
 
     public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
@@ -232,34 +200,5 @@ public class EventDelegate
         del.oneShot = oneShot;
         list.Add(del);
         return del;
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev != null && ev.oneShot); }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-    {
-        if (list == null || ev == null) return;
-        foreach (EventDelegate d in list) if (d != null && d.Equals(ev)) return;
-        EventDelegate copy = new EventDelegate();
-        copy.mTarget = ev.mTarget; copy.mMethodName = ev.mMethodName; copy.mCallback = ev.mCallback; copy.mRaw = ev.mRaw;
-        copy.mParameters = ev.mParameters;
-        copy.oneShot = oneShot;
-        list.Add(copy);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; i++)
-            if (list[i] != null && list[i].Equals(callback)) { list.RemoveAt(i); return true; }
-        return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; i++)
-            if (list[i] != null && list[i].Equals(ev)) { list.RemoveAt(i); return true; }
-        return false;
     }
 }

@@ -7,10 +7,8 @@ public class TypewriterEffect : MonoBehaviour
     public static TypewriterEffect current;
 
     public int charsPerSecond = 20;
-    public float fadeInTime;
     public float delayOnPeriod;
     public float delayOnNewLine;
-    public bool keepFullDimensions;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     [System.NonSerialized] UILabel mLabel;
@@ -19,8 +17,6 @@ public class TypewriterEffect : MonoBehaviour
     [System.NonSerialized] float mWait;
     [System.NonSerialized] bool mReset = true;
     [System.NonSerialized] bool mActive;
-
-    public bool isActive { get { return mActive; } }
 
     void OnEnable() { mReset = true; mActive = true; }
 

@@ -15,15 +15,11 @@ public class UIGrid : MonoBehaviour
     public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public bool animateSmoothly;
     public bool hideInactive = true;
-    public bool keepWithinPanel;
 
     [NonSerialized] public OnReposition onReposition;
     [NonSerialized] public Comparison<Transform> onCustomSort;
     [NonSerialized] bool mReposition;
-
-    public bool repositionNow { get { return mReposition; } set { if (value) { mReposition = true; enabled = true; } } }
 
     public List<Transform> GetChildList()
     {
@@ -43,12 +39,6 @@ public class UIGrid : MonoBehaviour
     }
 
     protected virtual void Sort(List<Transform> list) { }
-
-    public Transform GetChild(int index)
-    {
-        List<Transform> l = GetChildList();
-        return index < l.Count ? l[index] : null;
-    }
 
     protected virtual void Start() { Reposition(); }
 

@@ -10,21 +10,12 @@ public class UIPanel : UIRect
 
     [SerializeField] float mAlpha = 1f;
     public int depth;
-    public int sortingOrder;
     public string sortingLayerName;
     public Clipping clipping = Clipping.None;
     public Vector2 clipOffset;
     public Vector4 baseClipRegion;
-    public Vector2 clipSoftness;
 
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
-
-    public bool hasClipping { get { return clipping == Clipping.SoftClip || clipping == Clipping.TextureMask; } }
-
-    public Vector4 finalClipRegion
-    {
-        get { return new Vector4(baseClipRegion.x + clipOffset.x, baseClipRegion.y + clipOffset.y, baseClipRegion.z, baseClipRegion.w); }
-    }
 
     // A clipped panel (or one with a clip rectangle) sees its rectangle; otherwise the screen.
     public Vector2 GetViewSize()
@@ -32,9 +23,6 @@ public class UIPanel : UIRect
         if (clipping != Clipping.None || baseClipRegion.z > 0f) return new Vector2(baseClipRegion.z, baseClipRegion.w);
         return new Vector2(Screen.width, Screen.height);
     }
-
-    public void Refresh() { }
-    public void SetDirty() { }
 
     void OnEnable() { list.Add(this); }
     void OnDisable() { list.Remove(this); }

@@ -4,11 +4,8 @@ using UnityEngine;
 
 public class UIProgressBar : MonoBehaviour
 {
-    public enum FillDirection { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
-
     public static UIProgressBar current;
 
-    public FillDirection fillDirection = FillDirection.LeftToRight;
     public int numberOfSteps;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] protected float mValue = 1f;

@@ -4,6 +4,4 @@ using UnityEngine;
 public abstract class UIRect : MonoBehaviour
 {
     public abstract float alpha { get; set; }
-
-    public virtual float finalAlpha { get { return alpha; } }
 }

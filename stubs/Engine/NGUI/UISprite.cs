@@ -4,6 +4,4 @@ using UnityEngine;
 public class UISprite : UIBasicSprite
 {
     public string spriteName;
-
-    public bool isValid { get { return !string.IsNullOrEmpty(spriteName); } }
 }

@@ -10,7 +10,6 @@ public class UIToggle : MonoBehaviour
     public int group;
     public bool startsActive;
     public bool optionCanBeNone;
-    public bool instantTween;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [System.NonSerialized] bool mIsActive = true;
@@ -24,14 +23,6 @@ public class UIToggle : MonoBehaviour
             if (!mStarted) startsActive = value;
             else if (group == 0 || value || optionCanBeNone) Set(value, true);
         }
-    }
-
-    public bool isChecked { get { return value; } set { this.value = value; } }
-
-    public static UIToggle GetActiveToggle(int group)
-    {
-        foreach (UIToggle t in list) if (t != null && t.group == group && t.mIsActive) return t;
-        return null;
     }
 
     void OnEnable() { list.Add(this); }

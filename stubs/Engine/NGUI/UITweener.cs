@@ -11,11 +11,9 @@ public abstract class UITweener : MonoBehaviour
 
     public Method method = Method.Linear;
     public Style style = Style.Once;
-    public bool ignoreTimeScale = true;
     public float delay;
     public float duration = 1f;
     public bool steeperCurves;
-    public int tweenGroup;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     public string callWhenFinished;
 
@@ -35,10 +33,6 @@ public abstract class UITweener : MonoBehaviour
             return mAmountPerDelta;
         }
     }
-
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
-    public bool isForward { get { return amountPerDelta >= 0f; } }
 
     protected virtual void Start() { Update(); }
 
@@ -81,10 +75,6 @@ public abstract class UITweener : MonoBehaviour
         else Sample(mFactor, false);
     }
 
-    public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-    public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-    public void RemoveOnFinished(EventDelegate del) { EventDelegate.Remove(onFinished, del); }
-
     public void Sample(float factor, bool isFinished)
     {
         float val = Mathf.Clamp01(factor);
@@ -117,10 +107,7 @@ public abstract class UITweener : MonoBehaviour
         return 7.5625f * t * t + 0.984375f;
     }
 
-    public void Play() { Play(true); }
     public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
-    public void Toggle() { Play(amountPerDelta < 0f); }
 
     public virtual void Play(bool forward)
     {
@@ -137,28 +124,5 @@ public abstract class UITweener : MonoBehaviour
         Sample(mFactor, false);
     }
 
-    public virtual void SetStartToCurrentValue() { }
-    public virtual void SetEndToCurrentValue() { }
-
     protected abstract void OnUpdate(float factor, bool isFinished);
-
-    public static T Begin<T>(GameObject go, float duration) where T : UITweener
-    {
-        T comp = go.GetComponent<T>();
-        if (comp != null && comp.tweenGroup != 0)
-        {
-            comp = null;
-            foreach (T t in go.GetComponents<T>()) if (t != null && t.tweenGroup == 0) { comp = t; break; }
-        }
-        if (comp == null) comp = go.AddComponent<T>();
-        comp.mStarted = false;
-        comp.duration = duration;
-        comp.mFactor = 0f;
-        comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);
-        comp.style = Style.Once;
-        comp.eventReceiver = null;
-        comp.callWhenFinished = null;
-        comp.enabled = true;
-        return comp;
-    }
 }

@@ -17,17 +17,7 @@ public class UIWidget : UIRect
         set { Color c = color; c.a = value; color = c; }
     }
 
-    public Vector2 localSize { get { return new Vector2(width, height); } }
-
     public Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(pivot); } }
-
-    public bool isVisible { get { return enabled && gameObject.activeInHierarchy && color.a > 0.001f; } }
-
-    public void SetDimensions(int w, int h) { width = w; height = h; }
-
-    public virtual void MarkAsChanged() { }
-
-    public virtual void MakePixelPerfect() { }
 
     // Bounds in the widget's own space: the rectangle of width x height placed by the pivot.
     public Bounds CalculateBounds() { return CalculateBounds(null); }

@@ -10,12 +10,8 @@ namespace LostPolygon.SwiftShadows.Internal
         public ExposedDictionary() { map = new Dictionary<TKey, TValue>(); }
         public ExposedDictionary(IEqualityComparer<TKey> comparer) { map = new Dictionary<TKey, TValue>(comparer); }
 
-        public int Count { get { return map.Count; } }
-        public TValue this[TKey key] { get { return map[key]; } set { map[key] = value; } }
         public bool TryGetValue(TKey key, out TValue value) { return map.TryGetValue(key, out value); }
         public void Add(TKey key, TValue value) { map.Add(key, value); }
-        public bool Remove(TKey key) { return map.Remove(key); }
-        public bool ContainsKey(TKey key) { return map.ContainsKey(key); }
         public void Clear() { map.Clear(); }
     }
 }

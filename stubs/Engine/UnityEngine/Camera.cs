@@ -4,8 +4,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         static readonly List<Camera> cams = new List<Camera>();
@@ -15,21 +13,12 @@ namespace UnityEngine
 
         public static Camera main => Live().FirstOrDefault(c => c.go.tag == "MainCamera") ?? Live().FirstOrDefault();
         public static Camera current => main;
-        public static Camera[] allCameras => Live().ToArray();
-        public static int allCamerasCount => Live().Count();
 
         public bool orthographic = true;
-        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-        public int cullingMask = -1;
-        public int eventMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public float orthographicSize = 5f, fieldOfView = 60f;
         public Rect rect = new Rect(0, 0, 1, 1);
-        public RenderTexture targetTexture;
-        public bool useOcclusionCulling = true;
         public int pixelWidth => (int)(Screen.width * rect.width);
         public int pixelHeight => (int)(Screen.height * rect.height);
-        public Rect pixelRect { get => new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight); set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         public float aspect { get => pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; set { } }
 
         float HalfH => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * 10f;
@@ -47,9 +36,6 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3((s.x - rect.x * Screen.width) / pixelWidth, (s.y - rect.y * Screen.height) / pixelHeight, s.z); }
         public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(ViewportToScreenPoint(v));
         public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth + rect.x * Screen.width, v.y * pixelHeight + rect.y * Screen.height, v.z);
-        public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3((s.x - rect.x * Screen.width) / pixelWidth, (s.y - rect.y * Screen.height) / pixelHeight, s.z);
         public Ray ScreenPointToRay(Vector3 s) { var o = ScreenToWorldPoint(new Vector3(s.x, s.y, 0f)); return new Ray(o, transform.rotation * Vector3.forward); }
-        public Ray ViewportPointToRay(Vector3 v) => ScreenPointToRay(ViewportToScreenPoint(v));
-        public void Render() { }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine scheduler and yield instructions (UnityEngine): Coroutine, YieldInstruction, WaitForSeconds, CustomYieldInstruction, WaitUntil/WaitWhile, AsyncOperation
+// Stand-in for Unity's coroutine scheduler and yield instructions (UnityEngine): Coroutine, YieldInstruction, WaitForSeconds(Realtime), CustomYieldInstruction, AsyncOperation
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,6 @@ namespace UnityEngine
         internal int waitFrame;
         internal double waitUntil = double.NegativeInfinity, waitUntilReal = double.NegativeInfinity;
         internal bool done;
-        internal string methodName;
         internal List<Coroutine> waiters;
         internal Coroutine(MonoBehaviour owner, IEnumerator root) { this.owner = owner; this.root = root; stack.Push(root); }
 
@@ -66,8 +65,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -82,8 +79,6 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { waitTime = time; until = Time.unscaledTimeAsDouble + time; }
         public override bool keepWaiting => Time.unscaledTimeAsDouble < until - 1e-6;
     }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; } public override bool keepWaiting => !p(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; } public override bool keepWaiting => p(); }
 
     public class AsyncOperation : YieldInstruction
     {
@@ -91,9 +86,6 @@ namespace UnityEngine
         internal float prog;
         internal Action onDone;
         public bool isDone => done;
-        public float progress => done ? 1f : prog;
-        public bool allowSceneActivation = true;
-        public int priority;
         public event Action<AsyncOperation> completed;
         internal void Complete() { prog = 1f; done = true; onDone?.Invoke(); completed?.Invoke(this); }
     }

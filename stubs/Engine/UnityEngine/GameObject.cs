@@ -6,7 +6,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public sealed class GameObject : Object
     {
@@ -28,19 +27,12 @@ namespace UnityEngine
             if (live) EngineLoop.roots.Add(this);
             foreach (var t in components) AddComponent(t);
         }
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var go = new GameObject(type.ToString());
-            go.AddComponent<BoxCollider>(); go.AddComponent<MeshRenderer>();
-            return go;
-        }
 
         public Transform transform => tr;
         public GameObject gameObject => this;
         public bool activeSelf => selfActive;
         public bool activeInHierarchy => selfActive && ((object)tr.parentT == null || tr.parentT.go.activeInHierarchy);
         public bool active { get => activeInHierarchy; set => SetActive(value); }
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -51,7 +43,6 @@ namespace UnityEngine
             if (value) { selfActive = true; EngineLoop.Activate(this); }
             else { EngineLoop.Deactivate(this); selfActive = false; }
         }
-        public void SetActiveRecursively(bool value) { foreach (var g in Descendants().ToList()) g.SetActive(value); }
 
         internal IEnumerable<GameObject> Descendants()
         {
@@ -64,9 +55,6 @@ namespace UnityEngine
         {
             if (type == typeof(Transform)) return tr;
             if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) { Debug.LogError("AddComponent: cannot add " + type); return null; }
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (rt != null && !rt.IsAbstract && (object)GetComponent(rt) == null) AddComponent(rt);
             var c = NewComponent(type);
             c.go = this;
             comps.Add(c);
@@ -85,22 +73,15 @@ namespace UnityEngine
             baseType.GetConstructor(ctorFlags, null, Type.EmptyTypes, null).Invoke(c, null);
             return (Component)c;
         }
-        public Component AddComponent(string className) => AddComponent(Views.FindType(className));
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) { foreach (var c in comps) if (Alive(c) && type.IsInstanceOfType(c)) return c; return null; }
         public Component GetComponent(string type) { var t = Views.FindType(type); return t == null ? null : GetComponent(t); }
         public T[] GetComponents<T>() => comps.Where(c => Alive(c) && c is T).Cast<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-        public Component[] GetComponents(Type type) => comps.Where(c => Alive(c) && type.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
-        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren(typeof(T), false).Cast<T>().ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             var res = new List<Component>();
@@ -115,7 +96,6 @@ namespace UnityEngine
         }
         public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
         public Component GetComponentInParent(Type type) => GetComponentsInParent(type, false).FirstOrDefault();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
         public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
         {
             var res = new List<Component>();
@@ -125,31 +105,11 @@ namespace UnityEngine
             return res.ToArray();
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool any = false;
-            foreach (var g in Descendants().ToList()) if (g.activeInHierarchy) any |= Messages.Send(g, methodName, parameter);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessageUpwards(string methodName) => SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessageUpwards(string methodName, object value) => SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = false;
-            for (var t = tr; (object)t != null; t = t.parentT) any |= Messages.Send(t.go, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
@@ -180,15 +140,6 @@ namespace UnityEngine
             foreach (var root in EngineLoop.roots.ToArray())
                 if (Alive(root)) foreach (var g in root.Descendants()) if (g.objName == name && g.activeInHierarchy) return g;
             return null;
-        }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var res = new List<GameObject>();
-            foreach (var root in EngineLoop.roots.ToArray())
-                if (Alive(root)) foreach (var g in root.Descendants()) if (g.tag == tag && g.activeInHierarchy) res.Add(g);
-            return res.ToArray();
         }
 
         internal void DestroyHierarchy()

@@ -15,16 +15,6 @@ namespace UnityEngine
         RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt, Menu = 319,
         Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
     }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
-    }
 
     public static class Input
     {
@@ -33,16 +23,6 @@ namespace UnityEngine
         static bool mouseHeld, mouseDown, mouseUp;
         public static GameObject hoverObject;
         public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled = true;
-        public static bool simulateMouseWithTouches = true;
-        public static Vector3 acceleration => Vector3.zero;
-        public static bool mousePresent => true;
-        public static bool touchSupported => false;
-        public static int touchCount => 0;
-        public static Touch[] touches => new Touch[0];
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-        public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static string inputString => "";
 
         public static void PressKey(KeyCode k) { pending.Add(k); }
         public static void SetMouse(Vector3 pos, bool isDown) { mousePosition = pos; pendingMouse = isDown; }
@@ -62,28 +42,6 @@ namespace UnityEngine
         internal static void ResetInput() { pending.Clear(); down.Clear(); up.Clear(); held.Clear(); pendingMouse = null; mouseHeld = mouseDown = mouseUp = false; hoverObject = null; mousePosition = Vector3.zero; }
 
         public static bool GetKeyDown(KeyCode k) => down.Contains(k) || (k == KeyCode.Mouse0 && mouseDown);
-        public static bool GetKeyDown(string name) => TryKey(name, out var k) && GetKeyDown(k);
-        public static bool GetKeyUp(KeyCode k) => up.Contains(k) || (k == KeyCode.Mouse0 && mouseUp);
-        public static bool GetKeyUp(string name) => TryKey(name, out var k) && GetKeyUp(k);
-        public static bool GetKey(KeyCode k) => down.Contains(k) || held.Contains(k) || (k == KeyCode.Mouse0 && mouseHeld);
-        public static bool GetKey(string name) => TryKey(name, out var k) && GetKey(k);
-        public static bool anyKeyDown => down.Count > 0 || mouseDown;
-        public static bool anyKey => down.Count > 0 || held.Count > 0 || mouseHeld;
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-        public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
-        public static bool GetButtonDown(string name) => false;
-        public static bool GetButton(string name) => false;
-        public static bool GetButtonUp(string name) => false;
-        public static float GetAxis(string name) => 0f;
-        public static float GetAxisRaw(string name) => 0f;
-        static bool TryKey(string name, out KeyCode k)
-        {
-            k = KeyCode.None;
-            if (string.IsNullOrEmpty(name)) return false;
-            switch (name.ToLowerInvariant()) { case "escape": k = KeyCode.Escape; return true; case "space": k = KeyCode.Space; return true; case "return": case "enter": k = KeyCode.Return; return true; case "backspace": k = KeyCode.Backspace; return true; }
-            if (name.Length == 1 && char.IsLetter(name[0])) { k = (KeyCode)char.ToLowerInvariant(name[0]); return true; }
-            return Enum.TryParse(name, true, out k);
-        }
     }
 }

@@ -71,22 +71,5 @@ namespace UnityEngine
             if (type == typeof(Material)) return new Material(Shader.Find("Standard")) { name = name };
             return null;
         }
-
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-        public static Object[] LoadAll(string path, Type type)
-        {
-            var dir = Path.Combine(RootPath, path);
-            if (!Directory.Exists(dir)) { var one = Load(path, type); return (object)one == null ? new Object[0] : new[] { one }; }
-            return Directory.GetFiles(dir).Select(f => Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/')).Distinct()
-                .Select(p => Load(p, type)).Where(o => (object)o != null).ToArray();
-        }
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type) { var r = new ResourceRequest { asset = Load(path, type) }; r.Complete(); return r; }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
-
-    public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
 }

@@ -281,7 +281,6 @@ namespace UnityEngine
         }
         static Type MemberType(MemberInfo m) => m is FieldInfo f ? f.FieldType : ((PropertyInfo)m).PropertyType;
         static void SetMember(object target, MemberInfo m, object value) { if (m is FieldInfo f) f.SetValue(target, value); else ((PropertyInfo)m).SetValue(target, value); }
-        static object GetMember(object target, MemberInfo m) => m is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)m).GetValue(target);
 
         static void AddOnClick(Ctx ctx, GameObject go, JsonElement clicks)
         {

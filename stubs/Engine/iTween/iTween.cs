@@ -41,14 +41,8 @@ public class iTween : MonoBehaviour
 
     public static void MoveTo(GameObject target, Vector3 position, float time) { MoveTo(target, Hash("position", position, "time", time)); }
     public static void MoveTo(GameObject target, Hashtable args) { Launch(target, args, "move", "to"); }
-    public static void MoveAdd(GameObject target, Vector3 amount, float time) { MoveAdd(target, Hash("amount", amount, "time", time)); }
     public static void MoveAdd(GameObject target, Hashtable args) { Launch(target, args, "move", "add"); }
-    public static void MoveBy(GameObject target, Vector3 amount, float time) { MoveBy(target, Hash("amount", amount, "time", time)); }
-    public static void MoveBy(GameObject target, Hashtable args) { Launch(target, args, "move", "by"); }
-    public static void ScaleTo(GameObject target, Vector3 scale, float time) { ScaleTo(target, Hash("scale", scale, "time", time)); }
     public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, args, "scale", "to"); }
-    public static void RotateTo(GameObject target, Vector3 rotation, float time) { RotateTo(target, Hash("rotation", rotation, "time", time)); }
-    public static void RotateTo(GameObject target, Hashtable args) { Launch(target, args, "rotate", "to"); }
 
     static void Launch(GameObject target, Hashtable args, string type, string method)
     {
@@ -69,10 +63,7 @@ public class iTween : MonoBehaviour
         t.isLocal = clean.Contains("islocal") && Convert.ToBoolean(clean["islocal"]);
     }
 
-    public static void Stop() { foreach (iTween t in FindObjectsOfType<iTween>()) Dispose(t); }
     public static void Stop(GameObject target) { Stop(target, null, false); }
-    public static void Stop(GameObject target, bool includechildren) { Stop(target, null, includechildren); }
-    public static void Stop(GameObject target, string type) { Stop(target, type, false); }
 
     public static void Stop(GameObject target, string type, bool includechildren)
     {
@@ -81,8 +72,6 @@ public class iTween : MonoBehaviour
         foreach (iTween t in list)
             if (t != null && (type == null || string.Equals(t.type, type, StringComparison.OrdinalIgnoreCase))) Dispose(t);
     }
-
-    public static int Count(GameObject target) { return target == null ? 0 : target.GetComponents<iTween>().Length; }
 
     static void Dispose(iTween t)
     {
