@@ -15,7 +15,6 @@ public class CarouselPopupDialog : Dialog
     {
         base.Show();
         PreferenceManager.getInstance().SetCarouselRewardDogID(CreateCarousel.dogId);
-        PreferenceManager.getInstance().SetCarouselRewardCount(CreateCarousel.rewardCount);
         carousel.Build();
         ShopBirdData dog = ShopDataManager.GetInstance().GetBirdById(CreateCarousel.dogId.ToString());
         cardNameLabel.text = dog.Title;

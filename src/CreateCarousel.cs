@@ -13,7 +13,6 @@ public class CreateCarousel : MonoBehaviour
 
     public GameObject itemPrefab;
     public UIGrid grid;
-    public int selectedIndex = -1;
 
     public void Build()
     {
@@ -21,16 +20,11 @@ public class CreateCarousel : MonoBehaviour
         {
             NGUITools.Destroy(grid.transform.GetChild(i).gameObject);
         }
-        selectedIndex = -1;
         List<CarouselCardData> cards = DataManager.GetInstanse().userData.configData.carouselDataList[geneId];
         for (int i = 0; i < cards.Count; i++)
         {
             GameObject item = NGUITools.AddChild(grid.gameObject, itemPrefab);
             item.name = "card_" + cards[i].dogId;
-            if (cards[i].dogId == dogId)
-            {
-                selectedIndex = i;
-            }
         }
         grid.Reposition();
     }

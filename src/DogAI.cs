@@ -84,11 +84,6 @@ public class DogAI : MonoBehaviour
 
     public GlobalAction[] curAnimAction { get { return animActions; } }
 
-    public bool HasGlobalAction()
-    {
-        return curGlobalAction != null;
-    }
-
     // An action that ends itself away from its owner leaves its place on the dog.
     void OnDisable()
     {
@@ -182,10 +177,10 @@ public class DogAI : MonoBehaviour
         action.StartAction();
     }
 
-    // Walks to target under parent (the running global action when null); onCantMove runs when no path leads there.
+    // Walks to target under the running global action (every caller passes a null parent); onCantMove runs when no path leads there.
     public void ForceWalk(Vector3 target, GlobalAction parent, System.Action onCantMove)
     {
-        Walk(target, parent, null, onCantMove);
+        Walk(target, onCantMove);
     }
 
     // Puts the dog at startPosition facing startRotation, then walks it to target.
@@ -193,25 +188,12 @@ public class DogAI : MonoBehaviour
     {
         agent.Warp(startPosition);
         transform.rotation = startRotation;
-        Walk(target, parent, onArrive, onCantMove);
+        Walk(target, onCantMove);
     }
 
-    private void Walk(Vector3 target, GlobalAction parent, System.Action onArrive, System.Action onCantMove)
+    private void Walk(Vector3 target, System.Action onCantMove)
     {
-        MoveAction move = new MoveAction(this, GameScene.instance, target, onArrive, onCantMove);
-        if (parent != null && parent != curGlobalAction)
-        {
-            if (parent.subAction != null)
-            {
-                parent.subAction.ActionComplete(true, false);
-            }
-            parent.subAction = move;
-            move.parentAction = parent;
-            animActions[move.layerIndex] = move;
-            move.InitAction(null);
-            move.StartAction();
-            return;
-        }
+        MoveAction move = new MoveAction(this, GameScene.instance, target, onCantMove);
         PlayAction(move, null);
     }
 

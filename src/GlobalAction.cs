@@ -12,7 +12,6 @@ public class GlobalAction
     public int layerIndex;
     public GlobalAction subAction;
     public GlobalAction parentAction;
-    public ActionParameters actionParameters;
     public bool isRunning;
 
     public GlobalAction(DogAI dog, GameScene scene, string name, int layer)
@@ -25,7 +24,6 @@ public class GlobalAction
 
     public virtual void InitAction(ActionParameters paramsForIniting)
     {
-        actionParameters = paramsForIniting;
     }
 
     public virtual void StartAction()

@@ -9,15 +9,13 @@ public class MoveAction : GlobalAction
     public static readonly string walkAnimName = "Walk";
 
     public Vector3 target;
-    private Action onArrive;
     private Action onCantMove;
     private bool destinationSet;
 
-    public MoveAction(DogAI dog, GameScene scene, Vector3 target, Action onArrive, Action onCantMove)
+    public MoveAction(DogAI dog, GameScene scene, Vector3 target, Action onCantMove)
         : base(dog, scene, walkAnimName, dog.locomotion.body_layer)
     {
         this.target = target;
-        this.onArrive = onArrive;
         this.onCantMove = onCantMove;
     }
 
@@ -69,13 +67,5 @@ public class MoveAction : GlobalAction
             dog.agent.ResetPath();
         }
         base.ActionComplete(stopAction, actionDone);
-    }
-
-    protected override void ActionCompleteDefaultEnd()
-    {
-        if (onArrive != null)
-        {
-            onArrive();
-        }
     }
 }

@@ -15,8 +15,8 @@ public class ParticlesManager
         return instance;
     }
 
-    // Loads Resources/Prefabs/Particles/<type>, places a copy at position (under the NGUI "Anchor" when isUI) and
-    // destroys it after lifeTime seconds when autoDestroy is set.
+    // Loads Resources/Prefabs/Particles/<type>, places a copy at position and destroys it after a second (the one caller
+    // passes isUI false, autoDestroy true and lifeTime 0).
     public GameObject Create(string type, Vector3 position, bool isUI, bool autoDestroy, float lifeTime)
     {
         GameObject prefab = (GameObject)Resources.Load("Prefabs/Particles/" + type);
@@ -26,17 +26,9 @@ public class ParticlesManager
             return null;
         }
         GameObject particles = (GameObject)Object.Instantiate(prefab);
-        GameObject anchor = GameObject.Find("Anchor");
-        if (isUI && anchor != null)
-        {
-            particles.transform.parent = anchor.transform;
-        }
         particles.transform.position = position;
         particles.SetActive(true);
-        if (autoDestroy)
-        {
-            Object.Destroy(particles, lifeTime > 0 ? lifeTime : 1f);
-        }
+        Object.Destroy(particles, 1f);
         return particles;
     }
 }

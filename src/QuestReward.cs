@@ -11,11 +11,9 @@ public class QuestReward : MonoBehaviour
 
     public UISprite rewardImage;
     public UILabel rewardCount;
-    public RewardData rewardData;
 
     public void Init(RewardData data)
     {
-        rewardData = data;
         string sprite;
         rewardImage.spriteName = SPRITES.TryGetValue(data.type, out sprite) ? sprite : data.type;
         rewardCount.text = data.valueObject.count.ToString();

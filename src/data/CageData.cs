@@ -15,8 +15,6 @@ namespace data
         public IList<ItemData> items = new List<ItemData>();
         public IList<BirdData> birdDataList { get { return birds; } }
 
-        public CageData() { }
-
         public CageData(IDictionary map)
         {
             userCageId = map["userCageId"].ToString();

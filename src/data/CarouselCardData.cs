@@ -9,8 +9,6 @@ namespace data
         public int dogId;
         public int rarity;
 
-        public CarouselCardData() { }
-
         public CarouselCardData(IDictionary map)
         {
             dogId = Convert.ToInt32(map["dogId"]);

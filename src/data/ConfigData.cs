@@ -48,8 +48,6 @@ namespace data
         public int goalSkipFeather;
         public int elixirUnlockLevel;
 
-        public ConfigData() { }
-
         public ConfigData(IDictionary map)
         {
             foreach (object value in (IList)map["leveling"])

@@ -16,8 +16,6 @@ namespace data
         public string upgradeCurrency;
         public int upgradeTime;
 
-        public FoodContractData() { }
-
         public FoodContractData(IDictionary map)
         {
             id = Int32.Parse(map["id"].ToString());

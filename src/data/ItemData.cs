@@ -31,8 +31,6 @@ namespace data
         public bool isTypeBed { get { return type == "bed"; } }
         public bool isTypeSofa { get { return type == "sofa"; } }
 
-        public ItemData() { }
-
         public ItemData(ShopItemData shopItemData)
         {
             itemId = shopItemData.ItemId;

@@ -22,8 +22,6 @@ namespace data
             public int count = 1;
         }
 
-        public RouletteData() { }
-
         public RouletteData(IDictionary map)
         {
             name = map["name"].ToString();

@@ -33,8 +33,6 @@ namespace data
         public ClanData clanData;
         public IList<ClanLevelData> clanLevelDataList = new List<ClanLevelData>();
 
-        public UserData() { }
-
         public bool CheckIfPetIsUnlocked(string birdId)
         {
             return userUnlockedPetIds.Contains(birdId);

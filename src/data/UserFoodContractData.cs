@@ -11,8 +11,6 @@ namespace data
         public int foodProduceRemainingTime;
         public int upgradeRemainingTime;
 
-        public UserFoodContractData() { }
-
         public UserFoodContractData(IDictionary map)
         {
             contractId = Int32.Parse(map["contractId"].ToString());

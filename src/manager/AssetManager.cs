@@ -47,13 +47,13 @@ namespace manager
 
         public void Download(string url, string path, bool forceDownload, DownloadCompleted downloadCompleted = null)
         {
-            GameScene.instance.StartCoroutine(DownloadFile(url.Replace(" ", "%20"), path, forceDownload, downloadCompleted));
+            GameScene.instance.StartCoroutine(DownloadFile(url.Replace(" ", "%20"), path, downloadCompleted));
         }
 
-        private IEnumerator DownloadFile(string url, string path, bool forceDownload, DownloadCompleted downloadCompleted)
+        private IEnumerator DownloadFile(string url, string path, DownloadCompleted downloadCompleted)
         {
             string filePath = path + "/" + url.Substring(url.LastIndexOf('/') + 1);
-            if (forceDownload || !File.Exists(filePath))
+            if (!File.Exists(filePath))
             {
                 WWW www = new WWW(url);
                 yield return www;

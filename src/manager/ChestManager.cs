@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using data;
 
@@ -12,8 +11,6 @@ namespace manager
         public static bool SEND_GET_CHESTS_REQUEST = true;
 
         private static ChestManager instance;
-
-        public List<ChestData> chests = new List<ChestData>();
 
         private ChestManager() { }
 
@@ -53,7 +50,7 @@ namespace manager
             }
         }
 
-        // Asks the server which chests the shop offers the player now.
+        // Asks the server for the chests the shop offers the player now.
         public void GetChests()
         {
             HttpClientManager.RequestObject requestObject = new HttpClientManager.RequestObject();
@@ -61,14 +58,6 @@ namespace manager
             {
                 GameScene.instance.RunOnMainThread(delegate
                 {
-                    List<ChestData> list = new List<ChestData>();
-                    foreach (object id in (IList)((IDictionary)response)["chests"])
-                    {
-                        ChestData chestData = GetChestDataById(System.Convert.ToInt32(id));
-                        if (chestData != null)
-                            list.Add(chestData);
-                    }
-                    chests = list;
                     SEND_GET_CHESTS_REQUEST = false;
                 });
             };

@@ -63,10 +63,10 @@ namespace manager
                 util.Util.PunchScaleGO(GameScene.instance.goalsBtn);
         }
 
+        // Every caller passes update true.
         public IList<GoalData> GetCurrentGoals(bool update)
         {
-            if (update)
-                UpdateCurrentGoals();
+            UpdateCurrentGoals();
             return currentGoals;
         }
 

@@ -142,9 +142,7 @@ namespace manager
                 .Append("&birds=").Append(Util.UrlEncode(Json.Serialize(birds)))
                 .Append("&items=").Append(Util.UrlEncode(Json.Serialize(items)))
                 .Append("&cards=").Append(Util.UrlEncode(Json.Serialize(CardsJson(userData))));
-            requestObject.command = SYNC_CAGE;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, sb.ToString());
+            SendPost(requestObject, SYNC_CAGE, sb.ToString());
         }
 
         public static readonly string GET_QUESTS = "get_quests";
@@ -159,16 +157,12 @@ namespace manager
 
         public void StartQuest(string type, int questId, int successProcent, string dogsJson, RequestObject requestObject)
         {
-            requestObject.command = START_QUEST;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&type=" + type + "&quest_id=" + questId + "&success_procent=" + successProcent + "&dogs=" + Util.UrlEncode(dogsJson));
+            SendPost(requestObject, START_QUEST, "&type=" + type + "&quest_id=" + questId + "&success_procent=" + successProcent + "&dogs=" + Util.UrlEncode(dogsJson));
         }
 
         public void ClaimQuest(string type, int questId, RequestObject requestObject)
         {
-            requestObject.command = CLAIM_QUEST;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&type=" + type + "&quest_id=" + questId);
+            SendPost(requestObject, CLAIM_QUEST, "&type=" + type + "&quest_id=" + questId);
         }
 
         public static readonly string GET_TUTORIAL = "get_tutorial";
@@ -185,9 +179,7 @@ namespace manager
         // command: ORDER_FOOD, CLAIM_FOOD or UPGRADE_OVEN; the timers are the client's counts when the player acted.
         public void FoodContractAction(string command, UserFoodContractData contract, RequestObject requestObject)
         {
-            requestObject.command = command;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&contract_id=" + contract.contractId
+            SendPost(requestObject, command, "&contract_id=" + contract.contractId
                 + "&food_produce_remaining_time=" + contract.foodProduceRemainingTime
                 + "&upgrade_remaining_time=" + contract.upgradeRemainingTime);
         }
@@ -219,25 +211,19 @@ namespace manager
 
         public void BreedBirds(string userBirdId1, string userBirdId2, string name, string gender, int youngNumber, RequestObject requestObject)
         {
-            requestObject.command = BREED_BIRDS;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&user_bird_id_1=" + userBirdId1 + "&user_bird_id_2=" + userBirdId2 + "&name=" + Util.UrlEncode(name)
+            SendPost(requestObject, BREED_BIRDS, "&user_bird_id_1=" + userBirdId1 + "&user_bird_id_2=" + userBirdId2 + "&name=" + Util.UrlEncode(name)
                 + "&gender=" + gender + "&young_number=" + youngNumber);
         }
 
         public void ClaimBreed(string userBirdId1, string userBirdId2, int crossType, bool gotShephard, string userItemId, RequestObject requestObject)
         {
-            requestObject.command = CLAIM_BREED;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&user_bird_id_1=" + userBirdId1 + "&user_bird_id_2=" + userBirdId2 + "&cross_type=" + crossType
+            SendPost(requestObject, CLAIM_BREED, "&user_bird_id_1=" + userBirdId1 + "&user_bird_id_2=" + userBirdId2 + "&cross_type=" + crossType
                 + "&got_shephard=" + (gotShephard ? "true" : "false") + "&user_item_id=" + userItemId);
         }
 
         public void ClaimBusket(string userBirdId, RequestObject requestObject)
         {
-            requestObject.command = CLAIM_BUSKET;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&user_bird_id=" + userBirdId);
+            SendPost(requestObject, CLAIM_BUSKET, "&user_bird_id=" + userBirdId);
         }
 
         public static readonly string BUY_BIRD = "buy_bird";
@@ -247,18 +233,14 @@ namespace manager
         // age BirdData.egg puts the new dog in the nest's basket of userCageId, any other age in the inventory.
         public void BuyBirdAsync(string userId, string birdId, string name, int sex, int age, int behaviour, string size, string animQuality, int foundByUser, int count, string userCageId, RequestObject requestObject)
         {
-            requestObject.command = BUY_BIRD;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&bird_id=" + birdId + "&name=" + Util.UrlEncode(name) + "&sex=" + sex + "&age=" + age
+            SendPost(requestObject, BUY_BIRD, "&bird_id=" + birdId + "&name=" + Util.UrlEncode(name) + "&sex=" + sex + "&age=" + age
                 + "&behaviour=" + behaviour + "&size=" + size + "&anim_quality=" + animQuality + "&found_by_user=" + foundByUser
                 + "&count=" + count + "&user_cage_id=" + userCageId);
         }
 
         public void BuyItem(string itemId, string placement, bool toInventory, string size, int count, RequestObject requestObject)
         {
-            requestObject.command = BUY_ITEM;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&item_id=" + itemId + "&placement=" + Util.UrlEncode(placement) + "&to_inventory=" + (toInventory ? 1 : 0)
+            SendPost(requestObject, BUY_ITEM, "&item_id=" + itemId + "&placement=" + Util.UrlEncode(placement) + "&to_inventory=" + (toInventory ? 1 : 0)
                 + "&size=" + size + "&count=" + count);
         }
 
@@ -276,16 +258,12 @@ namespace manager
         // ADD_NEIGHBOR or ACCEPT_FRIEND_REQUEST: the answer's "neighbor" is the new FriendData.
         public void AddNeighbor(string friendId, RequestObject requestObject, string command = null)
         {
-            requestObject.command = command ?? ADD_NEIGHBOR;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&friend_id=" + friendId);
+            SendPost(requestObject, command ?? ADD_NEIGHBOR, "&friend_id=" + friendId);
         }
 
         public void RemoveFriendRequest(string friendId, string state, RequestObject requestObject)
         {
-            requestObject.command = REMOVE_FRIEND_REQUEST;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&friend_id=" + friendId + "&state=" + state);
+            SendPost(requestObject, REMOVE_FRIEND_REQUEST, "&friend_id=" + friendId + "&state=" + state);
         }
 
         public void GetChat(RequestObject requestObject)
@@ -300,33 +278,25 @@ namespace manager
 
         public void BuyCage(int cageId, RequestObject requestObject)
         {
-            requestObject.command = BUY_CAGE;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&cage_id=" + cageId);
+            SendPost(requestObject, BUY_CAGE, "&cage_id=" + cageId);
         }
 
         public void SetDefaultCage(string userCageId, RequestObject requestObject)
         {
-            requestObject.command = SET_DEFAULT_CAGE;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&user_cage_id=" + userCageId);
+            SendPost(requestObject, SET_DEFAULT_CAGE, "&user_cage_id=" + userCageId);
         }
 
         // what: "&user_bird_id=ID" or "&user_item_id=ID"
         public void MoveToCage(string userCageId, string what, RequestObject requestObject)
         {
-            requestObject.command = MOVE_TO_CAGE;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&user_cage_id=" + userCageId + what);
+            SendPost(requestObject, MOVE_TO_CAGE, "&user_cage_id=" + userCageId + what);
         }
 
         public static readonly string SET_OFFER_END_DATE = "set_offer_end_date";
 
         public void SetOfferEndDate(string userOfferId, RequestObject requestObject)
         {
-            requestObject.command = SET_OFFER_END_DATE;
-            requestObject.requestMethod = "POST";
-            SendRequestAsync(requestObject, "&user_offer_id=" + userOfferId);
+            SendPost(requestObject, SET_OFFER_END_DATE, "&user_offer_id=" + userOfferId);
         }
 
         public void SendLog(Exception e)
@@ -338,6 +308,13 @@ namespace manager
             requestObject.requestParams = "user_id=" + userId + "&message=" + Util.UrlEncode(e.Message)
                 + "&stack=" + Util.UrlEncode(e.StackTrace ?? string.Empty) + "&v=" + UtilConstants.APP_VERSION;
             requestRunnable.addRequest(requestObject);
+        }
+
+        private void SendPost(RequestObject requestObject, string command, string requestParams)
+        {
+            requestObject.command = command;
+            requestObject.requestMethod = "POST";
+            SendRequestAsync(requestObject, requestParams);
         }
 
         private void SendRequestAsync(RequestObject requestObject, string requestParams = null)

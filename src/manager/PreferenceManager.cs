@@ -116,12 +116,6 @@ namespace manager
             return PlayerPrefs.GetInt(TUTORIAL_FIRST_QUEST_FAIL, 0) == 1;
         }
 
-        public void SetTutorialFirstQuestFail(bool failed)
-        {
-            PlayerPrefs.SetInt(TUTORIAL_FIRST_QUEST_FAIL, failed ? 1 : 0);
-            PlayerPrefs.Save();
-        }
-
         public bool IsTutorialFirstBreed()
         {
             return PlayerPrefs.GetInt(TUTORIAL_FIRST_BREED, 0) == 1;
@@ -198,17 +192,6 @@ namespace manager
         public void ClearCarouselRewardDogID()
         {
             PlayerPrefs.DeleteKey(CAROUSEL_REWARD_DOG_ID);
-            PlayerPrefs.Save();
-        }
-
-        public int GetCarouselRewardCount()
-        {
-            return PlayerPrefs.GetInt(CAROUSEL_REWARD_COUNT, 1);
-        }
-
-        public void SetCarouselRewardCount(int count)
-        {
-            PlayerPrefs.SetInt(CAROUSEL_REWARD_COUNT, count);
             PlayerPrefs.Save();
         }
 

@@ -16,18 +16,15 @@ namespace util
             toast.GetComponent<ToastLabel>().Init(null, text, color, time);
         }
 
-        // shop: a "+amount" toast ("-amount" when spend) at fromObject (null: the screen centre); with flyIcon a coin or diamond
-        // starts offsetY pixels above it and flies to its HUD counter, where the toast's OnActionCompleted refreshes the HUD.
+        // shop: a "+amount" toast at the screen centre (every caller gains, from no object, with a flying icon); a coin or
+        // diamond starts offsetY pixels above it and flies to its HUD counter, where the toast's OnActionCompleted refreshes the HUD.
         public static void AnimateMoney(int amount, bool spend, Transform fromObject, bool flyIcon, int offsetY, bool punch, CoinPrefab.Type type)
         {
             ToastLabel toast = NGUITools.AddChild(GameScene.instance.anchor, (GameObject)Resources.Load(TOAST_PREFAB)).GetComponent<ToastLabel>();
-            toast.Init(fromObject, (spend ? "-" : "+") + amount, Color.white, 0f);
-            if (flyIcon)
-            {
-                CoinPrefab coin = NGUITools.AddChild(GameScene.instance.anchor, (GameObject)Resources.Load(CoinPrefab.PREFAB)).GetComponent<CoinPrefab>();
-                coin.transform.localPosition = toast.transform.localPosition + new Vector3(0, offsetY, 0);
-                coin.Fly(type, toast, punch);
-            }
+            toast.Init(null, "+" + amount, Color.white, 0f);
+            CoinPrefab coin = NGUITools.AddChild(GameScene.instance.anchor, (GameObject)Resources.Load(CoinPrefab.PREFAB)).GetComponent<CoinPrefab>();
+            coin.transform.localPosition = toast.transform.localPosition + new Vector3(0, offsetY, 0);
+            coin.Fly(type, toast, punch);
         }
 
         public static string getBundleKey(string type, string bundleName)
@@ -46,20 +43,16 @@ namespace util
             return time.Minutes.ToString("00") + ":" + time.Seconds.ToString("00");
         }
 
-        // rooms: a paw flies from position (UI world space) to the HUD's dog count (from the count when reverse);
-        // punch: the count pulses.
+        // rooms: a paw flies from position (UI world space) to the HUD's dog count, and the count pulses (the one caller
+        // passes reverse false and punch true).
         public static void AnimatePawImageToBirdCount(GameScene gameScene, bool reverse, Vector2 position, bool punch)
         {
             UISprite paw = NGUITools.AddChild<UISprite>(gameScene.anchor);
             paw.spriteName = "paw";
-            Vector3 count = gameScene.birdCountLabel.transform.position;
-            paw.transform.position = reverse ? count : (Vector3)position;
-            iTween.MoveTo(paw.gameObject, reverse ? (Vector3)position : count, 0.5f);
+            paw.transform.position = position;
+            iTween.MoveTo(paw.gameObject, gameScene.birdCountLabel.transform.position, 0.5f);
             UnityEngine.Object.Destroy(paw.gameObject, 0.5f);
-            if (punch)
-            {
-                PunchScaleGO(gameScene.birdCountLabel.gameObject);
-            }
+            PunchScaleGO(gameScene.birdCountLabel.gameObject);
         }
 
         public static void PunchScaleGO(GameObject go)
@@ -156,9 +149,9 @@ namespace util
             return InputController.GetInstance().uiCamera.ScreenToWorldPoint(screen);
         }
 
-        public static int OptInt(IDictionary json, string key, int fallback = 0)
+        public static int OptInt(IDictionary json, string key)
         {
-            return json.Contains(key) && json[key] != null ? Convert.ToInt32(json[key]) : fallback;
+            return json.Contains(key) && json[key] != null ? Convert.ToInt32(json[key]) : 0;
         }
 
         // A random NavMesh point in the room (or in the named object's collider when areaName is given).

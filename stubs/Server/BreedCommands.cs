@@ -68,9 +68,7 @@ namespace Server
                 b["breedEnd"] = end;
             }
             nest["breedingBirdIds"] = new JsonArray(id1, id2);
-            nest["youngName"] = Str(p, "name", "");
-            nest["youngGender"] = Int(p, "gender");
-            return new JsonObject { ["success"] = true, ["breedTime"] = breedTime, ["user_parrot_ids"] = new JsonArray(id1, id2) };
+            return new JsonObject { ["success"] = true, ["user_parrot_ids"] = new JsonArray(id1, id2) };
         }
 
         JsonNode ClaimBreed(Dictionary<string, string> p)
@@ -88,17 +86,14 @@ namespace Server
                 b["breedRestTime"] = Get(b, "breedRestPeriod");
             }
             nest.Remove("breedingBirdIds");
-            nest.Remove("youngName");
-            nest.Remove("youngGender");
             int usage = Get(nest, "currentUsageCount");
             int coolDown = NestCoolDown(nest["itemId"].ToString(), usage);
             nest["currentUsageCount"] = usage + 1;
             nest["remainingCoolDownTime"] = coolDown;
             nest["coolDownEnd"] = Now + coolDown;
 
-            var answer = new JsonObject { ["success"] = true, ["remainingCoolDownTime"] = coolDown };
+            var answer = new JsonObject { ["success"] = true };
             int crossType = Int(p, "cross_type");
-            user["crossTypeBreedNumber"] = crossType;
             answer["cross_type_breed_number"] = crossType;
             bool gotBefore = Str(p, "got_shephard") == "true" || user["gotShephardFromCrossBreed"]?.GetValue<bool>() == true;
             if (crossType >= 3 && !gotBefore)
@@ -127,7 +122,7 @@ namespace Server
             b["age"] = AgeTeen;
             b["ageChangeTimeSeconds"] = Get(b, "teenPeriod");
             b["ageChangeEnd"] = Now + Get(b, "teenPeriod");
-            return new JsonObject { ["success"] = true, ["bird"] = b.DeepClone() };
+            return new JsonObject { ["success"] = true };
         }
     }
 }

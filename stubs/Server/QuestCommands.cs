@@ -121,7 +121,7 @@ namespace Server
                 ["successProcent"] = Math.Clamp(Int(p, "success_procent"), 0, 100),
                 ["dogs"] = dogs.DeepClone(),
             };
-            return new JsonObject { ["success"] = true, ["coin"] = Get(user, "coin"), ["TimeRemaining"] = duration };
+            return new JsonObject { ["success"] = true, ["coin"] = Get(user, "coin") };
         }
 
         // Success (rolled with the chance stored at the start) moves the player to the next quest; a failure leaves the

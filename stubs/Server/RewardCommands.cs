@@ -18,7 +18,7 @@ namespace Server
         {
             commands["buy_bird"] = BuyBird;
             commands["buy_item"] = BuyItem;
-            commands["get_chests"] = GetChests;
+            commands["get_chests"] = p => new JsonObject(); // the client only waits for the answer
         }
 
         static JsonObject Inventory(JsonObject user)
@@ -39,7 +39,7 @@ namespace Server
             int age = Int(p, "age", 1);
             var bird = new JsonObject
             {
-                ["userBirdId"] = NextId(""),
+                ["userBirdId"] = NextId(),
                 ["birdId"] = int.Parse(birdId),
                 ["name"] = Need(p, "name"),
                 ["gender"] = Int(p, "sex") == 0 ? GenderFemale : GenderMale,
@@ -75,7 +75,7 @@ namespace Server
             return new JsonObject { ["parrot"] = bird.DeepClone() };
         }
 
-        // to_inventory=1 puts the item in the inventory, otherwise in the player's current room at the placement
+        // The item goes to the inventory (the client always sends to_inventory=1) with the placement's values
         // ("x:0,y:0,z:0,onOff:false,rotateY:0,wallIndex:1").
         JsonNode BuyItem(Dictionary<string, string> p)
         {
@@ -88,7 +88,7 @@ namespace Server
             float F(string k) => place.TryGetValue(k, out var v) ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : 0f;
             var item = new JsonObject
             {
-                ["userItemId"] = NextId(""),
+                ["userItemId"] = NextId(),
                 ["itemId"] = itemId,
                 ["name"] = shopItem["Name"].DeepClone(),
                 ["type"] = shopItem["Type"].DeepClone(),
@@ -101,25 +101,8 @@ namespace Server
                 ["onOff"] = place.TryGetValue("onOff", out var on) && on == "true",
                 ["currentUsageCount"] = 0, ["remainingCoolDownTime"] = 0,
             };
-            if (Str(p, "to_inventory") == "1")
-                Inventory(user)["items"].AsArray().Add(item);
-            else
-                Cages(user)[Get(user, "curCage")]["items"].AsArray().Add(item);
+            Inventory(user)["items"].AsArray().Add(item);
             return new JsonObject { ["item"] = item.DeepClone() };
-        }
-
-        // The shop offers every chest of the catalogue whose cards include a dog the player has not unlocked, and every
-        // chest without cards.
-        JsonNode GetChests(Dictionary<string, string> p)
-        {
-            var unlocked = (UserOf(p)["userUnlockedPetIds"]?.AsArray() ?? new JsonArray()).Select(x => x.ToString()).ToHashSet();
-            var ids = new JsonArray();
-            foreach (var chest in Catalogue["chests"].AsArray())
-            {
-                var cards = chest["rewardList"].AsArray().Where(r => (string)r["type"] == "card").Select(r => r["valueObject"]["id"].ToString()).ToList();
-                if (cards.Count == 0 || cards.Any(c => !unlocked.Contains(c))) ids.Add((int)chest["id"]);
-            }
-            return new JsonObject { ["chests"] = ids };
         }
     }
 }

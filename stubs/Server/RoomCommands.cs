@@ -26,7 +26,7 @@ namespace Server
             Add(user, "coin", -Get(slot, "price"));
             var cage = new JsonObject
             {
-                ["userCageId"] = NextId(""), ["cageId"] = cageId, ["index"] = cages.Count, ["level"] = 1,
+                ["userCageId"] = NextId(), ["cageId"] = cageId, ["index"] = cages.Count, ["level"] = 1,
                 ["name"] = "Room " + cageId, ["birds"] = new JsonArray(), ["items"] = new JsonArray(),
             };
             cages.Add(cage);

@@ -75,11 +75,11 @@ namespace Server
 
         void Add(JsonObject o, string key, int delta) => o[key] = Get(o, key) + delta;
 
-        string NextId(string prefix)
+        string NextId()
         {
             int n = Get(Data, "nextId");
             Data["nextId"] = n + 1;
-            return prefix + n;
+            return n.ToString();
         }
 
         static JsonObject CageById(JsonObject user, string userCageId) =>

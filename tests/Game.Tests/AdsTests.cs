@@ -256,6 +256,7 @@ public class AdsTests
         using (var game = new GameFixture(false))
         {
             HttpClientManager.getInstance().userId = "1";
+            int feathers = (int)game.SeedUser["feather"];
             var answers = new List<IDictionary>();
             var request = new APIManager.RequestObject();
             request.onSuccess += json => { lock (answers) answers.Add((IDictionary)json); };
@@ -271,7 +272,6 @@ public class AdsTests
             Assert.Equal("&ad_id=1&reward_type=feather&reward_value=3&anim_quality=" + Global.animQualityString
                 + "&position=icon&size=" + Global.sizeString, request.requestParams);
 
-            int feathers = (int)game.SeedUser["feather"];
             Assert.True(game.RunUntil(() => { lock (answers) return answers.Count == 1; }));
             Assert.Equal(feathers + 3, System.Convert.ToInt32(answers[0]["feather"]));
 
