@@ -98,7 +98,7 @@ public abstract class UITweener : MonoBehaviour
         OnUpdate(val, isFinished);
     }
 
-    static float Bounce(float t)
+    internal static float Bounce(float t)
     {
         if (t < 1f / 2.75f) return 7.5625f * t * t;
         if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }

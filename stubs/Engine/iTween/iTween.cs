@@ -221,12 +221,5 @@ public class iTween : MonoBehaviour
     static float Out(float t, int p) { return 1f - Mathf.Pow(1f - t, p); }
     static float InOut(float t, int p) { return t < 0.5f ? Mathf.Pow(2f * t, p) / 2f : 1f - Mathf.Pow(2f - 2f * t, p) / 2f; }
 
-    static float Bounce(float t)
-    {
-        if (t < 1f / 2.75f) return 7.5625f * t * t;
-        if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-        if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-        t -= 2.625f / 2.75f;
-        return 7.5625f * t * t + 0.984375f;
-    }
+    static float Bounce(float t) { return UITweener.Bounce(t); }
 }
