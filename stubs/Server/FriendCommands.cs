@@ -1,4 +1,4 @@
-// Stand-in for the game server's neighbour commands (see protocol.md "Friends"): neighbours, neighbour requests and the clan chat.
+// Stand-in for the game server's neighbour commands: neighbours, neighbour requests and the clan chat.
 // A user's "friends" holds the neighbours' ids; the client's friendsDataList is the player's own entry followed by them.
 using System.Text.Json.Nodes;
 

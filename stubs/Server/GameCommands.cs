@@ -1,4 +1,4 @@
-// Stand-in for the game server's commands (api.php?t=COMMAND, see /tmp/team/protocol.md): each reads its parameters,
+// Stand-in for the game server's commands (api.php?t=COMMAND): each reads its parameters,
 // changes the state and answers with the fields the client reads. Other areas add theirs as `commands["t"] = Method;`.
 using System.Text.Json.Nodes;
 

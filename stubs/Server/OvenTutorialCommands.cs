@@ -1,6 +1,6 @@
 // Stand-in for the game server's tutorial and oven commands: get_tutorial answers the tutorial steps (content in the
 // seed's "tutorial"); order_food, claim_food and upgrade_oven apply the oven's rules to the player's food contract
-// (user "userFoodContract") against the config's "foodContracts". See /tmp/team/protocol.md.
+// (user "userFoodContract") against the config's "foodContracts".
 using System.Text.Json.Nodes;
 
 namespace Server

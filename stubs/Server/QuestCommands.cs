@@ -1,6 +1,6 @@
 // Stand-in for the game server's quest commands: the story chapters and the daily set (content in the seed's "quests"),
 // the player's place in them and the running quests (user "quests"); start, claim (the outcome rolled with the chance
-// stored at the start), and the quests block that get_user also carries. See /tmp/team/protocol.md.
+// stored at the start), and the quests block that get_user also carries.
 using System.Text.Json.Nodes;
 
 namespace Server

@@ -1,6 +1,6 @@
 // Stand-in for the game server's reward commands: a new dog (buy_bird) or item (buy_item) from the shop catalogue
 // (src/Resources/Data/shop.json, copied beside the server as data/shop.json), and the chests the shop offers (get_chests).
-// Balances are not charged here: the client changes them and sends them with sync_cage. See /tmp/team/protocol.md.
+// Balances are not charged here: the client changes them and sends them with sync_cage.
 using System.Text.Json.Nodes;
 
 namespace Server

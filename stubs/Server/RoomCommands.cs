@@ -1,4 +1,4 @@
-// Stand-in for the game server's rooms commands (protocol.md "Rooms"): buying the next room slot, the default room
+// Stand-in for the game server's rooms commands: buying the next room slot, the default room
 // (the one get_user opens), moving a dog, egg or item into another of the player's rooms.
 using System.Text.Json.Nodes;
 

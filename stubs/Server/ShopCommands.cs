@@ -1,4 +1,4 @@
-// Stand-in for the game server's shop command (protocol.md "Shop"): the player's special offer ends once bought.
+// Stand-in for the game server's shop command: the player's special offer ends once bought.
 using System.Text.Json.Nodes;
 
 namespace Server
