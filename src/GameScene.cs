@@ -180,7 +180,7 @@ public partial class GameScene : MonoBehaviour
             userData.cageData = cage;
             foreach (BirdData bird in cage.birds)
             {
-                AddBirdByDataWithResourceDownload(bird, null, false);
+                LoadBird(bird, null);
             }
             foreach (ItemData item in cage.items)
             {
@@ -210,12 +210,16 @@ public partial class GameScene : MonoBehaviour
         }
     }
 
-    public void AddBirdByDataWithResourceDownload(BirdData birdData, Action<BirdData> onComplete, bool addToList = true)
+    // The bird joins the room's list whatever the third argument: Nest's basket claim passes false and then removes the
+    // basket copy by id, leaving the newly added teen.
+    public void AddBirdByDataWithResourceDownload(BirdData birdData, Action<BirdData> onComplete, bool flag = true)
     {
-        if (addToList)
-        {
-            DataManager.GetInstanse().GetUserCurCage().birds.Add(birdData);
-        }
+        DataManager.GetInstanse().GetUserCurCage().birds.Add(birdData);
+        LoadBird(birdData, onComplete);
+    }
+
+    private void LoadBird(BirdData birdData, Action<BirdData> onComplete)
+    {
         if (AssetBundleManager.GetInstance().loadedObjectRefs.ContainsKey(Util.getBundleKey("dog", birdData.bundleName)))
         {
             AddBirdByData(birdData, onComplete);

@@ -202,6 +202,7 @@ public class BreedingTests : IDisposable
         Assert.Contains("claim_busket", game.State.Log);
         Assert.Equal(BirdData.teenage, (int)luna["age"]);
         Assert.NotNull(GameScene.instance.getBirdById("104"));
+        Assert.Single(DataManager.GetInstanse().GetUserCurCage().birds, b => b.userBirdId == "104");
     }
 
     [Fact]
