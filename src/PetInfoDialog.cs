@@ -30,6 +30,10 @@ public class PetInfoDialog : Dialog {
 
     }
 
+    public override void InitDialogMode() {
+        dialogModes.Add(MODE_TYPE_SUB_DIALOG);
+    }
+
     public override void Show() {
         base.Show();
 

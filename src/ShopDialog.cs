@@ -3,8 +3,9 @@ using data;
 using manager;
 
 // The shop (GameScene.ShopDialogScript): one category of the catalogue at a time in the flinger (a scrolling row of entries named
-// by their ids): dogs (all_birds), chests (with an info button for their possible contents) or the items of one type. A goal's
-// go-to brings the entry of currentGoalItemId to the middle; the buy-feathers dialog switches the shop's touches off meanwhile.
+// by their ids): dogs and chests (each with an info button: the dog's traits, the chest's possible contents) or the items of one
+// type. A goal's go-to brings the entry of currentGoalItemId to the middle; the buy-feathers dialog switches the shop's touches
+// off meanwhile.
 public class ShopDialog : Dialog
 {
     public UILabel title;
@@ -46,7 +47,11 @@ public class ShopDialog : Dialog
         if (category.Equals(ShopDataManager.CATEGORY_ALL_BIRDS))
         {
             foreach (ShopBirdData dog in shop.dogs)
-                AddEntry(dog.BirdId, dog.Title);
+            {
+                UIButton infoBtn = AddEntry(dog.BirdId, dog.Title).transform.Find("infoBtn").GetComponent<UIButton>();
+                infoBtn.gameObject.SetActive(true);
+                EventDelegate.Add(infoBtn.onClick, () => { gameScene.petInfoDialog.Show(); gameScene.petInfoDialog.Init(dog, infoBtn); });
+            }
         }
         else if (category.Equals(ShopDataManager.CATEGORY_CHEST))
         {

@@ -214,5 +214,22 @@ namespace Game.Tests
             TapShown(Dialog.friendsTabScript.infoBtn);
             Assert.False(Scene.friendInfoDialog.IsOpen);
         }
+
+        [Fact]
+        public void CommunityTabShowsARowPerClanLevelWithItsBoostAndTheClansLevel()
+        {
+            OpenChat();
+            ClanBoostItem[] rows = Dialog.communityTabScript.boostGrid.GetComponentsInChildren<ClanBoostItem>();
+            Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r.level.text));
+            Assert.Equal(new[] { "+5%", "+10%", "+15%" }, rows.Select(r => r.percentage.text));
+            Assert.Equal("spin_upgrade", rows[1].boostImage.spriteName);
+            Assert.NotEqual("spin_upgrade", rows[0].boostImage.spriteName);
+            Assert.Equal(new[] { "boost_list_bg", "boost_list_bg_selected", "boost_list_bg" }, rows.Select(r => r.boostBg.spriteName));
+            Assert.True(rows[0].boostName.gameObject.activeSelf && rows[1].boostName.gameObject.activeSelf && !rows[2].boostName.gameObject.activeSelf);
+            Assert.Equal("Spin upgrade", rows[1].boostName.text);
+            Assert.False(rows[1].requiredExp.gameObject.activeSelf || rows[1].boostBgOverlap.gameObject.activeSelf);
+            Assert.True(rows[2].requiredExp.gameObject.activeSelf && rows[2].boostBgOverlap.gameObject.activeSelf);
+            Assert.Equal("Required Exp: 1500", rows[2].requiredExp.text);
+        }
     }
 }

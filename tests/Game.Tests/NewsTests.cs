@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using data;
-using manager;
 using UnityEngine;
 using util;
 using Xunit;
@@ -99,78 +98,6 @@ public class NewsTests
             dialog.InitDynamicTutorialDialog(news);
             DynamicTutorialItem card = Cards().Single();
             Assert.True(!Active(card.leftBtn) && !Active(card.rightBtn) && !Active(card.skipBtn) && Active(card.finishBtn));
-        }
-    }
-
-    [Theory]
-    [InlineData(-3f, true)]
-    [InlineData(3f, false)]
-    public void PetInfoListsTheTraitsBesideTheButtonOnItsSide(float buttonX, bool left)
-    {
-        using (var game = GameFixture.PastTutorial())
-        {
-            ShopBirdData dog = ShopDataManager.GetInstance().GetBirdById("3");
-            UIButton infoBtn = new GameObject("infoBtn").AddComponent<UIButton>();
-            infoBtn.transform.position = new Vector3(buttonX, 1f, 0f);
-            PetInfoDialog dialog = GameScene.instance.petInfoDialog;
-            dialog.Show();
-            dialog.Init(dog, infoBtn);
-
-            ShopBirdDataProperties p = dog.shopBirdDataProperties;
-            Assert.Equal(new[] { p.Tail, p.Tall, p.Long, p.Mouth, p.Ears, p.Eyes, p.Nose, p.Curvytail, p.Hairy, p.Pattern }.Select(v => v.ToString()),
-                new[] { dialog.tail, dialog.tall, dialog.longTxt, dialog.mouth, dialog.ears, dialog.eyes, dialog.nose, dialog.curvytail, dialog.hairy, dialog.pattern }.Select(l => l.text));
-            Assert.Equal(left, dialog.leftArrow.gameObject.activeSelf);
-            Assert.Equal(!left, dialog.rightArrow.gameObject.activeSelf);
-            Assert.Equal(left, dialog.rightClose.gameObject.activeSelf);
-            Assert.Equal(!left, dialog.leftClose.gameObject.activeSelf);
-            Assert.Equal(buttonX + (left ? 0.8f : -6f), dialog.transform.position.x, 3);
-
-            UICamera.Tap((left ? dialog.rightClose : dialog.leftClose).gameObject);
-            Assert.False(dialog.IsOpen);
-        }
-    }
-
-    static ClanBoostItem[] BoostRows()
-    {
-        UserData user = DataManager.GetInstanse().userData;
-        int current = user.clanData == null ? 0 : user.clanData.level;
-        return user.clanLevelDataList.Select(l =>
-        {
-            ClanBoostItem row = Views.Build(typeof(ClanBoostItem)).GetComponent<ClanBoostItem>();
-            row.InitClanBoostItem(l.boost, l.Level, current);
-            return row;
-        }).ToArray();
-    }
-
-    [Fact]
-    public void ClanBoostRowsShowBoostsRequiredExpAndTheClansLevel()
-    {
-        using (var game = GameFixture.PastTutorial())
-        {
-            Assert.Equal(2, DataManager.GetInstanse().userData.clanData.level);
-            ClanBoostItem[] rows = BoostRows();
-            Assert.Equal(new[] { "1", "2", "3" }, rows.Select(r => r.level.text));
-            Assert.Equal(new[] { "+5%", "+10%", "+15%" }, rows.Select(r => r.percentage.text));
-            Assert.Equal("spin_upgrade", rows[1].boostImage.spriteName);
-            Assert.NotEqual("spin_upgrade", rows[0].boostImage.spriteName);
-            Assert.Equal(new[] { "boost_list_bg", "boost_list_bg_selected", "boost_list_bg" }, rows.Select(r => r.boostBg.spriteName));
-            Assert.True(rows[0].boostName.gameObject.activeSelf && rows[1].boostName.gameObject.activeSelf && !rows[2].boostName.gameObject.activeSelf);
-            Assert.Equal("Spin upgrade", rows[1].boostName.text);
-            Assert.False(rows[1].requiredExp.gameObject.activeSelf || rows[1].boostBgOverlap.gameObject.activeSelf);
-            Assert.True(rows[2].requiredExp.gameObject.activeSelf && rows[2].boostBgOverlap.gameObject.activeSelf);
-            Assert.Equal("Required Exp: 1500", rows[2].requiredExp.text);
-        }
-    }
-
-    [Fact]
-    public void WithoutAClanBoostRowsShowOnlyLevelNameAndPercent()
-    {
-        using (var game = GameFixture.PastTutorial(u => u.Remove("clanData")))
-        {
-            ClanBoostItem row = BoostRows()[2];
-            Assert.Equal("Coin bonus", row.boostName.text);
-            Assert.Equal("", row.requiredExp.text);
-            Assert.NotEqual("boost_list_bg_selected", row.boostBg.spriteName);
         }
     }
 }

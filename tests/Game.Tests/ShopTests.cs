@@ -192,20 +192,43 @@ public class ShopTests : IDisposable
     public void PopupOpensTowardTheWiderHalfAndIsSmallForResourceChests()
     {
         Load();
+        TapShown(Scene.anchor.transform.Find("HUD/shopBtn"));
+        TapShown(Scene.ShopDialogScript.staticWidgets.transform.Find("chests"));
+        EngineLoop.RunSeconds(0.5f);
         PossibleContentDialog popup = Scene.possibleContentDialog;
-        Camera ui = InputController.GetInstance().uiCamera;
-        GameObject btn = new GameObject("btn");
-        popup.Show();
-        btn.transform.position = ui.ScreenToWorldPoint(new Vector3(100, 360, 0));
-        popup.Init(btn, ShopDataManager.GetInstance().GetChestById(1));
-        Assert.Equal((UIBasicSprite.Flip.Both, btn.transform.position.x + 0.47f), (popup.bg.flip, popup.transform.position.x));
+        Transform btn = Scene.ShopDialogScript.flinger.transform.Find("1/infoBtn");
+        TapShown(btn);
+        Assert.Equal((UIBasicSprite.Flip.Both, btn.position.x + 0.47f), (popup.bg.flip, popup.transform.position.x));
         Assert.Equal(PossibleContentDialog.BACKGROUND_SMALL_HEIGHT, popup.bg.height);
         Assert.False(popup.DraggablePanel.activeSelf);
         Assert.True(popup.possibleDogsLabelSmall.gameObject.activeSelf);
-        btn.transform.position = ui.ScreenToWorldPoint(new Vector3(1100, 360, 0));
-        popup.Init(btn, ShopDataManager.GetInstance().GetChestById(2));
-        Assert.Equal((UIBasicSprite.Flip.Vertically, btn.transform.position.x - 0.3f), (popup.bg.flip, popup.transform.position.x));
+        btn = Scene.ShopDialogScript.flinger.transform.Find("2/infoBtn");
+        TapShown(btn);
+        Assert.Equal((UIBasicSprite.Flip.Vertically, btn.position.x - 0.3f), (popup.bg.flip, popup.transform.position.x));
         Assert.Equal(StringsConstants.CHANCE_OF_GETTING, popup.chanceLabel.text);
+    }
+
+    // Dog 3 stands in the left half of the flinger, dog 8 in the right half.
+    [Fact]
+    public void DogInfoListsTheTraitsBesideTheButtonOnItsSide()
+    {
+        Load();
+        TapShown(Scene.anchor.transform.Find("HUD/shopBtn"));
+        EngineLoop.RunSeconds(0.5f);
+        PetInfoDialog dialog = Scene.petInfoDialog;
+        foreach (var (id, left) in new[] { ("3", true), ("8", false) })
+        {
+            Transform btn = Scene.ShopDialogScript.flinger.transform.Find(id + "/infoBtn");
+            TapShown(btn);
+            Assert.True(dialog.IsOpen);
+            data.ShopBirdDataProperties p = ShopDataManager.GetInstance().GetBirdById(id).shopBirdDataProperties;
+            Assert.Equal(new[] { p.Tail, p.Tall, p.Long, p.Mouth, p.Ears, p.Eyes, p.Nose, p.Curvytail, p.Hairy, p.Pattern }.Select(v => v.ToString()),
+                new[] { dialog.tail, dialog.tall, dialog.longTxt, dialog.mouth, dialog.ears, dialog.eyes, dialog.nose, dialog.curvytail, dialog.hairy, dialog.pattern }.Select(l => l.text));
+            Assert.Equal((left, !left, left, !left), (dialog.leftArrow.gameObject.activeSelf, dialog.rightArrow.gameObject.activeSelf, dialog.rightClose.gameObject.activeSelf, dialog.leftClose.gameObject.activeSelf));
+            Assert.Equal(btn.position.x + (left ? 0.8f : -6f), dialog.transform.position.x, 3);
+            TapShown(left ? dialog.rightClose : dialog.leftClose);
+            Assert.False(dialog.IsOpen);
+        }
     }
 
     [Fact]
