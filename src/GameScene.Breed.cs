@@ -32,7 +32,8 @@ public partial class GameScene
     }
 
     // Once the first room is loaded its nest shows what the server holds (a pair breeding, a young dog in the basket);
-    // from then on a 1 s timer counts the pair's breeding time and the basket dog's growing time down.
+    // from then on a 1 s timer counts the pair's breeding time and the basket dog's growing time down, and the open quests
+    // dialog's breed timer with it.
     partial void OnCageLoadedBreed()
     {
         if (breedTimer == null)
@@ -101,6 +102,10 @@ public partial class GameScene
         if (nest.basketParrot != null && nest.basketParrot.ageChangeTimeSeconds > 0)
         {
             nest.basketParrot.ageChangeTimeSeconds--;
+        }
+        if (questStoryDialog.IsOpen)
+        {
+            questStoryDialog.InitBreedTimeState();
         }
     }
 }

@@ -99,6 +99,12 @@ public class BreedingTests : IDisposable
         Assert.True((bool)bird["isBreeding"]);
         EngineLoop.RunSeconds(3f);
         Assert.InRange(Nest.firstDogData.breedTime, 296, 298);
+        OpenBreedTabFromHud();
+        EngineLoop.RunSeconds(1f);
+        string shown = Dialog.breedProgressTimerLabel.text;
+        Assert.Matches(@"^Breed Time: \[c\]\[ffda33\]04:5\d\[-\]\[/c\]$", shown);
+        EngineLoop.RunSeconds(1f);
+        Assert.NotEqual(shown, Dialog.breedProgressTimerLabel.text);
     }
 
     [Fact]

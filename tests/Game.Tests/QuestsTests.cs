@@ -1,7 +1,8 @@
 // Quests (issue 4): the quests dialog's story and daily tabs, the next-quest popup, the dog info jump and the HUD quest
 // button, through the scene as the host builds it and the stand-in server's seed (chapter 1, quest 6 "Sports day":
-// gene 1 level 2 rarity 1 + gene 2 level 2 rarity 2, price 100, 60 s; dogs Rex 101 gene 1 L3 r1, Bella 102 gene 2 L2 r2,
-// Nanook 103 gene 3 L4 r3, Luna 104 gene 4 L1 r1 in the living room, Max 105 gene 1 L1 r1 in the garden).
+// gene 1 level 2 rarity 1 + gene 2 level 2 rarity 2, price 100, 60 s, rewards 300 coins, 50 exp and chest 1; dogs Rex 101
+// gene 1 L3 r1, Bella 102 gene 2 L2 r2, Nanook 103 gene 3 L4 r3, Luna 104 gene 4 L1 r1 in the living room, Max 105 gene 1 L1 r1
+// in the garden).
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -56,8 +57,9 @@ namespace Game.Tests
             Assert.Equal(2, d.selectedQuestItemsList.Count);
             Assert.Equal("Retriever", d.selectedQuestItemsList[0].emptySpecieLabel.text);
             Assert.Equal("2", d.selectedQuestItemsList[1].emptyContainerLevelNum.text);
-            Assert.Equal(new[] { "coin", "exp" }, d.successRewardItemList.Select(r => r.rewardImage.spriteName));
-            Assert.Equal(new[] { "300", "50" }, d.successRewardItemList.Select(r => r.rewardCount.text));
+            Assert.Equal(new[] { "coin", "exp", "chest" }, d.successRewardItemList.Select(r => r.rewardImage.spriteName));
+            Assert.Equal(new[] { "300", "50", "1" }, d.successRewardItemList.Select(r => r.rewardCount.text));
+            Assert.True(game.RunUntil(() => d.successRewardItemList[2].GetComponent<SuccessRewardItem>().chestTexture.mainTexture != null), "chest picture");
             // cards sorted by train points (level x rarity): Nanook 12, then Bella 4, Rex 3, then Luna and Max 1
             Assert.Equal(new[] { "103", "102", "101" }, d.dogItemsList.Take(3).Select(c => c.dogData.userBirdId));
             Assert.Equal(5, d.dogItemsList.Count);

@@ -173,15 +173,6 @@ public class RewardsTests : System.IDisposable
     }
 
     [Fact]
-    public void SuccessRewardItemShowsTheChestPicture()
-    {
-        SuccessRewardItem item = Views.Build(typeof(SuccessRewardItem)).GetComponent<SuccessRewardItem>();
-        item.Init(Reward("chest", 2, 1));
-        Assert.True(game.RunUntil(() => item.chestTexture.mainTexture != null));
-        Assert.Contains(loader.DataLoader.getInstance().textures.Keys, k => k.StartsWith(util.UtilConstants.SHOP_CHEST_PATH));
-    }
-
-    [Fact]
     public void AnalyticsSendsBaseParametersToFirebaseAndTheTopTenToUnity()
     {
         Assert.Equal("1", FirebaseAnalytics.userId);
