@@ -9,7 +9,7 @@ public partial class GameScene
     public GameObject settingsBtn;
     public Dialog tutorialDialogScript
     {
-        get { return tutorialDialogDynamic; }
+        get { return tutorialBubbleScript; }
     }
 
     // The SDK is started once per run of the program (InitVungle may only be called once).

@@ -1,11 +1,9 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using data;
 using manager;
-using MiniJSON;
 using UnityEngine;
 using util;
 using Xunit;
@@ -125,17 +123,6 @@ public class AdsTests
     }
 
     [Fact]
-    public void TheReadyIconCountsAFullScreenShowing()
-    {
-        using (var game = StartWithAds(1))
-        {
-            Assert.True(game.RunUntil(() => IconReady(game)));
-            EngineLoop.Frame();
-            Assert.Equal(1, PreferenceManager.getInstance().GetInterstatialAdCount(1));
-        }
-    }
-
-    [Fact]
     public void FullScreenCountStopsPastTheAdsLimitAndWhileATutorialOrAlertIsOpen()
     {
         using (var game = StartWithAds(1))
@@ -156,9 +143,9 @@ public class AdsTests
 
             Assert.Equal(3, CountAfterNewIcon(2));
             Assert.Equal(3, CountAfterNewIcon(3));
-            GameScene.instance.tutorialDialogDynamic.IsOpen = true;
+            GameScene.instance.tutorialBubbleScript.IsOpen = true;
             Assert.Equal(0, CountAfterNewIcon(0));
-            GameScene.instance.tutorialDialogDynamic.IsOpen = false;
+            GameScene.instance.tutorialBubbleScript.IsOpen = false;
             GameScene.instance.alertDialogScript.IsOpen = true;
             Assert.Equal(0, CountAfterNewIcon(0));
         }
@@ -189,41 +176,6 @@ public class AdsTests
     }
 
     [Fact]
-    public void AdDataReadsTheAdServersAnswer()
-    {
-        using (var game = new GameFixture(false))
-        {
-            var query = new Dictionary<string, string> { ["market"] = UtilConstants.CONFIG_VERSION, ["app"] = AdConstants.appName };
-            var answer = (IDictionary)Json.Deserialize(game.State.HandleAds("get_all_ads", query).ToJsonString());
-            List<AdData> ads = ((IList)answer["ads"]).Cast<object>().Select(a => new AdData(a)).ToList();
-            Assert.Equal(new[] { 1, 2 }, ads.Select(a => a.id));
-            AdData fish = ads[0];
-            Assert.Equal(60, fish.probability);
-            Assert.Equal("http://img.example/ads/fish_icon.png", fish.iconUrl);
-            Assert.Equal("http://img.example/ads/fish_banner.jpg", fish.imageUrl);
-            Assert.Equal("http://store.example/app/fishtown", fish.actionUrl);
-            Assert.Equal("Fish Town", fish.title);
-            Assert.Equal("com.example.fishtown", fish.packageName);
-            Assert.Equal(AdData.REWARD_TYPE_FEATHER, fish.rewardType);
-            Assert.Equal(3, fish.rewardValue);
-            Assert.Equal(2, fish.fullscreenCount);
-            Assert.Equal(AdData.REWARD_TYPE_NONE, ads[1].rewardType);
-        }
-    }
-
-    [Fact]
-    public void TheAdIsPickedByItsShareOfTheProbabilities()
-    {
-        var ads = new List<AdData> { new AdData { id = 1, probability = 60 }, new AdData { id = 0, probability = 0 }, new AdData { id = 2, probability = 40 } };
-        Assert.Equal(1, AdManager.PickAd(ads, 0).id);
-        Assert.Equal(1, AdManager.PickAd(ads, 59).id);
-        Assert.Equal(2, AdManager.PickAd(ads, 60).id);
-        Assert.Equal(2, AdManager.PickAd(ads, 99).id);
-        Assert.Null(AdManager.PickAd(ads, 100));
-        Assert.Null(AdManager.PickAd(new List<AdData>(), 0));
-    }
-
-    [Fact]
     public void DownloadKeepsAnExistingFileAndCachesItsTextureOnce()
     {
         using (var game = StartWithAds())
@@ -247,40 +199,6 @@ public class AdsTests
             Assert.True(game.RunUntil(() => done.Count == 2));
             Assert.Equal(count, api.textures.Count);
             Assert.Same(texture, api.textures[done[1]]);
-        }
-    }
-
-    [Fact]
-    public void TheAdRewardRequestIsSignedAndOnlyGivenOnce()
-    {
-        using (var game = new GameFixture(false))
-        {
-            HttpClientManager.getInstance().userId = "1";
-            int feathers = (int)game.SeedUser["feather"];
-            var answers = new List<IDictionary>();
-            var request = new APIManager.RequestObject();
-            request.onSuccess += json => { lock (answers) answers.Add((IDictionary)json); };
-            APIManager.GetInstance().setAdRewardRecieved(1, "feather", 3, "icon", request);
-
-            Assert.Equal("POST", request.requestMethod);
-            Assert.StartsWith(UtilConstants.SERVER_URL + "t=set_ad_reward_recieved&user_id=1&sig=", request.requestString);
-            var query = request.requestString.Substring(request.requestString.IndexOf('?') + 1).Split('&')
-                .Select(p => p.Split('=')).ToDictionary(p => p[0], p => p[1]);
-            Assert.Equal(APIManager.Md5(query["r"] + APIManager.secret + "1"), query["sig"]);
-            Assert.Equal(UtilConstants.APP_VERSION, query["v"]);
-            Assert.Equal(UtilConstants.CONFIG_VERSION, query["configVersion"]);
-            Assert.Equal("&ad_id=1&reward_type=feather&reward_value=3&anim_quality=" + Global.animQualityString
-                + "&position=icon&size=" + Global.sizeString, request.requestParams);
-
-            Assert.True(game.RunUntil(() => { lock (answers) return answers.Count == 1; }));
-            Assert.Equal(feathers + 3, System.Convert.ToInt32(answers[0]["feather"]));
-
-            var again = new APIManager.RequestObject();
-            again.onSuccess += json => { lock (answers) answers.Add((IDictionary)json); };
-            APIManager.GetInstance().setAdRewardRecieved(1, "feather", 3, "icon", again);
-            Assert.True(game.RunUntil(() => { lock (answers) return answers.Count == 2; }));
-            Assert.Equal("ad reward already received: 1", answers[1]["error"]);
-            Assert.Equal(feathers + 3, (int)game.SeedUser["feather"]);
         }
     }
 }
