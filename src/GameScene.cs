@@ -180,7 +180,10 @@ public partial class GameScene : MonoBehaviour
             userData.cageData = cage;
             foreach (BirdData bird in cage.birds)
             {
-                LoadBird(bird, null);
+                if (!bird.isBusket)
+                {
+                    LoadBird(bird, null);
+                }
             }
             foreach (ItemData item in cage.items)
             {
@@ -210,10 +213,14 @@ public partial class GameScene : MonoBehaviour
         }
     }
 
-    // The bird joins the room's list whatever the third argument: Nest's basket claim passes false and then removes the
-    // basket copy by id, leaving the newly added teen.
+    // With flag false the callback runs before the bird is added and loaded (Nest's basket claim removes the basket copy).
     public void AddBirdByDataWithResourceDownload(BirdData birdData, Action<BirdData> onComplete, bool flag = true)
     {
+        if (!flag)
+        {
+            onComplete(birdData);
+            onComplete = null;
+        }
         DataManager.GetInstanse().GetUserCurCage().birds.Add(birdData);
         LoadBird(birdData, onComplete);
     }

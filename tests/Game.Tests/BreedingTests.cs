@@ -192,6 +192,7 @@ public class BreedingTests : IDisposable
         GameScene.instance.setCage(null, "11");
         Assert.True(game.RunUntil(() => Nest != null && Nest.basketParrot != null), "basket restored");
         Assert.Equal(Nest.FULL_BASKET, Nest.nestState);
+        Assert.Null(GameScene.instance.getBirdById("104"));
         Nest.InitBasketParrot(Nest.basketParrot);
         Assert.Equal(600, Nest.basketParrot.ageChangeTimeSeconds);
         EngineLoop.RunSeconds(2f);
