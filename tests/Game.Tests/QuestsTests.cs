@@ -81,11 +81,6 @@ namespace Game.Tests
             Assert.True(Card("101").dogData.inQuest);
             Assert.True(game.RunUntil(() => game.SeedUser["quests"]["story"] != null), "start reached the server");
             Assert.Equal(2400, (int)game.SeedUser["coin"]);
-            GameScene first = Scene;
-            manager.SceneManager.Load(SceneName);
-            Assert.True(game.RunUntil(() => first == null && game.SceneLoaded()), "restarted");
-            d = OpenDialog();
-            Assert.False(d.claimBtn.gameObject.activeSelf);
 
             Wait(61);
             var button = GameScene.instance.questsBtn.GetComponent<QuestButton>();
@@ -255,6 +250,12 @@ namespace Game.Tests
             Wait(30);
             Assert.True(button.questDoneView.activeSelf);
             Assert.False(button.questTimerView.activeSelf);
+
+            Assert.True(game.RunUntil(() => game.SeedUser["quests"]["story"] != null));
+            GameScene first = Scene;
+            manager.SceneManager.Load(SceneName);
+            Assert.True(game.RunUntil(() => first == null && game.SceneLoaded()), "restarted");
+            Assert.False(OpenDialog().claimBtn.gameObject.activeSelf);
         }
     }
 }

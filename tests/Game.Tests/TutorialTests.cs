@@ -35,7 +35,7 @@ public class TutorialTests
         using (var game = new GameFixture())
         {
             Assert.True(game.RunUntil(TutorialReady));
-            Assert.Equal(new[] { 10, 12, 14 }, Tutorial.tutorialSteps.Select(s => s.stepData.id));
+            Assert.Equal(new[] { 10, 12 }, Tutorial.tutorialSteps.Select(s => s.stepData.id));
             Assert.True(InputController.instance.isTutorialMode);
             Assert.Equal(10, ActiveStepId());
             Assert.StartsWith("Welcome to your dog house!\n", Bubble.emptyLabel.text);
@@ -50,7 +50,7 @@ public class TutorialTests
 
             Tap(GameScene.instance.ovenButton);
             Tap(Oven.orderBtn.gameObject);
-            Assert.Equal(14, ActiveStepId());
+            Assert.Equal(1, Tutorial.GetCurrnetStep().currentSubStepIndex);
             Assert.True(PreferenceManager.getInstance().IsTutorialRequirement(TutorialManager.FOOD_ORDERED));
             Assert.Same(Oven.upgradeBtn.gameObject, Tutorial.tutorialObject);
 
@@ -115,13 +115,14 @@ public class TutorialTests
             More(game);
             More(game);
             Assert.Equal(1, PreferenceManager.getInstance().GetTutorialStepIndex());
+            Tap(GameScene.instance.ovenButton);
+            Tap(Oven.orderBtn.gameObject);
 
-            PreferenceManager.getInstance().SetTutorialRequirement(TutorialManager.FOOD_ORDERED);
             TutorialManager old = Tutorial;
             manager.SceneManager.Load(GameFixture.SceneName);
             Assert.True(game.RunUntil(() => old == null && TutorialReady()));
-            Assert.Equal(14, ActiveStepId());
-            Assert.False(Tutorial.tutorialSteps[0].gameObject.activeSelf);
+            Assert.Equal(12, ActiveStepId());
+            Assert.Same(GameScene.instance.ovenButton, Tutorial.tutorialObject);
 
             PreferenceManager.getInstance().SetTutorialRequirement(TutorialManager.OVEN_UPGRADED);
             old = Tutorial;
