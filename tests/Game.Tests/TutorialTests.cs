@@ -99,6 +99,8 @@ public class TutorialTests
             Assert.False(GameScene.instance.floor.enabled);
             Assert.False(GameObject.Find("Wall1").GetComponent<BoxCollider>().enabled);
             Assert.False(Bubble.moreButton.gameObject.activeSelf);
+            Tap(GameScene.instance.goalsBtn);
+            Assert.False(GameScene.instance.goalsDialogScript.IsOpen);
 
             Tutorial.EnableAllTouches();
             Assert.True(GameScene.instance.floor.enabled);
