@@ -58,6 +58,7 @@ public class RoomsTests : IDisposable
         Assert.Equal("Unlocks at Level 8", cells[3].LockedLevel.text);
         Assert.False(cells[3].addRoomContainer.activeSelf);
         Assert.False(cells[0].defaultBtnBg.gameObject.activeSelf);
+        Assert.All(cells.Skip(2), c => Assert.False(c.curRuumBg.gameObject.activeSelf));
     }
 
     [Fact]
