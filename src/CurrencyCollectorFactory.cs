@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 using data;
+using util;
 
 // The room's coin income: each dog's CurrencyCollector earns the room level's coinCap coins a minute; budgetPerCage holds
-// the whole coins waiting, by room index (the current room's dogs are the ones earning).
+// the whole coins waiting, by room index (the current room's dogs are the ones earning, in the player's own view only).
 public class CurrencyCollectorFactory : MonoBehaviour
 {
     public static CurrencyCollectorFactory instance;
@@ -58,6 +59,10 @@ public class CurrencyCollectorFactory : MonoBehaviour
     private List<CurrencyCollector> Collectors()
     {
         List<CurrencyCollector> collectors = new List<CurrencyCollector>();
+        if (Global.currentViewMode != Global.ViewMode.HOME)
+        {
+            return collectors;
+        }
         foreach (GameObject dog in DataManager.GetInstanse().birdObjects)
         {
             CurrencyCollector collector = dog.GetComponent<CurrencyCollector>();

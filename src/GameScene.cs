@@ -152,9 +152,11 @@ public partial class GameScene : MonoBehaviour
         setCage(null, userData.cages[userData.curCage].userCageId);
     }
 
-    // A friend's room (friend != null; userCageId null: the room the friend is in) loads in friend view mode.
+    // A friend's room (friend != null; userCageId null: the room the friend is in) loads in friend view mode. The coins
+    // waiting in the room that is left are paid first.
     public void setCage(FriendData friend, string userCageId)
     {
+        CurrencyCollectorFactory.instance.Collect();
         Global.currentViewMode = friend == null ? Global.ViewMode.HOME : Global.ViewMode.viewModeFriend;
         OnSetCage(friend);
         DialogManager.GetInstance().ShowLoadingBlackScreen();

@@ -72,6 +72,10 @@ namespace Game.Tests
             Assert.Equal("2", HttpClientManager.getInstance().cageOwnerId);
             Assert.False(Dialog.IsOpen);
             Assert.Contains("2", Dialog.friendsTabScript.visitedFriendIds);
+            DataManager.GetInstanse().birdObjects[0].GetComponent<CurrencyCollector>().collected = 5;
+            TapShown(GameObject.Find("roomsBtn"));
+            EngineLoop.RunSeconds(0.5f);
+            Assert.False(Scene.cagesDialog.gridView.GetComponentsInChildren<CageCell>()[0].collectBtn.gameObject.activeSelf);
         }
 
         [Fact]

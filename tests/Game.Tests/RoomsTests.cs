@@ -64,6 +64,7 @@ public class RoomsTests : IDisposable
     [Fact]
     public void TappingAnotherRoomLoadsItsDogsAndItems()
     {
+        DataManager.GetInstanse().birdObjects[0].GetComponent<CurrencyCollector>().collected = 7.5f;
         OpenRooms();
         TapShown(Cells[1]);
         Assert.False(Scene.cagesDialog.IsOpen);
@@ -73,6 +74,7 @@ public class RoomsTests : IDisposable
         Assert.Equal(1, Scene.itemsContainer.childCount);
         Assert.Equal("1/4", Scene.birdCountLabel.text);
         Assert.Equal(0, User.curCage);
+        Assert.Equal(2507, User.coin);
     }
 
     [Fact]
