@@ -152,9 +152,11 @@ public partial class GameScene : MonoBehaviour
         setCage(null, userData.cages[userData.curCage].userCageId);
     }
 
-    // A friend's room (friend != null; userCageId null: the room the friend is in) loads in friend view mode.
+    // A friend's room (friend != null; userCageId null: the room the friend is in) loads in friend view mode. The coins
+    // waiting in the room that is left are paid first.
     public void setCage(FriendData friend, string userCageId)
     {
+        CurrencyCollectorFactory.instance.Collect();
         Global.currentViewMode = friend == null ? Global.ViewMode.HOME : Global.ViewMode.viewModeFriend;
         OnSetCage(friend);
         DialogManager.GetInstance().ShowLoadingBlackScreen();
@@ -180,7 +182,10 @@ public partial class GameScene : MonoBehaviour
             userData.cageData = cage;
             foreach (BirdData bird in cage.birds)
             {
-                LoadBird(bird, null);
+                if (!bird.isBusket)
+                {
+                    LoadBird(bird, null);
+                }
             }
             foreach (ItemData item in cage.items)
             {
@@ -210,10 +215,14 @@ public partial class GameScene : MonoBehaviour
         }
     }
 
-    // The bird joins the room's list whatever the third argument: Nest's basket claim passes false and then removes the
-    // basket copy by id, leaving the newly added teen.
+    // With flag false the callback runs before the bird is added and loaded (Nest's basket claim removes the basket copy).
     public void AddBirdByDataWithResourceDownload(BirdData birdData, Action<BirdData> onComplete, bool flag = true)
     {
+        if (!flag)
+        {
+            onComplete(birdData);
+            onComplete = null;
+        }
         DataManager.GetInstanse().GetUserCurCage().birds.Add(birdData);
         LoadBird(birdData, onComplete);
     }

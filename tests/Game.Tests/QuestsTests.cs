@@ -252,6 +252,12 @@ namespace Game.Tests
             Wait(30);
             Assert.True(button.questDoneView.activeSelf);
             Assert.False(button.questTimerView.activeSelf);
+
+            Assert.True(game.RunUntil(() => game.SeedUser["quests"]["story"] != null));
+            GameScene first = Scene;
+            manager.SceneManager.Load(SceneName);
+            Assert.True(game.RunUntil(() => first == null && game.SceneLoaded()), "restarted");
+            Assert.False(OpenDialog().claimBtn.gameObject.activeSelf);
         }
     }
 }

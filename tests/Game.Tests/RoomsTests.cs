@@ -58,11 +58,13 @@ public class RoomsTests : IDisposable
         Assert.Equal("Unlocks at Level 8", cells[3].LockedLevel.text);
         Assert.False(cells[3].addRoomContainer.activeSelf);
         Assert.False(cells[0].defaultBtnBg.gameObject.activeSelf);
+        Assert.All(cells.Skip(2), c => Assert.False(c.curRuumBg.gameObject.activeSelf));
     }
 
     [Fact]
     public void TappingAnotherRoomLoadsItsDogsAndItems()
     {
+        DataManager.GetInstanse().birdObjects[0].GetComponent<CurrencyCollector>().collected = 7.5f;
         OpenRooms();
         TapShown(Cells[1]);
         Assert.False(Scene.cagesDialog.IsOpen);
@@ -72,6 +74,7 @@ public class RoomsTests : IDisposable
         Assert.Equal(1, Scene.itemsContainer.childCount);
         Assert.Equal("1/4", Scene.birdCountLabel.text);
         Assert.Equal(0, User.curCage);
+        Assert.Equal(2507, User.coin);
     }
 
     [Fact]
