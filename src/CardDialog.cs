@@ -40,17 +40,6 @@ public class CardDialog : Dialog
         grid.Reposition();
     }
 
-    public override void Show()
-    {
-        AllowClicks();
-        base.Show();
-    }
-
-    protected virtual void AllowClicks()
-    {
-        isCanClick = true;
-    }
-
     public void RemoveRewardItem(PackRewardItem item)
     {
         if (!rewardItems.Remove(item))
@@ -58,7 +47,6 @@ public class CardDialog : Dialog
         rewards.Remove(item.rewardData);
         NGUITools.Destroy(item.gameObject);
         grid.Reposition();
-        AllowClicks();
         if (rewardItems.Count == 0)
             Hide();
     }

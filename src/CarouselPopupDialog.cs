@@ -14,7 +14,6 @@ public class CarouselPopupDialog : Dialog
     public override void Show()
     {
         base.Show();
-        PreferenceManager.getInstance().SetCarouselRewardDogID(CreateCarousel.dogId);
         carousel.Build();
         ShopBirdData dog = ShopDataManager.GetInstance().GetBirdById(CreateCarousel.dogId.ToString());
         cardNameLabel.text = dog.Title;

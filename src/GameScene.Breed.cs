@@ -5,7 +5,7 @@ using data;
 using manager;
 using util;
 
-// GameScene's members of the breeding compile-unit types (Nest, the breed dialogs, QuestsBreedManager).
+// GameScene's members for breeding (Nest, the breed dialogs, QuestsBreedManager).
 public partial class GameScene
 {
     public NestPropertiesDialog nestPropetiesDialogScript;

@@ -3,7 +3,7 @@ using UnityEngine;
 using manager;
 using data;
 
-// GameScene's members of the quests compile-unit types (QuestStoryDialog, QuestButton, DogInfoNewDialog, QuestsManager).
+// GameScene's members for quests (QuestStoryDialog, QuestButton, DogInfoNewDialog, QuestsManager).
 public partial class GameScene
 {
     public QuestStoryDialog questStoryDialog;

@@ -1,4 +1,4 @@
-// GameScene's members of the rewards area (they name classes of the compile unit).
+// GameScene's members for rewards (CardDialog, PackDialog, RewardManager).
 public partial class GameScene
 {
     public CardDialog cardDialog;

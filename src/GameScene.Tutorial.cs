@@ -1,7 +1,7 @@
 using UnityEngine;
 using manager;
 
-// GameScene's members of the tutorial/oven compile-unit types (TutorialBubble, FoodDeliveryDialog, TutorialManager).
+// GameScene's members for the tutorial and the oven (TutorialBubble, FoodDeliveryDialog, TutorialManager).
 public partial class GameScene
 {
     public TutorialBubble tutorialBubbleScript { get; set; }

@@ -34,7 +34,7 @@ public partial class GameScene : MonoBehaviour
 
     public string cageSetUserCageId;
 
-    // tutorial and oven (members of the tutorial/oven compile-unit types: GameScene.Tutorial.cs)
+    // tutorial and oven (their other members: GameScene.Tutorial.cs)
     public GameObject tutorialBubble;
     public GameObject ovenButton;
     public GameObject ovenDoneView;
@@ -158,7 +158,6 @@ public partial class GameScene : MonoBehaviour
         Global.currentViewMode = friend == null ? Global.ViewMode.HOME : Global.ViewMode.viewModeFriend;
         OnSetCage(friend);
         DialogManager.GetInstance().ShowLoadingBlackScreen();
-        cageSetUserCageId = userCageId;
         HttpClientManager.getInstance().cageOwnerId = friend == null ? DataManager.GetInstanse().userData.id : friend.Id;
         HttpClientManager.getInstance().SetSyncUserCageId(userCageId);
         HttpClientManager.RequestObject request = new HttpClientManager.RequestObject();

@@ -7,7 +7,6 @@ using UnityEngine;
 public class GlobalAction
 {
     public DogAI dog;
-    public GameScene scene;
     public string name;
     public int layerIndex;
     public GlobalAction subAction;
@@ -17,7 +16,6 @@ public class GlobalAction
     public GlobalAction(DogAI dog, GameScene scene, string name, int layer)
     {
         this.dog = dog;
-        this.scene = scene;
         this.name = name;
         layerIndex = layer;
     }

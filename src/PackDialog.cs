@@ -2,10 +2,4 @@
 // when tapped.
 public class PackDialog : CardDialog
 {
-    public static new bool isCanClick = true;
-
-    protected override void AllowClicks()
-    {
-        isCanClick = true;
-    }
 }

@@ -16,7 +16,6 @@ public class ShopDialog : Dialog
 
     public string curCategory;
     public string currentGoalItemId;
-    public GameObject focusedEntry { get; private set; }
 
     // The category tabs (staticWidgets' buttons) are named by their categories.
     void Awake()
@@ -34,7 +33,6 @@ public class ShopDialog : Dialog
         title.text = StringsConstants.SHOP_TITLE;
         staticWidgets.SetActive(true);
         currentGoalItemId = itemId;
-        focusedEntry = null;
     }
 
     public void SetShopViewByCategory(string category)
@@ -95,7 +93,6 @@ public class ShopDialog : Dialog
         Transform entry = flinger.transform.Find(currentGoalItemId);
         if (entry == null)
             return;
-        focusedEntry = entry.gameObject;
         flinger.transform.localPosition = new Vector3(-entry.localPosition.x, 0, 0);
     }
 

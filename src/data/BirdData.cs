@@ -74,7 +74,6 @@ namespace data
             if (map.Contains("isBusket")) isBusket = Convert.ToBoolean(map["isBusket"]);
             if (map.Contains("breedPeriod")) breedPeriod = Convert.ToInt32(map["breedPeriod"]);
             if (map.Contains("breedTime")) breedTime = Convert.ToInt64(map["breedTime"]);
-            if (map.Contains("breedRestTime")) breedRestTime = Convert.ToInt64(map["breedRestTime"]);
             if (map.Contains("breedRestPeriod")) breedRestPeriod = Convert.ToInt64(map["breedRestPeriod"]);
             if (map.Contains("eggPeriod")) eggPeriod = Convert.ToInt64(map["eggPeriod"]);
             if (map.Contains("teenPeriod")) teenPeriod = Convert.ToInt64(map["teenPeriod"]);

@@ -1,6 +1,6 @@
 namespace manager
 {
-    // DialogManager's members for the breeding compile-unit types.
+    // DialogManager's members for breeding.
     public partial class DialogManager
     {
         public void ShowBreedCompleteDialog(Nest nest)

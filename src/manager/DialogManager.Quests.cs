@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace manager
 {
-    // DialogManager's members for the quests compile-unit types.
+    // DialogManager's members for quests.
     public partial class DialogManager
     {
         // The dialog over the player's dogs; questTab pre-selects the story tab (other callers pick their tab).

@@ -51,11 +51,6 @@ namespace manager
             PlayerPrefs.Save();
         }
 
-        public bool IsUnlockedGoodSynched()
-        {
-            return PlayerPrefs.GetInt(UNLOCKED_GOOD_SYNCHED, 0) == 1;
-        }
-
         public void SetUnlockedGoodSynched(bool synched)
         {
             PlayerPrefs.SetInt(UNLOCKED_GOOD_SYNCHED, synched ? 1 : 0);
@@ -175,17 +170,6 @@ namespace manager
         public void SetGotShephardFromCrossBreed(bool got)
         {
             PlayerPrefs.SetInt(GOT_SHEPHARD_FROM_CROSS_BREED, got ? 1 : 0);
-            PlayerPrefs.Save();
-        }
-
-        public int GetCarouselRewardDogID()
-        {
-            return PlayerPrefs.GetInt(CAROUSEL_REWARD_DOG_ID, -1);
-        }
-
-        public void SetCarouselRewardDogID(int dogId)
-        {
-            PlayerPrefs.SetInt(CAROUSEL_REWARD_DOG_ID, dogId);
             PlayerPrefs.Save();
         }
 

@@ -8,7 +8,6 @@ namespace Server
         void RegisterAds()
         {
             adCommands["get_all_ads"] = GetAllAds;
-            adCommands["get_all_ads_test"] = GetAllAds;
             commands["set_ad_reward_recieved"] = SetAdRewardReceived;
         }
 

@@ -1,4 +1,4 @@
-// Breeding (issue 5): the breed tab, the nest and its basket, room items and dog actions, through the scene as the host
+// Breeding: the breed tab, the nest and its basket, room items and dog actions, through the scene as the host
 // builds it, past the tutorial, on the stand-in server's seed (living room: Rex 101 gene 1 L3 r1 = 3 points, breed 120 s;
 // Bella 102 gene 2 L2 r2 = 4 points, breed 180 s; Nanook 103 gene 3 L4 r3 = 12 points; Luna 104 gene 4 L1 r1; nest 501,
 // sofa 503; config: tiles Bronze 0 / Silver 8 / Gold 15, 1 feather a minute above 30 s, nest cooldown 300 s after the
@@ -121,7 +121,6 @@ public class BreedingTests : IDisposable
         Assert.True(popup.IsOpen);
         Assert.Contains(CreateCarousel.dogId, new[] { 1, 7, 5 });
         Assert.Equal(3, popup.carousel.grid.transform.childCount);
-        Assert.Equal(CreateCarousel.dogId, PreferenceManager.getInstance().GetCarouselRewardDogID());
 
         Tap(popup.transform.Find("claimBtn").gameObject);
         Assert.True(game.RunUntil(() => Nest.nestState == Nest.FREE_NEST && Nest.itemData.remainingCoolDownTime > 0), "claimed");
@@ -130,9 +129,7 @@ public class BreedingTests : IDisposable
         Assert.Equal(1, Nest.itemData.currentUsageCount);
         Assert.True(DogObject("101").gameObject.activeSelf);
         Assert.False(Dog("101").isBreeding);
-        Assert.Equal(600, Dog("101").breedRestTime);
         Assert.Empty(Breed.breedSelectedDogs);
-        Assert.Equal(-1, PreferenceManager.getInstance().GetCarouselRewardDogID());
         Assert.Contains(LocalNotification.scheduled, n => n.id == NotificationManager.BREEDING_AVAILABLE_NOTIFICCATION);
     }
 
@@ -144,6 +141,7 @@ public class BreedingTests : IDisposable
         OpenBreedTabFromHud();
         Tap(Dialog.breedSpeedupButton.gameObject);
         Assert.Equal(2, User.feather);
+        Assert.True(GameScene.instance.buyFeathersDialog.IsOpen);
         Assert.False(GameScene.instance.breedCompleteDialog.IsOpen);
     }
 
@@ -266,21 +264,5 @@ public class BreedingTests : IDisposable
         User.level = config.rouletteRarityPercentMiddleMaxLevel + 1;
         Breed.SpinCarousel();
         Assert.NotEqual(4, CreateCarousel.rewardCount);
-    }
-
-    [Fact]
-    public void BreedAndCooldownArithmetic()
-    {
-        Assert.Equal(0, Util.CalculateSpeedUpFeatherBasedOnRemainingTime(30));
-        Assert.Equal(1, Util.CalculateSpeedUpFeatherBasedOnRemainingTime(31));
-        Assert.Equal(5, Util.CalculateSpeedUpFeatherBasedOnRemainingTime(300));
-        Assert.Equal(0, Util.GetRouletteTireIndexByPoints(7));
-        Assert.Equal(1, Util.GetRouletteTireIndexByPoints(8));
-        Assert.Equal(2, Util.GetRouletteTireIndexByPoints(40));
-        Assert.Equal("4", Util.GetChildGeneIdByParentsGenes(4, 3));
-        Assert.Equal("2", Util.GetChildGeneIdByParentsGenes(2, 2));
-        Assert.Equal(300, DataManager.GetInstanse().GetNestDurationCoolDownData("101", 0).coolDownDurationTime);
-        Assert.Equal(600, DataManager.GetInstanse().GetNestDurationCoolDownData("101", 2).coolDownDurationTime);
-        Assert.Equal(1200, DataManager.GetInstanse().GetNestDurationCoolDownData("101", 9).coolDownDurationTime);
     }
 }

@@ -1,4 +1,4 @@
-// Friends (issue 12): the friends dialog's tabs, neighbour requests, gifts, the clan chat and a friend's room, through the
+// Friends: the friends dialog's tabs, neighbour requests, gifts, the clan chat and a friend's room, through the
 // scene as the host builds it and the seed (player 1 "Player" L3 with neighbour Anna 2; a request from Ben 3 and one to
 // Cleo 4; gifts from Anna and Ben; chat by Anna (co-owner) and Dan 5; Anna's room 21 with Toby 201 and Daisy 202 (teen girl)).
 using System;

@@ -1,4 +1,4 @@
-// Goals (issue 11): the goals dialog and its rows, progress, claim, skip, the go-to jobs and the local goal store, through
+// Goals: the goals dialog and its rows, progress, claim, skip, the go-to jobs and the local goal store, through
 // the scene as the host builds it, the seed (player 1 L3, 45 feathers, goal skip 10; rooms 11 with dogs of genes 1-4 and 12)
 // and the goal content (Data/goals.json: 1 breed, 2 spend 500 coins in room 1, 3 a gene-1 puppy, 4 Luna (L3), 5 room upgrade (L3), 6 club (L5)).
 using System;

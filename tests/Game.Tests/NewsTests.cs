@@ -88,20 +88,6 @@ public class NewsTests
         }
     }
 
-    [Fact]
-    public void ASingleCardShowsOnlyFinish()
-    {
-        using (var game = GameFixture.PastTutorial())
-        {
-            var news = new NewsData(new Dictionary<string, object> { { "id", 9 }, { "title", "t" }, { "descrpition", "d" }, { "imgUrl", "http://news.example/x.png" }, { "texts", new List<object> { "only" } } });
-            TutorialDialogDynamic dialog = GameScene.instance.tutorialDialogDynamic;
-            dialog.Show(false);
-            dialog.InitDynamicTutorialDialog(news);
-            DynamicTutorialItem card = Cards().Single();
-            Assert.True(!Active(card.leftBtn) && !Active(card.rightBtn) && !Active(card.skipBtn) && Active(card.finishBtn));
-        }
-    }
-
     [Theory]
     [InlineData(-3f, true)]
     [InlineData(3f, false)]

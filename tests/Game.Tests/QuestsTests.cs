@@ -1,4 +1,4 @@
-// Quests (issue 4): the quests dialog's story and daily tabs, the next-quest popup, the dog info jump and the HUD quest
+// Quests: the quests dialog's story and daily tabs, the next-quest popup, the dog info jump and the HUD quest
 // button, through the scene as the host builds it and the stand-in server's seed (chapter 1, quest 6 "Sports day":
 // gene 1 level 2 rarity 1 + gene 2 level 2 rarity 2, price 100, 60 s; dogs Rex 101 gene 1 L3 r1, Bella 102 gene 2 L2 r2,
 // Nanook 103 gene 3 L4 r3, Luna 104 gene 4 L1 r1 in the living room, Max 105 gene 1 L1 r1 in the garden).

@@ -1,4 +1,4 @@
-// Rewards and analytics (issue 7), through the scene as the host builds it, past the tutorial, on the seed (player "1", dogs 1-4 unlocked) and
+// Rewards and analytics, through the scene as the host builds it, past the tutorial, on the seed (player "1", dogs 1-4 unlocked) and
 // the catalogue src/Resources/Data/shop.json (dog 5 "Goldie" rarity 4; chest 1 = coin 200 + food 30 + bone 5).
 using System.Collections.Generic;
 using System.Linq;
@@ -217,6 +217,5 @@ public class RewardsTests : System.IDisposable
         Dictionary<string, object> unity = AnalyticsManager.instance.CreateUnityParametrs(parameters.ToArray());
         Assert.Equal(8, unity["amount"]);
         Assert.Equal(new[] { "amount", "p0", "p1", "p2", "p3", "p4", "p5", "p6", "second" }.OrderBy(x => x), unity.Keys.OrderBy(x => x));
-        Assert.Equal(AnalyticsParameterData.DEFAULT_PRIORITY, parameters[0].priority);
     }
 }

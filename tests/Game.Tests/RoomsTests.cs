@@ -1,4 +1,4 @@
-// Rooms (issue 9): the rooms dialog, switching, buying, the default room, moving, the room upgrade, the producer countdown,
+// Rooms: the rooms dialog, switching, buying, the default room, moving, the room upgrade, the producer countdown,
 // through the scene as the host builds it and the seed (player 1 L3, 2500 coins; rooms 11 "Living room" L2 (4 dogs) and
 // 12 "Garden" L1 (Max 105, a producer 504); slot 3 for 2000 coins from L3, slot 4 from L8).
 using System;

@@ -1,4 +1,4 @@
-// Shop (issue 10): the buy-feathers dialog, the store (unpaid unless a test pays), the reward video, the special offer, a chest's
+// Shop: the buy-feathers dialog, the store (unpaid unless a test pays), the reward video, the special offer, a chest's
 // contents popup and the shop dialog, on the seed (player 1: 45 feathers; packs 50/120/300/700 at $0.99.. struck $1.99..,
 // badge 50; offer 7 "Starter pack" 40 instead of 100 diamonds = chest 2 + card 5 "Goldie" rarity 4; adRewardFeathers 2).
 using System;
@@ -224,8 +224,9 @@ public class ShopTests : IDisposable
         shop.SetShopViewByCategory(ShopDataManager.CATEGORY_ALL_BIRDS);
         shop.DisableStaticWidgets();
         shop.GoToFlingerDogItem();
-        Assert.Equal(("7", "Champ"), (shop.focusedEntry.name, shop.focusedEntry.GetComponentInChildren<UILabel>().text));
-        Assert.Equal(-shop.focusedEntry.transform.localPosition.x, shop.flinger.transform.localPosition.x);
+        Transform entry = shop.flinger.transform.Find("7");
+        Assert.Equal("Champ", entry.GetComponentInChildren<UILabel>().text);
+        Assert.Equal(-entry.localPosition.x, shop.flinger.transform.localPosition.x);
         Assert.NotEqual(0f, shop.flinger.transform.localPosition.x);
         Assert.False(shop.staticWidgets.activeSelf);
     }

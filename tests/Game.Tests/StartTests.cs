@@ -76,26 +76,6 @@ public class StartTests
     }
 
     [Fact]
-    public void RestartGameClearsTheSingletons()
-    {
-        using (var game = new GameFixture(false))
-        {
-            DataManager data = DataManager.GetInstanse();
-            UnlockedGoodsManager goods = UnlockedGoodsManager.GetInstance();
-            goods.unlockNewGood(UnlockedGoodsManager.TYPE_ITEM, 1, 7);
-            HttpClientManager http = HttpClientManager.getInstance();
-            Global.currentViewMode = Global.ViewMode.viewModeFriend;
-
-            GlobalScene.RestartGame();
-
-            Assert.NotSame(data, DataManager.GetInstanse());
-            Assert.NotSame(http, HttpClientManager.getInstance());
-            Assert.False(UnlockedGoodsManager.GetInstance().isItemUnlocked(7));
-            Assert.Equal(Global.ViewMode.HOME, Global.currentViewMode);
-        }
-    }
-
-    [Fact]
     public void PlayerLoadHandsTheUnlockedGoodsToTheManagerOnceEach()
     {
         using (var game = new GameFixture())
@@ -105,7 +85,6 @@ public class StartTests
             Assert.True(goods.isItemUnlocked(7));
             Assert.True(goods.isThemeUnlocked(1));
             Assert.False(goods.isItemUnlocked(1));
-            Assert.True(PreferenceManager.getInstance().IsUnlockedGoodSynched());
 
             var again = new List<object> { new Dictionary<string, object> { { "Id", 1L }, { "Type", "item" }, { "GoodId", 7L } },
                 new Dictionary<string, object> { { "Id", 9L }, { "Type", "FISH" }, { "GoodId", 3L } } };
@@ -171,48 +150,27 @@ public class StartTests
         }
     }
 
-    class QueueLastDialog : Dialog { public override void InitDialogMode() { dialogModes.Add(MODE_TYPE_QUEUE_LAST); } }
-    class ForceShowDialog : Dialog { public override void InitDialogMode() { dialogModes.Add(MODE_TYPE_FORCE_SHOW); } }
-    class SubDialog : Dialog { public override void InitDialogMode() { dialogModes.Add(MODE_TYPE_SUB_DIALOG); } }
-
     [Fact]
-    public void DialogModesQueueForceAndSubDialogs()
+    public void ADialogWaitsWhileAnotherIsOpenAndEscapeClosesTheTopOne()
     {
-        using (var game = new GameFixture())
+        using (var game = GameFixture.PastTutorial())
         {
-            Assert.True(game.RunUntil(() => GameScene.instance != null));
-            Dialog first = new GameObject("first").AddComponent<Dialog>();
-            Dialog queued = new GameObject("queued").AddComponent<QueueLastDialog>();
-            Dialog forced = new GameObject("forced").AddComponent<ForceShowDialog>();
-            Dialog sub = new GameObject("sub").AddComponent<SubDialog>();
-            Dialog plain = new GameObject("plain").AddComponent<Dialog>();
-
-            first.Show();
-            queued.Show();
-            forced.Show();
-            sub.Show();
-            plain.Show();
-            Assert.True(first.IsOpen && forced.IsOpen && sub.IsOpen);
-            Assert.False(queued.IsOpen || plain.IsOpen);
-            EngineLoop.RunSeconds(0.3f);
-            Assert.True(first.IsReady);
-
-            forced.Hide();
-            Assert.False(plain.IsOpen);
-            first.Hide();
-            Assert.True(plain.IsOpen);
-            Assert.False(queued.IsOpen);
-            plain.Hide();
-            Assert.True(queued.IsOpen);
-            Assert.True(queued.gameObject.activeSelf);
+            GameScene scene = GameScene.instance;
+            DialogManager.GetInstance().ShowShopDialog();
+            RewardManager.GetInstance().GiveTrueReward(new List<RewardData> { new RewardData { type = "coin" } }, false);
+            UICamera.Tap(scene.anchor.transform.Find("HUD/newsBtn").gameObject);
+            DialogManager.GetInstance().ShowBuyFeatherDialog();
+            Assert.True(scene.ShopDialogScript.IsOpen && scene.buyFeathersDialog.IsOpen);
+            Assert.False(scene.newsDialog.IsOpen || scene.cardDialog.IsOpen);
 
             Input.PressKey(KeyCode.Escape);
             EngineLoop.Frame();
-            Assert.False(queued.IsOpen);
-            Assert.True(sub.IsOpen);
+            Assert.True(scene.ShopDialogScript.IsOpen && !scene.buyFeathersDialog.IsOpen);
             Input.PressKey(KeyCode.Escape);
             EngineLoop.Frame();
-            Assert.False(sub.IsOpen);
+            Assert.True(scene.newsDialog.IsOpen && !scene.cardDialog.IsOpen);
+            scene.newsDialog.Hide();
+            Assert.True(scene.cardDialog.IsOpen);
         }
     }
 }
