@@ -50,12 +50,6 @@ public class EventDelegate
     public EventDelegate(Callback call) { Set(call); }
     public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
 
-    public MonoBehaviour target
-    {
-        get { return mTarget; }
-        set { mTarget = value; mCallback = null; mRaw = false; mParameters = null; }
-    }
-
     public bool isValid
     {
         get

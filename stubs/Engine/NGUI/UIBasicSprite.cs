@@ -3,9 +3,7 @@ using UnityEngine;
 
 public abstract class UIBasicSprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
     public enum Flip { Nothing, Horizontally, Vertically, Both }
 
-    public Type type = Type.Simple;
     public Flip flip = Flip.Nothing;
 }

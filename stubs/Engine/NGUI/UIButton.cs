@@ -24,8 +24,6 @@ public class UIButton : MonoBehaviour
     UIWidget widget { get { return GetComponent<UIWidget>(); } }
     UISprite sprite { get { return GetComponent<UISprite>(); } }
 
-    public State state { get { return mState; } set { SetState(value, false); } }
-
     public string normalSprite
     {
         get

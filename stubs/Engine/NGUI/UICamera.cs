@@ -3,15 +3,12 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-    public static GameObject lastTapped;
-
     // Like NGUI's event system: nothing reaches an inactive object or one whose collider is switched off.
     public static void Tap(GameObject go)
     {
         if (go == null || !go.activeInHierarchy) return;
         Collider col = go.GetComponent<Collider>();
         if (col != null && !col.enabled) return;
-        lastTapped = go;
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         // The touch itself: the next frame sees the mouse pressed at the tapped point (code that polls the mouse and raycasts).
         UICamera ui = go.GetComponentInParent<UICamera>();

@@ -7,17 +7,13 @@ public static class LocalNotification
     public class Scheduled
     {
         public int id;
-        public int delaySeconds;
-        public string title;
-        public string message;
-        public DateTime at;
     }
 
     public static readonly List<Scheduled> scheduled = new List<Scheduled>();
 
     public static void SendNotification(int id, int delaySeconds, string title, string message)
     {
-        scheduled.Add(new Scheduled { id = id, delaySeconds = delaySeconds, title = title, message = message, at = DateTime.UtcNow.AddSeconds(delaySeconds) });
+        scheduled.Add(new Scheduled { id = id });
         Console.WriteLine("Notification " + id + " in " + delaySeconds + "s: " + title + ": " + message);
     }
 

@@ -7,7 +7,6 @@ namespace LostPolygon.SwiftShadows.Internal
     {
         readonly Dictionary<TKey, TValue> map;
 
-        public ExposedDictionary() { map = new Dictionary<TKey, TValue>(); }
         public ExposedDictionary(IEqualityComparer<TKey> comparer) { map = new Dictionary<TKey, TValue>(comparer); }
 
         public bool TryGetValue(TKey key, out TValue value) { return map.TryGetValue(key, out value); }

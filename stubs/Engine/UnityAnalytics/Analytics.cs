@@ -11,7 +11,6 @@ namespace UnityEngine.Analytics
     {
         public class CustomEventData
         {
-            public string name;
             public Dictionary<string, object> parameters;
         }
 
@@ -35,7 +34,7 @@ namespace UnityEngine.Analytics
                 return AnalyticsResult.TooManyItems;
             }
             var copy = eventData == null ? new Dictionary<string, object>() : new Dictionary<string, object>(eventData);
-            events.Add(new CustomEventData { name = customEventName, parameters = copy });
+            events.Add(new CustomEventData { parameters = copy });
             Console.Error.WriteLine("Unity Analytics event: " + customEventName + " " + string.Join(", ", copy.Select(kv => kv.Key + "=" + kv.Value)));
             return AnalyticsResult.Ok;
         }

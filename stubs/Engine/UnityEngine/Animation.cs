@@ -9,7 +9,7 @@ namespace UnityEngine
     public class Animator : Behaviour, ITickable
     {
         public Animator() { EngineLoop.AddTicker(this); }
-        sealed class LayerState { public string state; public float time; public float weight; }
+        sealed class LayerState { public string state; public float time; }
         readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
         readonly Dictionary<int, string> hashNames = new Dictionary<int, string>();
         public readonly List<string> playedStates = new List<string>();
@@ -19,7 +19,7 @@ namespace UnityEngine
 
         public static int StringToHash(string name) { unchecked { int h = (int)2166136261; foreach (char ch in name ?? "") h = (h ^ ch) * 16777619; return h; } }
         string Remember(string name) { hashNames[StringToHash(name)] = name; return name; }
-        LayerState L(int layer) { if (layer < 0) layer = 0; if (!layers.TryGetValue(layer, out var s)) layers[layer] = s = new LayerState { weight = layer == 0 ? 1f : 0f }; return s; }
+        LayerState L(int layer) { if (layer < 0) layer = 0; if (!layers.TryGetValue(layer, out var s)) layers[layer] = s = new LayerState(); return s; }
 
         public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime)
@@ -29,7 +29,7 @@ namespace UnityEngine
             playedStates.Add(stateName);
         }
 
-        public void SetLayerWeight(int layer, float weight) => L(layer).weight = weight;
+        public void SetLayerWeight(int layer, float weight) { }
 
         public void FireEvent(string functionName, object parameter) { if (go != null) go.SendMessage(functionName, parameter, SendMessageOptions.DontRequireReceiver); }
 

@@ -26,9 +26,6 @@ namespace UnityEngine
         public static string bundleIdentifier = "com.example.petgame";
         public static string identifier => bundleIdentifier;
         public static string productName = "PetGame";
-        public static bool quitRequested;
-        public static string loadedLevelName { get; private set; } = "";
-        public static bool isLoadingLevel { get; private set; }
 
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
@@ -38,22 +35,17 @@ namespace UnityEngine
 
         public static void LoadLevel(string name)
         {
-            isLoadingLevel = true;
             EngineLoop.DestroySceneObjects();
-            loadedLevelName = name;
-            Time.LevelLoaded();
-            try { Views.BuildFile("Scenes/" + name); }
-            finally { isLoadingLevel = false; }
+            Views.BuildFile("Scenes/" + name);
         }
         public static AsyncOperation LoadLevelAsync(string name)
         {
             var op = new AsyncOperation();
-            isLoadingLevel = true;
             EngineLoop.Post(() => { try { LoadLevel(name); } finally { op.Complete(); } });
             return op;
         }
 
-        internal static void ResetApp() { openedUrls.Clear(); quitRequested = false; loadedLevelName = ""; isLoadingLevel = false; }
+        internal static void ResetApp() { openedUrls.Clear(); }
     }
 
     public static class Screen

@@ -15,8 +15,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         internal byte[] data;
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
-        public static Texture2D blackTexture => new Texture2D(4, 4) { name = "black" };
         public Texture2D(int width, int height) { w = width; h = height; }
         public bool LoadImage(byte[] bytes) => LoadImage(bytes, false);
         public bool LoadImage(byte[] bytes, bool markNonReadable)
@@ -54,22 +52,16 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, objName = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { objName = texture?.name ?? "" };
     }
 
     public class TextAsset : Object
     {
         readonly byte[] raw;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { raw = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { raw = bytes ?? new byte[0]; }
         public string text => Encoding.UTF8.GetString(raw);
-        public override string ToString() => text;
     }
 
     public class Shader : Object
@@ -81,8 +73,7 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public Shader shader;
-        public Material(Shader shader) { this.shader = shader; objName = shader?.name ?? ""; }
+        public Material(Shader shader) { objName = shader?.name ?? ""; }
         public void SetTexture(string name, Texture t) => props[name] = t;
     }
 

@@ -10,7 +10,6 @@ namespace UnityEngine
         public bool loop;
         public float pitch = 1f;
         public bool isPlaying => playing;
-        public float time { get => elapsed; set => elapsed = value; }
         public void Play() { playing = (object)clip != null; elapsed = 0f; }
         public void Stop() { playing = false; elapsed = 0f; }
         void ITickable.Tick(float dt)

@@ -12,7 +12,6 @@ namespace UnityEngine
         static IEnumerable<Camera> Live() { cams.RemoveAll(c => c.destroyed); return cams.Where(c => c.go != null && c.go.live && c.enabledFlag && c.go.activeInHierarchy); }
 
         public static Camera main => Live().FirstOrDefault(c => c.go.tag == "MainCamera") ?? Live().FirstOrDefault();
-        public static Camera current => main;
 
         public bool orthographic = true;
         public float orthographicSize = 5f, fieldOfView = 60f;

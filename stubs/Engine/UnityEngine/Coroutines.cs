@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine scheduler and yield instructions (UnityEngine): Coroutine, YieldInstruction, WaitForSeconds(Realtime), CustomYieldInstruction, AsyncOperation
+// Stand-in for Unity's coroutine scheduler and yield instructions (UnityEngine): Coroutine, YieldInstruction, WaitForSeconds, CustomYieldInstruction, AsyncOperation
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,18 +10,17 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal int waitFrame;
-        internal double waitUntil = double.NegativeInfinity, waitUntilReal = double.NegativeInfinity;
+        internal double waitUntil = double.NegativeInfinity;
         internal bool done;
         internal List<Coroutine> waiters;
-        internal Coroutine(MonoBehaviour owner, IEnumerator root) { this.owner = owner; this.root = root; stack.Push(root); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator root) { this.owner = owner; stack.Push(root); }
 
         internal bool Ready()
         {
-            if (Time.frameCount < waitFrame || Time.timeAsDouble < waitUntil - 1e-6 || Time.unscaledTimeAsDouble < waitUntilReal - 1e-6) return false;
+            if (Time.frameCount < waitFrame || Time.timeAsDouble < waitUntil - 1e-6) return false;
             switch (waitFor)
             {
                 case null: return true;
@@ -34,7 +33,7 @@ namespace UnityEngine
 
         internal void Step()
         {
-            waitFor = null; waitUntil = waitUntilReal = double.NegativeInfinity;
+            waitFor = null; waitUntil = double.NegativeInfinity;
             while (!done)
             {
                 var top = stack.Peek();
@@ -47,7 +46,6 @@ namespace UnityEngine
                 {
                     case null: waitFrame = Time.frameCount + 1; return;
                     case WaitForSeconds ws: waitUntil = Time.timeAsDouble + ws.seconds; waitFrame = Time.frameCount + 1; return;
-                    case WaitForSecondsRealtime wr: waitUntilReal = Time.unscaledTimeAsDouble + wr.waitTime; waitFrame = Time.frameCount + 1; return;
                     case IEnumerator e when !(y is CustomYieldInstruction): stack.Push(e); continue;
                     case Coroutine c: if (c.done) continue; waitFor = c; waitFrame = Time.frameCount; (c.waiters ?? (c.waiters = new List<Coroutine>())).Add(this); return;
                     case CustomYieldInstruction cy: if (!cy.keepWaiting) { waitFrame = Time.frameCount + 1; return; } waitFor = cy; waitFrame = Time.frameCount + 1; return;
@@ -73,20 +71,13 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime; double until;
-        public WaitForSecondsRealtime(float time) { waitTime = time; until = Time.unscaledTimeAsDouble + time; }
-        public override bool keepWaiting => Time.unscaledTimeAsDouble < until - 1e-6;
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         internal volatile bool done;
-        internal float prog;
         internal Action onDone;
         public bool isDone => done;
         public event Action<AsyncOperation> completed;
-        internal void Complete() { prog = 1f; done = true; onDone?.Invoke(); completed?.Invoke(this); }
+        internal void Complete() { done = true; onDone?.Invoke(); completed?.Invoke(this); }
     }
 }

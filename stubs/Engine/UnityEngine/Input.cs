@@ -18,9 +18,9 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static bool? pendingMouse;
-        static bool mouseHeld, mouseDown, mouseUp;
+        static bool mouseHeld, mouseDown;
         public static GameObject hoverObject;
         public static Vector3 mousePosition { get; set; }
 
@@ -29,17 +29,17 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            foreach (var k in pending) { down.Add(k); up.Add(k); }
+            foreach (var k in pending) down.Add(k);
             pending.Clear();
             if (pendingMouse.HasValue)
             {
                 if (pendingMouse.Value && !mouseHeld) { mouseDown = true; mouseHeld = true; }
-                else if (!pendingMouse.Value && mouseHeld) { mouseUp = true; mouseHeld = false; }
+                else if (!pendingMouse.Value && mouseHeld) mouseHeld = false;
                 pendingMouse = null;
             }
         }
-        internal static void EndFrame() { down.Clear(); up.Clear(); mouseDown = mouseUp = false; }
-        internal static void ResetInput() { pending.Clear(); down.Clear(); up.Clear(); held.Clear(); pendingMouse = null; mouseHeld = mouseDown = mouseUp = false; hoverObject = null; mousePosition = Vector3.zero; }
+        internal static void EndFrame() { down.Clear(); mouseDown = false; }
+        internal static void ResetInput() { pending.Clear(); down.Clear(); pendingMouse = null; mouseHeld = mouseDown = false; hoverObject = null; mousePosition = Vector3.zero; }
 
         public static bool GetKeyDown(KeyCode k) => down.Contains(k) || (k == KeyCode.Mouse0 && mouseDown);
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;

@@ -11,10 +11,6 @@ namespace UnityEngine
     public struct NavMeshHit
     {
         public Vector3 position { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public int mask { get; set; }
-        public bool hit { get; set; }
     }
 
     public sealed class NavMeshPath
@@ -29,7 +25,7 @@ namespace UnityEngine
         public const int AllAreas = -1;
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = areaMask, hit = true };
+            hit = new NavMeshHit { position = sourcePosition };
             return true;
         }
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
@@ -44,11 +40,10 @@ namespace UnityEngine
         public NavMeshAgent() { EngineLoop.AddTicker(this); }
         Vector3 dest;
         bool hasDest;
-        public float speed = 3.5f, stoppingDistance, radius = 0.5f, height = 2f;
+        public float speed = 3.5f, stoppingDistance, radius = 0.5f;
         public bool updatePosition = true, updateRotation = true;
         public int areaMask = NavMesh.AllAreas;
         public bool isStopped;
-        public Vector3 velocity { get; set; }
         public bool hasPath { get; private set; }
         public bool pathPending => false;
         public float remainingDistance => hasDest ? Vector3.Distance(transform.position, dest) : 0f;
@@ -58,22 +53,21 @@ namespace UnityEngine
             dest = target; hasDest = true; hasPath = true;
             return true;
         }
-        public void ResetPath() { hasPath = false; hasDest = false; velocity = Vector3.zero; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; hasPath = false; hasDest = false; velocity = Vector3.zero; return true; }
+        public void ResetPath() { hasPath = false; hasDest = false; }
+        public bool Warp(Vector3 newPosition) { transform.position = newPosition; hasPath = false; hasDest = false; return true; }
 
         void ITickable.Tick(float dt)
         {
-            if (!hasPath || isStopped || dt <= 0f) { if (!hasPath || isStopped) velocity = Vector3.zero; return; }
+            if (!hasPath || isStopped || dt <= 0f) return;
             var pos = transform.position; var to = dest - pos; float dist = to.magnitude;
-            if (dist <= Mathf.Max(stoppingDistance, 1e-4f)) { hasPath = false; velocity = Vector3.zero; return; }
+            if (dist <= Mathf.Max(stoppingDistance, 1e-4f)) { hasPath = false; return; }
             float step = speed * dt;
             var dir = to / dist;
             var next = step >= dist - stoppingDistance ? (stoppingDistance > 0f ? dest - dir * stoppingDistance : dest) : pos + dir * step;
-            velocity = (next - pos) / dt;
             if (updatePosition) transform.position = next;
             var flat = new Vector3(dir.x, 0f, dir.z);
             if (updateRotation && flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);
-            if (Vector3.Distance(next, dest) <= Mathf.Max(stoppingDistance, 1e-4f)) { hasPath = false; velocity = Vector3.zero; }
+            if (Vector3.Distance(next, dest) <= Mathf.Max(stoppingDistance, 1e-4f)) hasPath = false;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace UnityEngine
         {
             hitInfo = default;
             if (!bounds.IntersectRay(ray, out float d) || d > maxDistance) return false;
-            hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = this, normal = -ray.direction };
+            hitInfo = new RaycastHit { distance = d, collider = this };
             return true;
         }
     }
@@ -45,7 +45,6 @@ namespace UnityEngine
     }
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
     }
 
     public class Rigidbody : Component
@@ -56,8 +55,6 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
     }

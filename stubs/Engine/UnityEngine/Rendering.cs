@@ -1,11 +1,10 @@
-// Stand-in for Unity's renderers (UnityEngine): Renderer/MeshRenderer/SpriteRenderer keep their state; nothing is drawn
+// Stand-in for Unity's renderers (UnityEngine): Renderer/MeshRenderer keep their state; nothing is drawn
 using System;
 
 namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Vector3 boundsSize = Vector3.one;
         public virtual Bounds bounds
         {
@@ -19,5 +18,4 @@ namespace UnityEngine
         }
     }
     public class MeshRenderer : Renderer { }
-    public class SpriteRenderer : Renderer { }
 }

@@ -5,19 +5,16 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static double t, ut;
-        static float dt, udt;
+        static double t;
+        static float dt;
         static int frames;
         public static float timeScale = 1f;
         public static float time => (float)t;
         public static float deltaTime => dt;
         public static int frameCount => frames;
         internal static double timeAsDouble => t;
-        internal static double unscaledTimeAsDouble => ut;
-        static double levelStart;
-        internal static void Advance(float step) { frames++; udt = step; dt = step * timeScale; t += dt; ut += udt; }
-        internal static void LevelLoaded() { levelStart = t; }
-        internal static void ResetTime() { t = ut = levelStart = 0; dt = udt = 0; frames = 0; timeScale = 1f; }
+        internal static void Advance(float step) { frames++; dt = step * timeScale; t += dt; }
+        internal static void ResetTime() { t = 0; dt = 0; frames = 0; timeScale = 1f; }
     }
 
     public static class Random

@@ -14,11 +14,10 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         Vector3 lp, ls = Vector3.one;
         Quaternion lr = Quaternion.identity;
-        public bool hasChanged = true;
 
-        public Vector3 localPosition { get => lp; set { lp = value; hasChanged = true; } }
-        public Quaternion localRotation { get => lr; set { lr = value; hasChanged = true; } }
-        public Vector3 localScale { get => ls; set { ls = value; hasChanged = true; } }
+        public Vector3 localPosition { get => lp; set => lp = value; }
+        public Quaternion localRotation { get => lr; set => lr = value; }
+        public Vector3 localScale { get => ls; set => ls = value; }
         public Vector3 localEulerAngles { get => lr.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 position
         {
@@ -70,7 +69,6 @@ namespace UnityEngine
                 if (nowActive && !wasActive) EngineLoop.ActivateDescendants(go);
                 else if (!nowActive && wasActive) EngineLoop.DeactivateDescendants(go);
             }
-            hasChanged = true;
             Messages.Send(go, "OnTransformParentChanged", null);
         }
 
@@ -113,5 +111,5 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 
-    public class UnityException : Exception { public UnityException() { } public UnityException(string message) : base(message) { } }
+    public class UnityException : Exception { public UnityException(string message) : base(message) { } }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -34,23 +33,19 @@ namespace UnityEngine
             }
         }
 
-        readonly string u;
         volatile bool done;
         byte[] body = new byte[0];
         string err;
-        float prog;
-        Dictionary<string, string> respHeaders = new Dictionary<string, string>();
         AssetBundle bundle;
 
         public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            u = url;
             if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
                 // a local file (as Unity's WWW reads file:// URLs): read at once
                 try { body = File.ReadAllBytes(new Uri(url).LocalPath); } catch (Exception ex) { err = ex.Message; }
-                prog = 1f; done = true;
+                done = true;
                 return;
             }
             var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
@@ -75,15 +70,11 @@ namespace UnityEngine
                 using (var resp = await Client.SendAsync(req).ConfigureAwait(false))
                 {
                     body = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    var h = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                    h["STATUS"] = "HTTP/" + resp.Version + " " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
-                    foreach (var kv in resp.Headers.Concat(resp.Content.Headers)) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
-                    respHeaders = h;
                     if ((int)resp.StatusCode >= 400) err = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                 }
             }
             catch (Exception ex) { err = ex is TaskCanceledException ? "Request timeout" : ex.GetBaseException().Message; }
-            finally { prog = 1f; done = true; req.Dispose(); }
+            finally { done = true; req.Dispose(); }
         }
 
         public override bool keepWaiting => !done;

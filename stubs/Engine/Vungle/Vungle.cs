@@ -11,7 +11,6 @@ public static class Vungle
 
     public static readonly List<Dictionary<string, object>> playedAds = new List<Dictionary<string, object>>();
     public static bool initialized;
-    public static bool paused;
     static bool adCached;
 
     public static void init(string androidAppId, string iosAppId, string winAppId)
@@ -35,9 +34,9 @@ public static class Vungle
         CacheAd();
     }
 
-    public static void onPause() { paused = true; }
+    public static void onPause() { }
 
-    public static void onResume() { paused = false; }
+    public static void onResume() { }
 
     static void CacheAd()
     {

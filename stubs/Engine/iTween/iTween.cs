@@ -22,7 +22,6 @@ public class iTween : MonoBehaviour
     public float delay;
     public EaseType easeType = EaseType.easeOutExpo;
     public LoopType loopType = LoopType.none;
-    public bool isRunning;
     public bool isPaused;
 
     [NonSerialized] Hashtable args;
@@ -75,7 +74,6 @@ public class iTween : MonoBehaviour
 
     static void Dispose(iTween t)
     {
-        t.isRunning = false;
         t.enabled = false;
         Destroy(t);
     }
@@ -113,7 +111,6 @@ public class iTween : MonoBehaviour
     void Begin()
     {
         begun = true;
-        isRunning = true;
         startValue = Current();
         Vector3 end = startValue;
         string key = type == "scale" ? "scale" : type == "rotate" ? "rotation" : method == "to" ? "position" : "amount";
