@@ -5,9 +5,9 @@ namespace Host
 {
     public static class Program
     {
-        public static int Main(string[] args)
+        public static int Main()
         {
-            var shell = new HostShell { Paced = Array.IndexOf(args, "--fast") < 0 };
+            var shell = new HostShell();
             shell.Start();
             shell.Run(Console.In, Console.Out);
             return 0;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's renderers (UnityEngine): Renderer/MeshRenderer keep their state; nothing is drawn
+// Stand-in for Unity's renderers (UnityEngine): Renderer/MeshRenderer/SpriteRenderer keep their state; nothing is drawn
 using System;
 
 namespace UnityEngine
@@ -18,4 +18,5 @@ namespace UnityEngine
         }
     }
     public class MeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer { }
 }
