@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset types (UnityEngine): blank Texture/Texture2D (PNG size read from the header only), Sprite, TextAsset, Material, Shader, AudioClip
+// Stand-in for Unity's asset types (UnityEngine): blank Texture/Texture2D (PNG size read from the header only), TextAsset, Material, Shader, AudioClip
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -48,12 +48,6 @@ namespace UnityEngine
             }
             return false;
         }
-    }
-
-    public sealed class Sprite : Object
-    {
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { objName = texture?.name ?? "" };
     }
 
     public class TextAsset : Object

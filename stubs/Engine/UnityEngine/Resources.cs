@@ -1,4 +1,4 @@
-// Stand-in for Unity's Resources (UnityEngine): loads from the Resources folder beside the build; a view .json gives a prefab GameObject, images give blank Texture2D/Sprite, text gives TextAsset
+// Stand-in for Unity's Resources (UnityEngine): loads from the Resources folder beside the build; a view .json gives a prefab GameObject, images give blank Texture2D, text gives TextAsset
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,14 +47,13 @@ namespace UnityEngine
                 if (type == typeof(Object) || type == typeof(GameObject)) return go;
                 return go.GetComponent(type);
             }
-            if (type == typeof(Object) || typeof(Texture).IsAssignableFrom(type) || type == typeof(Sprite))
+            if (type == typeof(Object) || typeof(Texture).IsAssignableFrom(type))
             {
                 var f = FindFile(path, imageExt);
                 if (f != null)
                 {
                     var tex = new Texture2D(0, 0) { name = name };
                     tex.LoadImage(File.ReadAllBytes(f));
-                    if (type == typeof(Sprite)) return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
                     return tex;
                 }
             }

@@ -23,7 +23,7 @@
 //   "@/a/b"                            path from the build's root; "@*Name" = the first object named Name in the build.
 //                                      A Component-typed field gets that object's component of the field's type (added if missing).
 //   "Prefabs/Thing"                    a GameObject/Component field without "@": Resources.Load of that prefab view (a template);
-//                                      an asset field (Texture2D, Sprite, AudioClip, Material, TextAsset, Font): Resources.Load, else a blank asset of that name
+//                                      an asset field (Texture2D, AudioClip, Material, TextAsset): Resources.Load, else a blank asset of that name
 //   { node }                           a GameObject/Component field: a child named after the field (or the node's "name") built from the node;
 //                                      with "prefab": true it is built as a separate template (not in the scene) instead
 //   { "x": ..., ... }                  a [Serializable] plain class: its fields by name
@@ -359,7 +359,6 @@ namespace UnityEngine
                 var o = Resources.Load(s, t);
                 if ((object)o != null) return o;
                 var n = Path.GetFileName(s);
-                if (t == typeof(Sprite)) return Sprite.Create(new Texture2D(0, 0) { name = n }, new Rect(0, 0, 0, 0), new Vector2(0.5f, 0.5f));
                 if (t == typeof(Material)) return new Material(Shader.Find(n)) { name = n };
                 if (t == typeof(TextAsset)) return new TextAsset("") { name = n };
                 var blank = t == typeof(Texture) ? new Texture2D(0, 0) : Activator.CreateInstance(t, true);
