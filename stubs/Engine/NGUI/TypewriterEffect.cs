@@ -1,15 +1,9 @@
-// Stand-in for NGUI's TypewriterEffect: reveals the label's text a few characters at a time, then runs onFinished.
-using System.Collections.Generic;
+// Stand-in for NGUI's TypewriterEffect: reveals the label's text a few characters at a time.
 using UnityEngine;
 
 public class TypewriterEffect : MonoBehaviour
 {
-    public static TypewriterEffect current;
-
     public int charsPerSecond = 20;
-    public float delayOnPeriod;
-    public float delayOnNewLine;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     [System.NonSerialized] UILabel mLabel;
     [System.NonSerialized] string mFullText = "";
@@ -35,7 +29,6 @@ public class TypewriterEffect : MonoBehaviour
         if (mReset) return;
         mOffset = mFullText.Length;
         if (mLabel != null) mLabel.text = mFullText;
-        RunFinished();
     }
 
     void Update()
@@ -52,26 +45,12 @@ public class TypewriterEffect : MonoBehaviour
         else mWait -= Time.deltaTime;
         while (mOffset < mFullText.Length && mWait <= 0f)
         {
-            char c = mFullText[mOffset++];
+            mOffset++;
             float delay = charsPerSecond > 0 ? 1f / charsPerSecond : 0f;
-            if (c == '\n') delay = Mathf.Max(delay, delayOnNewLine);
-            else if (c == '.' || c == '!' || c == '?') delay = Mathf.Max(delay, delayOnPeriod);
             mWait += delay;
             if (delay <= 0f) mOffset = mFullText.Length;
         }
         if (mLabel != null) mLabel.text = mFullText.Substring(0, mOffset);
-        if (mOffset >= mFullText.Length)
-        {
-            mActive = false;
-            RunFinished();
-        }
-    }
-
-    void RunFinished()
-    {
-        TypewriterEffect before = current;
-        current = this;
-        try { EventDelegate.Execute(onFinished); }
-        finally { current = before; }
+        if (mOffset >= mFullText.Length) mActive = false;
     }
 }

@@ -5,7 +5,6 @@ using UnityEngine;
 public class UIToggle : MonoBehaviour
 {
     public static List<UIToggle> list = new List<UIToggle>();
-    public static UIToggle current;
 
     public int group;
     public bool startsActive;
@@ -54,10 +53,7 @@ public class UIToggle : MonoBehaviour
         mIsActive = state;
         if (notify && EventDelegate.IsValid(onChange))
         {
-            UIToggle before = current;
-            current = this;
-            try { EventDelegate.Execute(onChange); }
-            finally { current = before; }
+            EventDelegate.Execute(onChange);
         }
     }
 }
