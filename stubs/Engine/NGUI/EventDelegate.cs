@@ -9,38 +9,8 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    [Serializable]
-    public class Parameter
-    {
-        public UnityEngine.Object obj;
-        public string field;
-        [NonSerialized] object mValue;
-        [NonSerialized] bool mHasValue;
-
-        public Parameter() { }
-
-        public object value
-        {
-            get
-            {
-                if (mHasValue) return mValue;
-                if (obj != null && !string.IsNullOrEmpty(this.field))
-                {
-                    const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                    FieldInfo fi = obj.GetType().GetField(this.field, flags);
-                    if (fi != null) return fi.GetValue(obj);
-                    PropertyInfo pi = obj.GetType().GetProperty(this.field, flags);
-                    if (pi != null) return pi.GetValue(obj);
-                }
-                return obj;
-            }
-            set { mValue = value; mHasValue = true; }
-        }
-    }
-
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
-    [SerializeField] Parameter[] mParameters;
     public bool oneShot;
 
     [NonSerialized] Callback mCallback;
@@ -78,10 +48,11 @@ public class EventDelegate
 
     public void Clear()
     {
-        mTarget = null; mMethodName = null; mParameters = null; mCallback = null; mRaw = false;
+        mTarget = null; mMethodName = null; mCallback = null; mRaw = false;
     }
 
-    MethodInfo FindMethod(int paramCount)
+    // The method of that name without parameters, else the first one of that name.
+    MethodInfo FindMethod()
     {
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         MethodInfo found = null;
@@ -90,9 +61,8 @@ public class EventDelegate
             foreach (MethodInfo m in t.GetMethods(flags | BindingFlags.DeclaredOnly))
             {
                 if (m.Name != mMethodName) continue;
-                int n = m.GetParameters().Length;
-                if (paramCount < 0 || n == paramCount) return m;
-                if (found == null || n == 0) found = m;
+                if (m.GetParameters().Length == 0) return m;
+                if (found == null) found = m;
             }
         }
         return found;
@@ -102,7 +72,7 @@ public class EventDelegate
     {
         if (!isValid) return false;
         if (mCallback != null) { mCallback(); return true; }
-        MethodInfo method = FindMethod(mParameters == null ? 0 : mParameters.Length);
+        MethodInfo method = FindMethod();
         if (method == null)
         {
             Debug.LogError("EventDelegate: no method " + mMethodName + " on " + mTarget.GetType().Name);
@@ -115,9 +85,7 @@ public class EventDelegate
             args = new object[ps.Length];
             for (int i = 0; i < ps.Length; i++)
             {
-                object v = (mParameters != null && i < mParameters.Length && mParameters[i] != null) ? mParameters[i].value : null;
-                if (v == null && ps[i].ParameterType.IsValueType) v = Activator.CreateInstance(ps[i].ParameterType);
-                args[i] = v;
+                args[i] = ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null;
             }
         }
         method.Invoke(mTarget, BindingFlags.DoNotWrapExceptions, null, args, null);
