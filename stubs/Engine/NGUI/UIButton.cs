@@ -12,9 +12,7 @@ public class UIButton : MonoBehaviour
     public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
     public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
     public Color disabledColor = Color.grey;
-    public string hoverSprite;
     public string pressedSprite;
-    public string disabledSprite;
     [SerializeField] string mNormalSprite;
 
     [System.NonSerialized] Color mDefaultColor;
@@ -78,9 +76,9 @@ public class UIButton : MonoBehaviour
         mState = s;
         switch (s)
         {
-            case State.Hover: c = hover; if (!string.IsNullOrEmpty(hoverSprite)) sp = hoverSprite; break;
+            case State.Hover: c = hover; break;
             case State.Pressed: c = pressed; sp = pressedSprite; break;
-            case State.Disabled: c = disabledColor; sp = disabledSprite; break;
+            case State.Disabled: c = disabledColor; sp = null; break;
         }
         UIWidget w = widget;
         if (w != null) w.color = c;
