@@ -11,7 +11,6 @@ public class EventDelegate
 
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
-    public bool oneShot;
 
     [NonSerialized] Callback mCallback;
     [NonSerialized] bool mRaw;
@@ -131,7 +130,6 @@ public class EventDelegate
             catch (Exception ex) { Debug.LogError(ex.ToString()); }
             if (i >= list.Count) break;
             if (list[i] != del) continue;
-            if (del.oneShot) { list.RemoveAt(i); continue; }
             ++i;
         }
     }
@@ -152,14 +150,11 @@ public class EventDelegate
         return del;
     }
 
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
         if (list == null) return null;
         foreach (EventDelegate d in list) if (d != null && d.Equals(callback)) return d;
         EventDelegate del = new EventDelegate(callback);
-        del.oneShot = oneShot;
         list.Add(del);
         return del;
     }

@@ -1,5 +1,4 @@
-// Stand-in for NGUI's UITweener: moves a factor from 0 to 1 over duration (after delay) in Update, then runs onFinished.
-using System.Collections.Generic;
+// Stand-in for NGUI's UITweener: moves a factor from 0 to 1 over duration (after delay) in Update.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -7,17 +6,11 @@ public abstract class UITweener : MonoBehaviour
     public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
     public enum Style { Once, Loop, PingPong }
 
-    public static UITweener current;
-
     public Method method = Method.Linear;
     public Style style = Style.Once;
     public float delay;
     public float duration = 1f;
     public bool steeperCurves;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
-    public string callWhenFinished;
-
-    public GameObject eventReceiver { get; set; }
 
     [System.NonSerialized] bool mStarted;
     [System.NonSerialized] float mWait;
@@ -62,15 +55,6 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-            UITweener before = current;
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onFinished);
-                if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-                    eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-            }
-            finally { current = before; }
         }
         else Sample(mFactor, false);
     }

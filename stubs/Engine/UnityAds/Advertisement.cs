@@ -1,8 +1,7 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): Initialize caches a video, ready from the next frame; Show plays the ready
-// video at once (recorded in playedPlacements) and answers Finished, and the next video is ready a frame later; with no ready
+// video at once and answers Finished, and the next video is ready a frame later; with no ready
 // video Show answers Failed.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
 {
@@ -15,7 +14,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static readonly List<string> playedPlacements = new List<string>();
         public static bool isInitialized { get; private set; }
         static bool ready;
 
@@ -35,7 +33,6 @@ namespace UnityEngine.Advertisements
                 return;
             }
             ready = false;
-            playedPlacements.Add(placementId);
             Debug.Log("Unity Ads: video played (" + placementId + ")");
             options.resultCallback?.Invoke(ShowResult.Finished);
             Cache();

@@ -12,9 +12,6 @@ namespace UnityEngine
         sealed class LayerState { public string state; public float time; }
         readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
         readonly Dictionary<int, string> hashNames = new Dictionary<int, string>();
-        public readonly List<string> playedStates = new List<string>();
-        public float speed = 1f;
-        public bool fireEvents = true;
         public float stateLength = 1f;
 
         public static int StringToHash(string name) { unchecked { int h = (int)2166136261; foreach (char ch in name ?? "") h = (h ^ ch) * 16777619; return h; } }
@@ -26,7 +23,6 @@ namespace UnityEngine
         {
             Remember(stateName);
             var s = L(layer); s.state = stateName; s.time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * stateLength;
-            playedStates.Add(stateName);
         }
 
         public void SetLayerWeight(int layer, float weight) { }
@@ -42,8 +38,8 @@ namespace UnityEngine
             foreach (var s in layers.Values.ToArray())
             {
                 if (s.state == null) continue;
-                float before = s.time; s.time += dt * speed;
-                if (!fireEvents || before >= stateLength || s.time < stateLength) continue;
+                float before = s.time; s.time += dt;
+                if (before >= stateLength || s.time < stateLength) continue;
                 string state = s.state;
                 foreach (var e in stateEvents)
                 {

@@ -27,10 +27,6 @@ namespace UnityEngine
         public static string identifier => bundleIdentifier;
         public static string productName = "PetGame";
 
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
-        internal static void RaiseLog(string msg, LogType type) => logMessageReceived?.Invoke(msg, "", type);
-
         public static void OpenURL(string url) { openedUrls.Add(url); Console.WriteLine("OpenURL: " + url); }
 
         public static void LoadLevel(string name)

@@ -8,8 +8,6 @@ namespace UnityEngine
     public static class EngineLoop
     {
         public static float DeltaTime = 1f / 30f;
-        public static readonly List<Exception> Exceptions = new List<Exception>();
-        public static bool RethrowExceptions;
 
         internal static int templateDepth;
         internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -26,9 +24,7 @@ namespace UnityEngine
         internal static void Report(Exception ex)
         {
             if (ex is System.Reflection.TargetInvocationException tie && tie.InnerException != null) ex = tie.InnerException;
-            Exceptions.Add(ex);
             Debug.LogException(ex);
-            if (RethrowExceptions) throw new Exception("Exception in game code", ex);
         }
 
         // Runs an action on the engine's thread at the start of the next frame (used by the engine's own async work such as WWW).
@@ -169,7 +165,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var r in roots.ToArray()) Object.DestroyNow(r);
-            roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); delayedDestroys.Clear(); Exceptions.Clear();
+            roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); delayedDestroys.Clear();
             lock (mainLock) { mainQueue.Clear(); afterUpdate.Clear(); }
             templateDepth = 0;
             Time.ResetTime();

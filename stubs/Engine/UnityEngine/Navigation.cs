@@ -41,9 +41,8 @@ namespace UnityEngine
         Vector3 dest;
         bool hasDest;
         public float speed = 3.5f, stoppingDistance, radius = 0.5f;
-        public bool updatePosition = true, updateRotation = true;
+        public bool updateRotation = true;
         public int areaMask = NavMesh.AllAreas;
-        public bool isStopped;
         public bool hasPath { get; private set; }
         public bool pathPending => false;
         public float remainingDistance => hasDest ? Vector3.Distance(transform.position, dest) : 0f;
@@ -58,13 +57,13 @@ namespace UnityEngine
 
         void ITickable.Tick(float dt)
         {
-            if (!hasPath || isStopped || dt <= 0f) return;
+            if (!hasPath || dt <= 0f) return;
             var pos = transform.position; var to = dest - pos; float dist = to.magnitude;
             if (dist <= Mathf.Max(stoppingDistance, 1e-4f)) { hasPath = false; return; }
             float step = speed * dt;
             var dir = to / dist;
             var next = step >= dist - stoppingDistance ? (stoppingDistance > 0f ? dest - dir * stoppingDistance : dest) : pos + dir * step;
-            if (updatePosition) transform.position = next;
+            transform.position = next;
             var flat = new Vector3(dir.x, 0f, dir.z);
             if (updateRotation && flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);
             if (Vector3.Distance(next, dest) <= Mathf.Max(stoppingDistance, 1e-4f)) hasPath = false;

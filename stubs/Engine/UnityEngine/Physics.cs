@@ -6,7 +6,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126 }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
     public class Collider : Component
     {
@@ -79,14 +78,13 @@ namespace UnityEngine
         static IEnumerable<Collider> Colliders() =>
             EngineLoop.roots.ToArray().Where(Object.Alive).SelectMany(r => r.GetComponentsInChildren<Collider>(false)).Where(c => c.enabled);
 
-        public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        public static RaycastHit[] RaycastAll(Ray ray)
         {
             var hits = new List<RaycastHit>();
             foreach (var c in Colliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                if (c.Raycast(ray, out var h, maxDistance)) hits.Add(h);
+                if ((DefaultRaycastLayers & (1 << c.gameObject.layer)) == 0) continue;
+                if (c.Raycast(ray, out var h, Mathf.Infinity)) hits.Add(h);
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

@@ -30,14 +30,11 @@ namespace UnityEngine
     public static class Debug
     {
         public static bool isDebugBuild = true;
-        public static event Action<string, LogType> onLog;
         static void Write(LogType type, object message, Object context)
         {
             string s = message == null ? "Null" : message.ToString();
             string prefix = type == LogType.Log ? "" : type + ": ";
             Console.Error.WriteLine(prefix + s);
-            onLog?.Invoke(s, type);
-            Application.RaiseLog(s, type);
         }
         public static void Log(object message) => Write(LogType.Log, message, null);
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);

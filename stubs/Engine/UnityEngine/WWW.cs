@@ -15,7 +15,6 @@ namespace UnityEngine
         static HttpClient client;
         static IWebProxy clientProxy;
         static readonly object clientLock = new object();
-        public static TimeSpan Timeout = TimeSpan.FromSeconds(30);
         static HttpClient Client
         {
             get
@@ -26,7 +25,7 @@ namespace UnityEngine
                     if (client == null || !ReferenceEquals(p, clientProxy))
                     {
                         clientProxy = p;
-                        client = new HttpClient(new HttpClientHandler { UseProxy = true, Proxy = p, AutomaticDecompression = DecompressionMethods.All, AllowAutoRedirect = true }) { Timeout = Timeout };
+                        client = new HttpClient(new HttpClientHandler { UseProxy = true, Proxy = p, AutomaticDecompression = DecompressionMethods.All, AllowAutoRedirect = true }) { Timeout = TimeSpan.FromSeconds(30) };
                     }
                     return client;
                 }

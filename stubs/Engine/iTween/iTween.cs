@@ -22,7 +22,6 @@ public class iTween : MonoBehaviour
     public float delay;
     public EaseType easeType = EaseType.easeOutExpo;
     public LoopType loopType = LoopType.none;
-    public bool isPaused;
 
     [NonSerialized] Hashtable args;
     [NonSerialized] bool isLocal;
@@ -134,7 +133,6 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
-        if (isPaused) return;
         if (args == null) { Dispose(this); return; }
         if (!begun)
         {
