@@ -23,8 +23,7 @@ namespace UnityEngine
             }
         }
         public static void SetPersistentDataPath(string path) { dataPath_ = path; PlayerPrefs.ResetCache(); }
-        public static string bundleIdentifier = "com.example.petgame";
-        public static string identifier => bundleIdentifier;
+        public static string identifier => "com.example.petgame";
         public static string productName = "PetGame";
 
         public static void OpenURL(string url) { openedUrls.Add(url); Console.WriteLine("OpenURL: " + url); }
