@@ -150,7 +150,7 @@ namespace manager
             PlayerPrefs.Save();
         }
 
-        // breeding: the inuit x shepherd cross-breed counter, and the carousel's child card kept until it is claimed
+        // breeding: the inuit x shepherd cross-breed counter, and the carousel keys that the nest clears when it is claimed
         public int GetCrossTypeBreedCount()
         {
             return PlayerPrefs.GetInt(CROSS_TYPE_BREED_COUNT, 0);
