@@ -1,4 +1,4 @@
-// Shop (issue 10): the buy-feathers dialog, the store (unpaid unless a test pays), the reward video, the special offer, a chest's
+// Shop: the buy-feathers dialog, the store (unpaid unless a test pays), the reward video, the special offer, a chest's
 // contents popup and the shop dialog, on the seed (player 1: 45 feathers; packs 50/120/300/700 at $0.99.. struck $1.99..,
 // badge 50; offer 7 "Starter pack" 40 instead of 100 diamonds = chest 2 + card 5 "Goldie" rarity 4; adRewardFeathers 2).
 using System;
@@ -172,24 +172,9 @@ public class ShopTests : IDisposable
         Assert.True(game.RunUntil(() => game.SeedUser["offer"] == null), "offer ended on the server");
     }
 
+    // Chest 1 (resources only) stands in the left half of the flinger, chest 2 in the right half.
     [Fact]
-    public void ChestInfoShowsItsPossibleContentsUntilTheFeatherShopOpens()
-    {
-        Load();
-        TapShown(Scene.anchor.transform.Find("HUD/shopBtn"));
-        TapShown(Scene.ShopDialogScript.staticWidgets.transform.Find("chests"));
-        TapShown(Scene.ShopDialogScript.flinger.transform.Find("2/infoBtn"));
-        PossibleContentDialog popup = Scene.possibleContentDialog;
-        Assert.True(popup.IsOpen && popup.DraggablePanel.activeSelf);
-        Assert.Equal(PossibleContentDialog.BACKGROUND_BIG_HEIGHT, popup.bg.height);
-        Assert.Equal(new[] { "coin", "reward_exp" }, popup.grid.GetComponentsInChildren<PossibleRewardItem>().Select(i => i.resourceIcon.spriteName));
-        Assert.Equal((4, StringsConstants.CHANCE_OF_GETTING), (popup.starGrid.transform.childCount, popup.chanceLabel.text));
-        DialogManager.GetInstance().ShowBuyFeatherDialog();
-        Assert.False(popup.IsOpen);
-    }
-
-    [Fact]
-    public void PopupOpensTowardTheWiderHalfAndIsSmallForResourceChests()
+    public void ChestInfoOpensTowardTheWiderHalfWithItsPossibleContentsUntilTheFeatherShopOpens()
     {
         Load();
         TapShown(Scene.anchor.transform.Find("HUD/shopBtn"));
@@ -205,7 +190,12 @@ public class ShopTests : IDisposable
         btn = Scene.ShopDialogScript.flinger.transform.Find("2/infoBtn");
         TapShown(btn);
         Assert.Equal((UIBasicSprite.Flip.Vertically, btn.position.x - 0.3f), (popup.bg.flip, popup.transform.position.x));
-        Assert.Equal(StringsConstants.CHANCE_OF_GETTING, popup.chanceLabel.text);
+        Assert.True(popup.IsOpen && popup.DraggablePanel.activeSelf);
+        Assert.Equal(PossibleContentDialog.BACKGROUND_BIG_HEIGHT, popup.bg.height);
+        Assert.Equal(new[] { "coin", "reward_exp" }, popup.grid.GetComponentsInChildren<PossibleRewardItem>().Select(i => i.resourceIcon.spriteName));
+        Assert.Equal((4, StringsConstants.CHANCE_OF_GETTING), (popup.starGrid.transform.childCount, popup.chanceLabel.text));
+        DialogManager.GetInstance().ShowBuyFeatherDialog();
+        Assert.False(popup.IsOpen);
     }
 
     // Dog 3 stands in the left half of the flinger, dog 8 in the right half.
@@ -247,8 +237,9 @@ public class ShopTests : IDisposable
         shop.SetShopViewByCategory(ShopDataManager.CATEGORY_ALL_BIRDS);
         shop.DisableStaticWidgets();
         shop.GoToFlingerDogItem();
-        Assert.Equal(("7", "Champ"), (shop.focusedEntry.name, shop.focusedEntry.GetComponentInChildren<UILabel>().text));
-        Assert.Equal(-shop.focusedEntry.transform.localPosition.x, shop.flinger.transform.localPosition.x);
+        Transform entry = shop.flinger.transform.Find("7");
+        Assert.Equal("Champ", entry.GetComponentInChildren<UILabel>().text);
+        Assert.Equal(-entry.localPosition.x, shop.flinger.transform.localPosition.x);
         Assert.NotEqual(0f, shop.flinger.transform.localPosition.x);
         Assert.False(shop.staticWidgets.activeSelf);
     }

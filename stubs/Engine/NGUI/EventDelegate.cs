@@ -9,39 +9,8 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    [Serializable]
-    public class Parameter
-    {
-        public UnityEngine.Object obj;
-        public string field;
-        [NonSerialized] object mValue;
-        [NonSerialized] bool mHasValue;
-
-        public Parameter() { }
-
-        public object value
-        {
-            get
-            {
-                if (mHasValue) return mValue;
-                if (obj != null && !string.IsNullOrEmpty(this.field))
-                {
-                    const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                    FieldInfo fi = obj.GetType().GetField(this.field, flags);
-                    if (fi != null) return fi.GetValue(obj);
-                    PropertyInfo pi = obj.GetType().GetProperty(this.field, flags);
-                    if (pi != null) return pi.GetValue(obj);
-                }
-                return obj;
-            }
-            set { mValue = value; mHasValue = true; }
-        }
-    }
-
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
-    [SerializeField] Parameter[] mParameters;
-    public bool oneShot;
 
     [NonSerialized] Callback mCallback;
     [NonSerialized] bool mRaw;
@@ -49,12 +18,6 @@ public class EventDelegate
     public EventDelegate() { }
     public EventDelegate(Callback call) { Set(call); }
     public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
-
-    public MonoBehaviour target
-    {
-        get { return mTarget; }
-        set { mTarget = value; mCallback = null; mRaw = false; mParameters = null; }
-    }
 
     public bool isValid
     {
@@ -84,10 +47,11 @@ public class EventDelegate
 
     public void Clear()
     {
-        mTarget = null; mMethodName = null; mParameters = null; mCallback = null; mRaw = false;
+        mTarget = null; mMethodName = null; mCallback = null; mRaw = false;
     }
 
-    MethodInfo FindMethod(int paramCount)
+    // The method of that name without parameters, else the first one of that name.
+    MethodInfo FindMethod()
     {
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         MethodInfo found = null;
@@ -96,9 +60,8 @@ public class EventDelegate
             foreach (MethodInfo m in t.GetMethods(flags | BindingFlags.DeclaredOnly))
             {
                 if (m.Name != mMethodName) continue;
-                int n = m.GetParameters().Length;
-                if (paramCount < 0 || n == paramCount) return m;
-                if (found == null || n == 0) found = m;
+                if (m.GetParameters().Length == 0) return m;
+                if (found == null) found = m;
             }
         }
         return found;
@@ -108,7 +71,7 @@ public class EventDelegate
     {
         if (!isValid) return false;
         if (mCallback != null) { mCallback(); return true; }
-        MethodInfo method = FindMethod(mParameters == null ? 0 : mParameters.Length);
+        MethodInfo method = FindMethod();
         if (method == null)
         {
             Debug.LogError("EventDelegate: no method " + mMethodName + " on " + mTarget.GetType().Name);
@@ -121,9 +84,7 @@ public class EventDelegate
             args = new object[ps.Length];
             for (int i = 0; i < ps.Length; i++)
             {
-                object v = (mParameters != null && i < mParameters.Length && mParameters[i] != null) ? mParameters[i].value : null;
-                if (v == null && ps[i].ParameterType.IsValueType) v = Activator.CreateInstance(ps[i].ParameterType);
-                args[i] = v;
+                args[i] = ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null;
             }
         }
         method.Invoke(mTarget, BindingFlags.DoNotWrapExceptions, null, args, null);
@@ -169,7 +130,6 @@ public class EventDelegate
             catch (Exception ex) { Debug.LogError(ex.ToString()); }
             if (i >= list.Count) break;
             if (list[i] != del) continue;
-            if (del.oneShot) { list.RemoveAt(i); continue; }
             ++i;
         }
     }
@@ -190,14 +150,11 @@ public class EventDelegate
         return del;
     }
 
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
         if (list == null) return null;
         foreach (EventDelegate d in list) if (d != null && d.Equals(callback)) return d;
         EventDelegate del = new EventDelegate(callback);
-        del.oneShot = oneShot;
         list.Add(del);
         return del;
     }

@@ -6,7 +6,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126 }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
     public class Collider : Component
     {
@@ -17,7 +16,7 @@ namespace UnityEngine
         {
             hitInfo = default;
             if (!bounds.IntersectRay(ray, out float d) || d > maxDistance) return false;
-            hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = this, normal = -ray.direction };
+            hitInfo = new RaycastHit { distance = d, collider = this };
             return true;
         }
     }
@@ -45,7 +44,6 @@ namespace UnityEngine
     }
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
     }
 
     public class Rigidbody : Component
@@ -56,8 +54,6 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
     }
@@ -82,14 +78,13 @@ namespace UnityEngine
         static IEnumerable<Collider> Colliders() =>
             EngineLoop.roots.ToArray().Where(Object.Alive).SelectMany(r => r.GetComponentsInChildren<Collider>(false)).Where(c => c.enabled);
 
-        public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        public static RaycastHit[] RaycastAll(Ray ray)
         {
             var hits = new List<RaycastHit>();
             foreach (var c in Colliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                if (c.Raycast(ray, out var h, maxDistance)) hits.Add(h);
+                if ((DefaultRaycastLayers & (1 << c.gameObject.layer)) == 0) continue;
+                if (c.Raycast(ray, out var h, Mathf.Infinity)) hits.Add(h);
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Vector3 boundsSize = Vector3.one;
         public virtual Bounds bounds
         {

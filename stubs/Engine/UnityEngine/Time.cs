@@ -5,19 +5,16 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static double t, ut;
-        static float dt, udt;
+        static double t;
+        static float dt;
         static int frames;
         public static float timeScale = 1f;
         public static float time => (float)t;
         public static float deltaTime => dt;
         public static int frameCount => frames;
         internal static double timeAsDouble => t;
-        internal static double unscaledTimeAsDouble => ut;
-        static double levelStart;
-        internal static void Advance(float step) { frames++; udt = step; dt = step * timeScale; t += dt; ut += udt; }
-        internal static void LevelLoaded() { levelStart = t; }
-        internal static void ResetTime() { t = ut = levelStart = 0; dt = udt = 0; frames = 0; timeScale = 1f; }
+        internal static void Advance(float step) { frames++; dt = step * timeScale; t += dt; }
+        internal static void ResetTime() { t = 0; dt = 0; frames = 0; timeScale = 1f; }
     }
 
     public static class Random
@@ -33,14 +30,11 @@ namespace UnityEngine
     public static class Debug
     {
         public static bool isDebugBuild = true;
-        public static event Action<string, LogType> onLog;
         static void Write(LogType type, object message, Object context)
         {
             string s = message == null ? "Null" : message.ToString();
             string prefix = type == LogType.Log ? "" : type + ": ";
             Console.Error.WriteLine(prefix + s);
-            onLog?.Invoke(s, type);
-            Application.RaiseLog(s, type);
         }
         public static void Log(object message) => Write(LogType.Log, message, null);
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);

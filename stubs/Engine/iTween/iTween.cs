@@ -22,8 +22,6 @@ public class iTween : MonoBehaviour
     public float delay;
     public EaseType easeType = EaseType.easeOutExpo;
     public LoopType loopType = LoopType.none;
-    public bool isRunning;
-    public bool isPaused;
 
     [NonSerialized] Hashtable args;
     [NonSerialized] bool isLocal;
@@ -75,7 +73,6 @@ public class iTween : MonoBehaviour
 
     static void Dispose(iTween t)
     {
-        t.isRunning = false;
         t.enabled = false;
         Destroy(t);
     }
@@ -113,7 +110,6 @@ public class iTween : MonoBehaviour
     void Begin()
     {
         begun = true;
-        isRunning = true;
         startValue = Current();
         Vector3 end = startValue;
         string key = type == "scale" ? "scale" : type == "rotate" ? "rotation" : method == "to" ? "position" : "amount";
@@ -137,7 +133,6 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
-        if (isPaused) return;
         if (args == null) { Dispose(this); return; }
         if (!begun)
         {
