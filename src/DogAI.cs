@@ -11,6 +11,8 @@ public class DogAI : MonoBehaviour
 
     private float idleTime;
     private bool walking;
+    // The seat of a jumpable item (a sofa) the dog went to; it holds it until it walks on.
+    private DecorInteractionPoint seat;
 
     // Actions (breeding): the running global action (an interruption, or a walk or animation played on its own) owns the
     // dog; its sub-actions are the walk or animation it asked for. curAnimAction holds each Animator layer's action.
@@ -36,6 +38,7 @@ public class DogAI : MonoBehaviour
         if (curGlobalAction != null)
         {
             walking = false;
+            LeaveSeat();
             curGlobalAction.UpdateAction();
             return;
         }
@@ -54,7 +57,37 @@ public class DogAI : MonoBehaviour
         idleTime -= Time.deltaTime;
         if (idleTime <= 0f)
         {
-            WalkToRandomPoint();
+            LeaveSeat();
+            // now and then (one idle walk in three) to a free seat of the room's jumpable items
+            if (Random.Range(0, 3) != 0 || !TakeSeat())
+            {
+                WalkToRandomPoint();
+            }
+        }
+    }
+
+    private bool TakeSeat()
+    {
+        foreach (JumpableItem item in GameScene.instance.itemsContainer.GetComponentsInChildren<JumpableItem>())
+        {
+            seat = item.GetFreeMatchTarget(this);
+            if (seat != null)
+            {
+                seat.Occupy(this);
+                agent.SetDestination(item.transform.TransformPoint(seat.jumpLocalTarget));
+                walking = true;
+                return true;
+            }
+        }
+        return false;
+    }
+
+    private void LeaveSeat()
+    {
+        if (seat != null)
+        {
+            seat.Release();
+            seat = null;
         }
     }
 
@@ -71,7 +104,7 @@ public class DogAI : MonoBehaviour
     public void WalkToRandomPoint()
     {
         Bounds bounds = GameScene.instance.floor.bounds;
-        Vector3 point = new Vector3(Random.Range(bounds.min.x, bounds.max.x), transform.position.y, Random.Range(bounds.min.z, bounds.max.z));
+        Vector3 point = new Vector3(Random.Range(bounds.min.x, bounds.max.x), bounds.center.y, Random.Range(bounds.min.z, bounds.max.z));
         NavMeshHit hit;
         if (NavMesh.SamplePosition(point, out hit, 1f, NavMesh.AllAreas))
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using data;
 
-// The dog's info card, opened on a dog (from a quest card's location button or a goal).
+// The dog's info card, opened on a dog (from a quest card's location button or a goal): it moves the dog to another room or trains it.
 public class DogInfoNewDialog : Dialog
 {
     // Set when the dog lives in another room: the room is loaded first, then the dialog opens on QuestStoryDialog.selectedUserBirdId.
@@ -27,6 +27,21 @@ public class DogInfoNewDialog : Dialog
         levelLabel.text = StringsConstants.LEVEL + " " + petData.level;
         geneLabel.text = petData.geneName;
         geneImage.spriteName = "gene_" + petData.geneId;
+        GameScene.instance.trainingGames.gameObject.SetActive(false);
         Show();
+    }
+
+    // The move button: the rooms dialog picks the dog's new room.
+    public void MoveDog()
+    {
+        Hide();
+        GameScene.instance.ShowSwitchCageView(petData, null);
+    }
+
+    // The train button: the training cards play on this dog.
+    public void ShowTraining()
+    {
+        GameScene.instance.trainingGames.trainingDog = GameScene.instance.getBirdById(petData.userBirdId).GetComponent<DogAI>();
+        GameScene.instance.trainingGames.gameObject.SetActive(true);
     }
 }

@@ -3,12 +3,13 @@ using UnityEngine;
 using manager;
 using data;
 
-// GameScene's members of the quests compile-unit types (QuestStoryDialog, QuestButton, DogInfoNewDialog, QuestsManager).
+// GameScene's quests members (QuestStoryDialog, QuestButton, DogInfoNewDialog and its training cards, QuestsManager).
 public partial class GameScene
 {
     public QuestStoryDialog questStoryDialog;
     public GameObject questsBtn;
     public DogInfoNewDialog dogInfoNewDialog;
+    public TrainingGames trainingGames;
 
     // The HUD quest button's onClick.
     public void QuestsBtnClick()

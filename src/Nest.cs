@@ -535,7 +535,6 @@ public class Nest : WallItem
 
 	/* ======== INTERACTION ====== */
 	public override void Interact() {
-		base.Interact();
         if (util.Global.currentViewMode == Global.ViewMode.SELF_INTERACTION)
         {
             GameScene.instance.initNestSelector();

@@ -72,6 +72,12 @@ public class NestBubble : MonoBehaviour {
         GameScene.instance.questStoryDialog.InitBreedTab();
     }
 
+    // The basket bubble's free container: the young dog is claimed at once.
+    public void ClaimBasket()
+    {
+        manager.QuestsBreedManager.GetInstance().nest.SpeedUpBusket();
+    }
+
     public void ShowReadyNest(Vector3 pos)
     {
         ShowBubble(pos);

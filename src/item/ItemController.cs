@@ -33,8 +33,13 @@ namespace item
         {
         }
 
+        // An item with no interaction of its own is moved to another room of the player's.
         public virtual void Interact()
         {
+            if (util.Global.currentViewMode == util.Global.ViewMode.SELF_INTERACTION)
+            {
+                GameScene.instance.ShowSwitchCageView(null, itemData);
+            }
         }
 
         // A tap on the item in the room.

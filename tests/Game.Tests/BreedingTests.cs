@@ -197,7 +197,9 @@ public class BreedingTests : IDisposable
         EngineLoop.RunSeconds(2f);
         Assert.InRange(Nest.basketParrot.ageChangeTimeSeconds, 597, 599);
 
-        Nest.ClaimBusket();
+        Nest.basketParrot.ageChangeTimeSeconds = 20;
+        EngineLoop.Frames(2);
+        TapShown(Nest.basketBubble.FreeContainer);
         Assert.True(game.RunUntil(() => Nest.nestState == Nest.FREE_NEST), "claimed");
         Assert.Contains("claim_busket", game.State.Log);
         Assert.Equal(BirdData.teenage, (int)luna["age"]);
@@ -215,33 +217,32 @@ public class BreedingTests : IDisposable
         Assert.NotNull(items.Find("Sofa").GetComponent<SofaItem>());
     }
 
+    // Now and then an idle dog walks onto a free sofa seat: one dog a seat, held until it walks on.
     [Fact]
-    public void AJumpableItemGivesAFreePointAndNoneWhenAllAreBusy()
+    public void IdleDogsTakeFreeSofaSeatsOneDogASeat()
     {
-        SofaItem sofa = GameScene.instance.itemsContainer.Find("Sofa").GetComponent<SofaItem>();
-        DogAI rex = DogObject("101"), bella = DogObject("102");
-        DecorInteractionPoint first = sofa.GetFreeMatchTarget(rex);
-        Assert.NotNull(first);
-        first.Occupy(bella);
-        for (int i = 0; i < 20; i++)
-            Assert.NotSame(first, sofa.GetFreeMatchTarget(rex));
-        sofa.GetFreeMatchTarget(rex).Occupy(rex);
-        Assert.Null(sofa.GetFreeMatchTarget(rex));
-        first.Release();
-        Assert.Same(first, sofa.GetFreeMatchTarget(bella));
+        Transform sofa = GameScene.instance.itemsContainer.Find("Sofa");
+        Vector3[] seats = { sofa.Find("match1/seat").position, sofa.Find("match2/seat").position };
+        DogAI[] dogs = GameScene.instance.dogsContainer.GetComponentsInChildren<DogAI>();
+        DogAI[] On(Vector3 seat) => dogs.Where(d => Vector3.Distance(d.transform.position, seat) < 0.01f).ToArray();
+        bool BothTaken()
+        {
+            Assert.All(seats, s => Assert.InRange(On(s).Length, 0, 1));
+            return seats.All(s => On(s).Length == 1);
+        }
+        Assert.True(game.RunUntil(BothTaken), "both seats taken");
+        DogAI first = On(seats[0])[0];
+        Assert.True(game.RunUntil(() => BothTaken() && On(seats[0])[0] != first), "the seat freed and taken again");
     }
 
+    // The dog card's train button, then a training card: the card's action plays on the card's dog.
     [Fact]
-    public void TrainingCardPlaysItsAnimationOnTheDogInTraining()
+    public void TrainingCardPlaysItsActionOnTheDogOfTheCard()
     {
-        var games = new GameObject("training").AddComponent<TrainingGames>();
-        games.trainingDog = DogObject("103");
-        var card = new GameObject("card").AddComponent<TrainingItem>();
-        card.trainingGame = games;
-        card.animationName = "Jump";
-        card.TrainingCardsClick();
-        Assert.Same(card, games.currentTrainingItem);
-        Assert.Equal("Jump", games.trainingDog.GetCurGlobalAction(-1).name);
+        GameScene.instance.dogInfoNewDialog.Show(DogObject("103"));
+        TapShown(GameScene.instance.dogInfoNewDialog.transform.Find("trainBtn"));
+        TapShown(GameScene.instance.trainingGames.transform.Find("jumpCard"));
+        Assert.Equal("Jump", DogObject("103").GetCurGlobalAction(-1).name);
     }
 
     [Fact]

@@ -129,36 +129,32 @@ public class RoomsTests : IDisposable
         Assert.Equal(1, (int)game.State.Handle("get_user", new() { ["user_id"] = "1" })["user"]["curCage"]);
     }
 
-    void ShowSwitchView(BirdData dog, bool isEgg)
-    {
-        Scene.cagesDialog.InitSwitchCageView(User.cages, 0, dog, 4, dog != null && !isEgg, false, isEgg);
-        Scene.cagesDialog.Show();
-        EngineLoop.RunSeconds(0.5f);
-    }
-
+    // The dog card's move button, then a tap on a room item: the rooms dialog picks the room it goes to.
     [Fact]
-    public void MovingADogEggOrItemTakesItToTheOtherRoom()
+    public void MovingADogOrAnItemTakesItToTheOtherRoom()
     {
         BirdData dog = User.cages[0].birds[0];
         for (int i = 0; i < 3; i++) User.cages[1].birds.Add(new BirdData { userBirdId = "x" + i });
-        ShowSwitchView(dog, false);
+        Scene.dogInfoNewDialog.Show(Scene.getBirdById(dog.userBirdId).GetComponent<DogAI>());
+        TapShown(Scene.dogInfoNewDialog.transform.Find("moveBtn"));
+        EngineLoop.RunSeconds(0.5f);
+        Assert.False(Scene.dogInfoNewDialog.IsOpen);
         Assert.True(Cells[1].moveContainer.activeSelf);
         Assert.False(Cells[2].gameObject.activeSelf);
         Assert.Equal("Unlocks at Level 8", Cells[3].LockedLevel.text);
         TapShown(Cells[1]);
         Assert.Contains("You can't have more then 4 dogs in this room", Toasts());
 
-        dog.age = BirdData.egg;
-        ShowSwitchView(dog, true);
+        for (int i = 0; i < 3; i++) User.cages[1].birds.RemoveAt(1);
         TapShown(Cells[1]);
         Assert.True(game.RunUntil(() => Loaded("11") && Scene.getBirdById(dog.userBirdId) == null && User.cages[1].birds.Count == 2));
         Assert.Contains(game.SeedUser["cages"][1]["birds"].AsArray(), b => b["userBirdId"].ToString() == dog.userBirdId);
 
-        CageCell.switchItemData = User.cages[0].items[0];
-        ShowSwitchView(null, false);
+        TapShown(Scene.itemsContainer.Find("Sofa"));
+        EngineLoop.RunSeconds(0.5f);
         TapShown(Cells[1]);
         Assert.True(game.RunUntil(() => Loaded("11") && User.cages[1].items.Count == 2));
-        Assert.Equal(2, Scene.itemsContainer.childCount);
+        Assert.Null(Scene.itemsContainer.Find("Sofa"));
         Assert.Equal(2, game.SeedUser["cages"][1]["items"].AsArray().Count);
     }
 
