@@ -14,6 +14,8 @@ namespace Host
     public class HostShell
     {
         public const string SceneName = "GameScene";
+        // Paced: each frame takes at least its deltaTime of real time, as on a device, so network answers arrive in game time.
+        public bool Paced;
         public bool Quit;
         readonly Stopwatch clock = Stopwatch.StartNew();
         double nextFrameAt;
@@ -64,14 +66,16 @@ namespace Host
             }
         }
 
-        // Each frame takes at least its deltaTime of real time, as on a device, so network answers arrive in game time.
         void RunFrames(int n)
         {
             for (int i = 0; i < n; i++)
             {
-                double now = clock.Elapsed.TotalSeconds;
-                if (nextFrameAt > now) Thread.Sleep(TimeSpan.FromSeconds(nextFrameAt - now));
-                nextFrameAt = Math.Max(nextFrameAt, now) + EngineLoop.DeltaTime;
+                if (Paced)
+                {
+                    double now = clock.Elapsed.TotalSeconds;
+                    if (nextFrameAt > now) Thread.Sleep(TimeSpan.FromSeconds(nextFrameAt - now));
+                    nextFrameAt = Math.Max(nextFrameAt, now) + EngineLoop.DeltaTime;
+                }
                 EngineLoop.Frame();
             }
         }

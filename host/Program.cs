@@ -5,9 +5,9 @@ namespace Host
 {
     public static class Program
     {
-        public static int Main()
+        public static int Main(string[] args)
         {
-            var shell = new HostShell();
+            var shell = new HostShell { Paced = Array.IndexOf(args, "--fast") < 0 };
             shell.Start();
             shell.Run(Console.In, Console.Out);
             return 0;
