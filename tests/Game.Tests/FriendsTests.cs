@@ -84,7 +84,7 @@ namespace Game.Tests
             RequestItem received = items.Single(i => i.userName.text == "Ben"), sent = items.Single(i => i.userName.text == "Cleo");
             Assert.Equal("4", received.levelVal.text);
             Assert.True(received.acceptContainer.activeSelf && !received.waitingContainer.activeSelf);
-            Assert.True(sent.waitingContainer.activeSelf && !sent.acceptContainer.activeSelf);
+            Assert.True(sent.waitingContainer.activeSelf && !sent.acceptBtn.gameObject.activeInHierarchy);
             Assert.Equal(StringsConstants.WAITING_FOR_RESPONSE, sent.waitingForResponseLbl.text);
 
             TapShown(received.acceptBtn);

@@ -108,7 +108,7 @@ public class GoalsTests : IDisposable
         Assert.True(Scene.goalCompleteDialog.IsOpen);
         Assert.Equal("You just completed the following goal: Proud Parents!", Scene.goalCompleteDialog.noteLabel.text);
         Assert.Equal(new[] { "Big Spender", "Retriever Puppy", "Meet Luna" }, Titles);
-        Assert.Equal(new[] { false, false, true }, Rows.Select(r => r.newIcon.gameObject.activeSelf));
+        Assert.Equal(new[] { false, false, true }, Rows.Select(r => r.newLabel.gameObject.activeInHierarchy));
         TapShown(Scene.goalCompleteDialog.transform.Find("okBtn"));
         TapShown(Scene.goalsDialogScript.transform.Find("closeBtn"));
         Assert.False(Goal(4).newGoal);
