@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using data;
 
@@ -50,7 +51,7 @@ namespace manager
             }
         }
 
-        // Asks the server for the chests the shop offers the player now.
+        // Asks the server for the chests the shop offers the player now and puts them in the shop's chest list.
         public void GetChests()
         {
             HttpClientManager.RequestObject requestObject = new HttpClientManager.RequestObject();
@@ -58,6 +59,10 @@ namespace manager
             {
                 GameScene.instance.RunOnMainThread(delegate
                 {
+                    List<ChestData> chests = ShopDataManager.GetInstance().chests;
+                    chests.Clear();
+                    foreach (object chest in (IList)((IDictionary)response)["chests"])
+                        chests.Add(new ChestData((IDictionary)chest));
                     SEND_GET_CHESTS_REQUEST = false;
                 });
             };

@@ -18,7 +18,7 @@ namespace Server
         {
             commands["buy_bird"] = BuyBird;
             commands["buy_item"] = BuyItem;
-            commands["get_chests"] = p => new JsonObject(); // the client only waits for the answer
+            commands["get_chests"] = p => new JsonObject { ["chests"] = Catalogue["chests"].DeepClone() };
         }
 
         static JsonObject Inventory(JsonObject user)

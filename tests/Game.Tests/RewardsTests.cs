@@ -1,5 +1,5 @@
 // Rewards and analytics (issue 7), through the scene as the host builds it, past the tutorial, on the seed (player "1", dogs 1-4 unlocked) and
-// the catalogue src/Resources/Data/shop.json (dog 5 "Goldie" rarity 4; chest 1 = coin 200 + food 30 + bone 5).
+// the catalogue src/Resources/Data/shop.json (dog 5 "Goldie" rarity 4; chest 1 = coin 200 + food 30 + bone 5, chest 2 the Puppy pack).
 using System.Collections.Generic;
 using System.Linq;
 using data;
@@ -121,6 +121,7 @@ public class RewardsTests : System.IDisposable
     [Fact]
     public void DogAndItemRewardsComeFromTheServerIntoTheInventory()
     {
+        game.State.Catalogue["chests"].AsArray().RemoveAt(0);   // the server offers the Puppy pack only
         RewardManager.GetInstance().AddAllRewards(Reward("creature", 6, 1));
         Assert.True(game.RunUntil(() => InventoryManager.GetInstance().creatures.Count == 1));
         BirdData dog = InventoryManager.GetInstance().creatures[0];
@@ -128,6 +129,11 @@ public class RewardsTests : System.IDisposable
         Assert.Contains("6", User.userUnlockedPetIds);
         Assert.Contains(StringsConstants.MOVED_REWARD_CREATURE_INVENTORY, Toasts());
         Assert.Equal(dog.userBirdId, game.SeedUser["inventory"]["birds"][0]["userBirdId"].ToString());
+        Assert.True(game.RunUntil(() => ShopDataManager.GetInstance().chests.Count == 1));
+        TapShown(GameScene.instance.anchor.transform.Find("HUD/shopBtn"));
+        TapShown(GameScene.instance.ShopDialogScript.staticWidgets.transform.Find("chests"));
+        Assert.Equal("2", GameScene.instance.ShopDialogScript.flinger.transform.GetChild(0).name);
+        Assert.Equal(1, GameScene.instance.ShopDialogScript.flinger.transform.childCount);
 
         RewardManager.GetInstance().AddAllRewards(Reward("item", 105, 1));
         Assert.True(game.RunUntil(() => InventoryManager.GetInstance().items.Count == 1));
