@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the store knows the products the builder lists and starts a frame after
 // Initialize; a purchase is answered a frame later, and it is unpaid (OnPurchaseFailed, PaymentDeclined) unless a test has called
-// UnityPurchasing.AnswerNextPurchasePaid() first, which makes only the next purchase answer paid (ProcessPurchase).
+// UnityPurchasing.AnswerNextPurchasePaid() first, which makes only the next purchase answer paid (ProcessPurchase) until EngineLoop.Reset.
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
@@ -69,7 +69,7 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        static bool payNext;
+        internal static bool payNext;
 
         public static void AnswerNextPurchasePaid() { payNext = true; }
 

@@ -178,6 +178,7 @@ namespace UnityEngine
             Resources.ResetCache();
             Application.ResetApp();
             Camera.ResetCameras();
+            Purchasing.UnityPurchasing.payNext = false;
             Random.InitState(Environment.TickCount);
         }
     }
