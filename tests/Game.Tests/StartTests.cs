@@ -76,6 +76,21 @@ public class StartTests
     }
 
     [Fact]
+    public void ATapWhileTheGameLoadsReachesNothingUnderTheLoadingScreen()
+    {
+        using (var game = new GameFixture(pastTutorial: true))
+        {
+            EngineLoop.Frames(1);
+            Assert.True(GameScene.instance.loadingBlackDialog.isOpen);
+            GameFixture.Tap(GameScene.instance.questsBtn);
+            Assert.False(GameScene.instance.questStoryDialog.gameObject.activeSelf);
+            Assert.True(game.RunUntil(() => game.SceneLoaded() && !GameScene.instance.loadingBlackDialog.isOpen));
+            GameFixture.Tap(GameScene.instance.questsBtn);
+            Assert.True(GameScene.instance.questStoryDialog.gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
     public void PlayerLoadHandsTheUnlockedGoodsToTheManagerOnceEach()
     {
         using (var game = new GameFixture())

@@ -9,13 +9,34 @@ public class UICamera : MonoBehaviour
         if (go == null || !go.activeInHierarchy) return;
         Collider col = go.GetComponent<Collider>();
         if (col != null && !col.enabled) return;
+        UICamera ui = go.GetComponentInParent<UICamera>();
+        Vector3 at = col != null ? col.bounds.center : go.transform.position;
+        if (ui != null && Covered(ui, go, at)) return;
         go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         // The touch itself: the next frame sees the mouse pressed at the tapped point (code that polls the mouse and raycasts).
-        UICamera ui = go.GetComponentInParent<UICamera>();
         Camera cam = ui != null ? ui.GetComponent<Camera>() : Camera.main;
         if (cam == null) return;
-        Vector3 point = cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position);
+        Vector3 point = cam.WorldToScreenPoint(at);
         Input.SetMouse(point, true);
         EngineLoop.AfterUpdate(() => Input.SetMouse(point, false));
+    }
+
+    // The touch reaches the frontmost UI collider at its point: NGUI draws a panel of greater depth over the others, so a
+    // UI-layer collider there that covers the point takes the touch.
+    static bool Covered(UICamera ui, GameObject go, Vector3 at)
+    {
+        int depth = Depth(go);
+        foreach (Collider c in ui.GetComponentsInChildren<Collider>())
+        {
+            if (c.enabled && c.gameObject.layer == LayerMask.NameToLayer("UI") && Depth(c.gameObject) > depth
+                && c.bounds.min.x <= at.x && at.x <= c.bounds.max.x && c.bounds.min.y <= at.y && at.y <= c.bounds.max.y) return true;
+        }
+        return false;
+    }
+
+    static int Depth(GameObject go)
+    {
+        UIPanel panel = go.GetComponentInParent<UIPanel>();
+        return panel != null ? panel.depth : 0;
     }
 }
