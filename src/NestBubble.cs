@@ -87,6 +87,7 @@ public class NestBubble : MonoBehaviour {
     public void ShowReadyBasket(Vector3 pos)
     {
         ShowBubble(pos);
+        FreeContainer.gameObject.SetActive(true);
     }
 
     public void ShowFreeContainer(Vector3 pos)

@@ -7,7 +7,7 @@ namespace Server
     public partial class ServerState
     {
         public readonly JsonObject Data;
-        public readonly List<string> Log = new List<string>();
+        public readonly System.Collections.Concurrent.ConcurrentQueue<string> Log = new System.Collections.Concurrent.ConcurrentQueue<string>();
         readonly object gate = new object();
         readonly Dictionary<string, Func<Dictionary<string, string>, JsonNode>> commands = new();
         readonly Dictionary<string, Func<Dictionary<string, string>, JsonNode>> adCommands = new();
@@ -39,7 +39,7 @@ namespace Server
         {
             lock (gate)
             {
-                Log.Add(command);
+                Log.Enqueue(command);
                 try
                 {
                     if (command == null || !table.TryGetValue(command, out var f)) throw new ServerError("unknown command: " + command);

@@ -197,6 +197,8 @@ public class BreedingTests : IDisposable
         Assert.True(game.RunUntil(() => Nest != null && Nest.basketParrot != null), "basket restored");
         Assert.Equal(Nest.FULL_BASKET, Nest.nestState);
         Assert.Null(GameScene.instance.getBirdById("104"));
+        EngineLoop.Frames(2);
+        Assert.True(Nest.basketBubble.FreeContainer.gameObject.activeInHierarchy, "a grown basket dog is claimable");
         Nest.InitBasketParrot(Nest.basketParrot);
         Assert.Equal(600, Nest.basketParrot.ageChangeTimeSeconds);
         EngineLoop.RunSeconds(2f);
