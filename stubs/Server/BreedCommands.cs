@@ -1,4 +1,4 @@
-// Stand-in for the game server's breeding commands: breed a pair in the first room's nest, claim the nest (parents
+// Stand-in for the game server's breeding commands: breed a pair in the first room's nest (the pair moves there), claim the nest (parents
 // back, nest cooldown), claim the basket (the nurtured young dog becomes a teen).
 using System.Text.Json.Nodes;
 
@@ -68,6 +68,8 @@ namespace Server
                 b["breedEnd"] = end;
             }
             nest["breedingBirdIds"] = new JsonArray(id1, id2);
+            // The pair breeds in the nest's room: the game brings them there, and so does the server (with their cageId).
+            Place(user, first, "birds", "userBirdId", new JsonArray(new JsonObject { ["userBirdId"] = id1 }, new JsonObject { ["userBirdId"] = id2 }));
             return new JsonObject { ["success"] = true, ["user_parrot_ids"] = new JsonArray(id1, id2) };
         }
 

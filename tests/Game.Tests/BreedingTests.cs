@@ -107,6 +107,20 @@ public class BreedingTests : IDisposable
         Assert.NotEqual(shown, Dialog.breedProgressTimerLabel.text);
     }
 
+    // Max lives in the Garden: the game brings him into the first room's nest, and so does the server.
+    [Fact]
+    public void ADogFromAnotherRoomBreedsInTheFirstRoomOnTheServerToo()
+    {
+        OpenBreedTab();
+        PickCard("105");
+        PickCard("102");
+        Tap(Dialog.breedStartBtn.gameObject);
+        Assert.True(game.RunUntil(() => Nest.nestState == Nest.FULL_NEST && GameModeManager.instance.IsInteractionMode(), 30f), "bred");
+        var max = game.SeedUser["cages"][0]["birds"].AsArray().Single(b => (string)b["userBirdId"] == "105");
+        Assert.Equal(11, (int)max["cageId"]);
+        Assert.Empty(game.SeedUser["cages"][1]["birds"].AsArray());
+    }
+
     [Fact]
     public void SpeedUpPaysFeathersAndTheCarouselCardClaimsTheNest()
     {
