@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 using data;
 using manager;
@@ -158,21 +159,25 @@ public class CageCell : MonoBehaviour
 
     public void SwitchEggCage()
     {
-        MoveToCage("&user_bird_id=" + CagesDialog.dogData.userBirdId);
+        string id = CagesDialog.dogData.userBirdId;
+        MoveToCage("&user_bird_id=" + id, cage => cage.birds.Remove(cage.birds.FirstOrDefault(b => b.userBirdId == id)));
     }
 
     public void SwitchItemCage()
     {
-        MoveToCage("&user_item_id=" + switchItemData.userItemId);
+        string id = switchItemData.userItemId;
+        MoveToCage("&user_item_id=" + id, cage => cage.items.Remove(cage.items.FirstOrDefault(i => i.userItemId == id)));
     }
 
-    // The server moves it into this room; this room's data comes back with it and the current room loads again without it.
-    private void MoveToCage(string what)
+    // The server moves it into this room; this room's data comes back with it. The current room's data lets it go (so
+    // the room sync of the coins paid on the reload doesn't list it there) and the current room loads again without it.
+    private void MoveToCage(string what, Action<CageData> leave)
     {
         GameScene.instance.cagesDialog.Hide();
         GameScene.instance.callSyncCage();
         HttpClientManager.getInstance().MoveToCage(cageData.userCageId, what, Request(json =>
         {
+            leave(DataManager.GetInstanse().GetUserCurCage());
             DataManager.GetInstanse().userData.cages[index] = new CageData((IDictionary)json["cage"]);
             GameScene.instance.setCage(null, DataManager.GetInstanse().GetUserCurCage().userCageId);
         }));

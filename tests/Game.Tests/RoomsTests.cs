@@ -149,8 +149,11 @@ public class RoomsTests : IDisposable
         Assert.Contains("You can't have more then 4 dogs in this room", Toasts());
 
         for (int i = 0; i < 3; i++) User.cages[1].birds.RemoveAt(1);
+        // Coins wait in the room: the reload pays them, and that payout's room sync must not bring the dog back.
+        DataManager.GetInstanse().birdObjects[0].GetComponent<CurrencyCollector>().collected = 7.5f;
         TapShown(Cells[1]);
         Assert.True(game.RunUntil(() => Loaded("11") && Scene.getBirdById(dog.userBirdId) == null && User.cages[1].birds.Count == 2));
+        Assert.True(game.RunUntil(() => (int)game.SeedUser["coin"] == User.coin), "coins paid");
         Assert.Contains(game.SeedUser["cages"][1]["birds"].AsArray(), b => b["userBirdId"].ToString() == dog.userBirdId);
 
         TapShown(Scene.itemsContainer.Find("Sofa"));
