@@ -264,6 +264,11 @@ public class BreedingTests : IDisposable
         TapShown(GameScene.instance.dogInfoNewDialog.transform.Find("trainBtn"));
         TapShown(GameScene.instance.trainingGames.transform.Find("jumpCard"));
         Assert.Equal("Jump", DogObject("103").GetCurGlobalAction(-1).name);
+        // The end of the clip completes the action: the dog walks on, and the next card plays.
+        EngineLoop.RunSeconds(1.5f);
+        Assert.Null(DogObject("103").GetCurGlobalAction(-1));
+        TapShown(GameScene.instance.trainingGames.transform.Find("sitCard"));
+        Assert.Equal("Sit", DogObject("103").GetCurGlobalAction(-1).name);
     }
 
     [Fact]
