@@ -1,5 +1,5 @@
-// Stand-in for the game server's breeding commands: breed a pair in the first room's nest (the pair moves there), claim the nest (parents
-// back, nest cooldown), claim the basket (the nurtured young dog becomes a teen).
+// Stand-in for the game server's breeding commands: breed a pair in the first room's nest (the pair moves there), claim
+// the nest (parents back, nest cooldown), claim the basket (the nurtured young dog becomes a teen).
 using System.Text.Json.Nodes;
 
 namespace Server
