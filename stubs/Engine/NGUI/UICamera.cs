@@ -28,8 +28,9 @@ public class UICamera : MonoBehaviour
         int depth = Depth(go);
         foreach (Collider c in ui.GetComponentsInChildren<Collider>())
         {
-            if (c.enabled && c.gameObject.layer == LayerMask.NameToLayer("UI") && Depth(c.gameObject) > depth
-                && c.bounds.min.x <= at.x && at.x <= c.bounds.max.x && c.bounds.min.y <= at.y && at.y <= c.bounds.max.y) return true;
+            if (!c.enabled || c.gameObject.layer != LayerMask.NameToLayer("UI") || Depth(c.gameObject) <= depth) continue;
+            Bounds b = c.bounds;
+            if (b.min.x <= at.x && at.x <= b.max.x && b.min.y <= at.y && at.y <= b.max.y) return true;
         }
         return false;
     }
