@@ -25,6 +25,8 @@ namespace Host
             // As Unity loads the game's scripts assembly: the host names no game type, so the scene's types are found only once it is loaded.
             System.Reflection.Assembly.Load("Game");
             Application.LoadLevel(SceneName);
+            // As Unity runs every Start of a loaded scene before the first input reaches it.
+            RunFrames(1);
         }
 
         public void Run(TextReader input, TextWriter output)

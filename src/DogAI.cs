@@ -189,6 +189,11 @@ public class DogAI : MonoBehaviour
             action.ActionComplete(true, false);
         }
         GlobalAction owner = curGlobalAction;
+        // one clip plays on a layer at a time: an animation played on its own there is cut off and ends
+        if (owner != null && owner.layerIndex == action.layerIndex && namedActions.ContainsValue(owner))
+        {
+            owner.ActionComplete(true, false);
+        }
         if (owner != null && owner.isRunning)
         {
             if (owner.subAction != null)

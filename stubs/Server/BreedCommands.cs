@@ -58,7 +58,7 @@ namespace Server
             var nest = first["items"].AsArray().FirstOrDefault(it => (string)it["type"] == "nest")?.AsObject()
                 ?? throw new ServerError("no nest in the first room");
             if (nest["breedingBirdIds"] != null) throw new ServerError("nest is full");
-            if ((nest["remainingCoolDownTime"]?.GetValue<double>() ?? 0) > 0) throw new ServerError("nest is cooling down");
+            if (((long?)nest["remainingCoolDownTime"] ?? 0) > 0) throw new ServerError("nest is cooling down");
             int breedTime = Get(b1, "breedPeriod") + Get(b2, "breedPeriod");
             long end = Now + breedTime;
             foreach (var b in new[] { b1, b2 })

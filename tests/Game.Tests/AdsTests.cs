@@ -73,6 +73,9 @@ public class AdsTests
             string imagePath = UtilConstants.SHOP_BACKGROUND_PATH + "/bird_banner.png";
             Assert.True(File.Exists(imagePath));
             Assert.Same(APIManager.GetInstance().textures[imagePath], dialog.adImage.mainTexture);
+            // the open dialog covers the HUD: its icon takes no tap
+            UICamera.Tap(AdManager.GetInstance().adIcon.gameObject);
+            Assert.False(GameScene.instance.loadingDialog.isOpen);
 
             UICamera.Tap(dialog.closeBtn.gameObject);
             Assert.False(dialog.IsOpen);

@@ -52,7 +52,7 @@ public class BreedingTests : IDisposable
         Assert.Equal(QuestStoryDialog.QuestMode.breed, Dialog.CurrentMode);
     }
 
-    static void PickCard(string id) => Tap(Dialog.dogItemsList.First(c => c.dogData.userBirdId == id).gameObject);
+    static void PickCard(string id) => Tap(Dialog.dogItemsList.First(c => c != null && c.dogData.userBirdId == id).gameObject);
 
     // Rex and Bella walk to the nest, it closes, the server breeds them.
     void BreedRexAndBella()
@@ -151,6 +151,16 @@ public class BreedingTests : IDisposable
         Assert.False(Dog("101").isBreeding);
         Assert.Empty(Breed.breedSelectedDogs);
         Assert.Contains(LocalNotification.scheduled, n => n.id == NotificationManager.BREEDING_AVAILABLE_NOTIFICCATION);
+
+        // After the cooldown the nest takes the next pair.
+        JsonNode nest = game.SeedUser["cages"][0]["items"].AsArray().First(it => (string)it["type"] == "nest");
+        nest["coolDownEnd"] = Server.ServerState.Now;
+        Nest.itemData.remainingCoolDownTime = 0;
+        OpenBreedTabFromHud();
+        PickCard("103");
+        PickCard("104");
+        Tap(Dialog.breedStartBtn.gameObject);
+        Assert.True(game.RunUntil(() => nest["breedingBirdIds"] != null, 30f), "the next pair bred");
     }
 
     [Fact]
@@ -264,11 +274,11 @@ public class BreedingTests : IDisposable
         TapShown(GameScene.instance.dogInfoNewDialog.transform.Find("trainBtn"));
         TapShown(GameScene.instance.trainingGames.transform.Find("jumpCard"));
         Assert.Equal("Jump", DogObject("103").GetCurGlobalAction(-1).name);
-        // The end of the clip completes the action: the dog walks on, and the next card plays.
-        EngineLoop.RunSeconds(1.5f);
-        Assert.Null(DogObject("103").GetCurGlobalAction(-1));
+        // The next card cuts the clip off and plays its own; the end of that clip completes it and the dog walks on.
         TapShown(GameScene.instance.trainingGames.transform.Find("sitCard"));
         Assert.Equal("Sit", DogObject("103").GetCurGlobalAction(-1).name);
+        EngineLoop.RunSeconds(1.5f);
+        Assert.Null(DogObject("103").GetCurGlobalAction(-1));
     }
 
     [Fact]
