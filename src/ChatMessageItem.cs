@@ -141,8 +141,8 @@ public class ChatMessageItem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The button is hidden only when the user is already a friend; with an empty friends list it
-	/// is never shown.
+	/// The button is hidden when the user is already a friend, and shown for any other user,
+	/// even with an empty friends list.
 	/// </summary>
 	public void InitFriendButton() {
 		int neighborCount = DataManager.GetInstanse().userData.friendsDataList.Count;
@@ -151,9 +151,10 @@ public class ChatMessageItem : MonoBehaviour {
 				addFriendBtn.gameObject.SetActive(false);
 				HideAddFriendButton();
 				return;
-			}  else if (!chatItemData.userId.Equals(DataManager.GetInstanse().userData.id)) {
-				addFriendBtn.gameObject.SetActive(true);
 			}
+		}
+		if (!chatItemData.userId.Equals(DataManager.GetInstanse().userData.id)) {
+			addFriendBtn.gameObject.SetActive(true);
 		}
 	}
 

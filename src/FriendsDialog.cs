@@ -90,6 +90,11 @@ public class FriendsDialog : Dialog
 
 	public void ShowRequestNotificationSign()
 	{
+		// Update calls this every frame; the badge punches only when it turns on.
+		if (requestNotification.gameObject.activeSelf)
+		{
+			return;
+		}
 		requestNotification.gameObject.SetActive(true);
         Util.PunchScaleGO(requestNotificationSign.gameObject);
 	}

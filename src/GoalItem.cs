@@ -47,14 +47,18 @@ public class GoalItem: MonoBehaviour
 	{
 		// The image request is deferred to the next frame after InitImageLoad. "item" and
 		// "creature" look up a shop entry by goalData.Value; any other ImgUrl is treated as a goal
-		// image name.
+		// image name. A Value that matches no shop entry loads no icon.
 		if (downloadImage) {
 			if (goalData.ImgUrl.Equals ("item")) {
 				data.ShopItemData shopData = manager.ShopDataManager.GetInstance ().GetItemById (goalData.Value.ToString ());
-				manager.AssetManager.GetInstance ().LoadImage (shopData.Url, shopData.Path, new manager.AssetManager.DownloadCompleted (ImgDownloadComplete));
+				if (shopData != null) {
+					manager.AssetManager.GetInstance ().LoadImage (shopData.Url, shopData.Path, new manager.AssetManager.DownloadCompleted (ImgDownloadComplete));
+				}
 			} else if (goalData.ImgUrl.Equals ("creature")) {
 				data.ShopBirdData shopData = manager.ShopDataManager.GetInstance ().GetBirdById (goalData.Value.ToString ());
-				manager.AssetManager.GetInstance ().LoadImage (shopData.Url, shopData.Path, new manager.AssetManager.DownloadCompleted (ImgDownloadComplete));
+				if (shopData != null) {
+					manager.AssetManager.GetInstance ().LoadImage (shopData.Url, shopData.Path, new manager.AssetManager.DownloadCompleted (ImgDownloadComplete));
+				}
 			} else {
 				manager.AssetManager.GetInstance ().LoadImage (util.Util.getLoadUrlByType ("goal", goalData.ImgUrl), util.Util.getLoadPathByType ("goal"), new manager.AssetManager.DownloadCompleted (ImgDownloadComplete));
 			}

@@ -87,9 +87,9 @@ public class PossibleContentDialog : Dialog {
     }
 
     /// <summary>
-    /// Cards are kept only once per rarity; other rewards are keyed by their type. Two non-card
-    /// rewards of the same type make Dictionary.Add throw. The possible-content grid is built only
-    /// from the keys of secondaryRewards, and additionalRewards is not read after this.
+    /// Cards are kept only once per rarity; other rewards are keyed by their type, the last of a
+    /// type kept. The possible-content grid is built only from the keys of secondaryRewards, and
+    /// additionalRewards is not read after this.
     /// </summary>
     private void CreateRewardItems (ChestData chestData) {
         Dictionary<string, List<int>> possibleRewards = chestData.additionalRewardData.valueObject.secondaryRewards;
@@ -109,7 +109,7 @@ public class PossibleContentDialog : Dialog {
                 }
                 
             } else {
-                additionalRewards.Add(chestData.rewardList[i].type, chestData.rewardList[i]);
+                additionalRewards[chestData.rewardList[i].type] = chestData.rewardList[i];
             }
         }
 
@@ -135,7 +135,7 @@ public class PossibleContentDialog : Dialog {
             DraggablePanel.SetActive(true);
             divider.gameObject.SetActive(true);
             additionalContentLabel.gameObject.SetActive(true);
-            ribbon.gameObject.SetActive(true);
+            ribbon.gameObject.SetActive(cardRarityId.Count > 0);
 
             bg.GetComponent<UISprite>().height = BACKGROUND_BIG_HEIGHT;
 
@@ -145,14 +145,13 @@ public class PossibleContentDialog : Dialog {
             possibleDogsLabel.gameObject.SetActive(true);
 
             // More than one card rarity means the top rarity is only a chance; a single rarity is
-            // shown as guaranteed. A chest with no cards makes GetMax index an empty list and
-            // throw.
+            // shown as guaranteed. A chest with no cards shows no stars and no ribbon.
             if (cardRarityId.Count > 1)
             {
                 InitStarView(GetMax(cardRarityId), false);
             }
 
-            else
+            else if (cardRarityId.Count == 1)
             {
                 InitStarView(GetMax(cardRarityId), true);
             }

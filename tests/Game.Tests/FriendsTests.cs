@@ -54,6 +54,8 @@ namespace Game.Tests
             Assert.Equal("Level 3", Dialog.profileTabScript.levelLabel.text);
             Assert.True(Dialog.requestNotification.gameObject.activeSelf);
             Assert.Equal("2", Dialog.giftCount.text);
+            EngineLoop.RunSeconds(1f);
+            Assert.Equal(Vector3.one, Dialog.requestNotificationSign.transform.localScale);   // the badge settles
         }
 
         [Fact]
@@ -172,6 +174,15 @@ namespace Game.Tests
             Assert.Equal(GoalData.STATUS_COMPLETED, goal.Status);
             Assert.True(Dialog.communityTabScript.chatBtn.GetComponent<BoxCollider>().enabled);
             Assert.False(Scene.loadingDialog.isOpen);
+        }
+
+        [Fact]
+        public void ChatRowOffersAddFriendWithAnEmptyFriendsList()
+        {
+            ChatMessageItem dan = OpenChat().Last();
+            User.friendsDataList.Clear();
+            TapShown(dan);
+            Assert.True(dan.addFriendBtn.gameObject.activeSelf);
         }
 
         [Fact]

@@ -59,6 +59,17 @@ public class GoalsTests : IDisposable
     }
 
     [Fact]
+    public void AnIconWithoutItsShopEntryLoadsNothingAndThrowsNothing()
+    {
+        Goal(3).Value = 99;
+        var log = new System.IO.StringWriter();
+        var error = Console.Error;
+        Console.SetError(log);
+        try { OpenGoals(); } finally { Console.SetError(error); }
+        Assert.DoesNotContain("NullReferenceException", log.ToString());
+    }
+
+    [Fact]
     public void RoomUpgradeSpendingCompletesTheCoinsGoal()
     {
         TapShown(Scene.anchor.transform.Find("HUD/roomMenuBtn"));

@@ -198,6 +198,24 @@ public class ShopTests : IDisposable
         Assert.False(popup.IsOpen);
     }
 
+    // Chest 2 without its cards and with a second coin reward: no stars, no ribbon, the possible contents.
+    [Fact]
+    public void ChestInfoOfAChestWithoutCardsAndTwoCoinRewardsShowsItsContents()
+    {
+        Load();
+        var rewards = (System.Collections.Generic.List<RewardData>)ShopDataManager.GetInstance().GetChestById(2).rewardList;
+        rewards.RemoveAll(r => r.type == "card");
+        rewards.Add(rewards[0]);
+        TapShown(Scene.anchor.transform.Find("HUD/shopBtn"));
+        TapShown(Scene.ShopDialogScript.staticWidgets.transform.Find("chests"));
+        EngineLoop.RunSeconds(0.5f);
+        TapShown(Scene.ShopDialogScript.flinger.transform.Find("2/infoBtn"));
+        PossibleContentDialog popup = Scene.possibleContentDialog;
+        Assert.Equal(new[] { "coin", "reward_exp" }, popup.grid.GetComponentsInChildren<PossibleRewardItem>().Select(i => i.resourceIcon.spriteName));
+        Assert.Equal(0, popup.starGrid.transform.childCount);
+        Assert.False(popup.ribbon.gameObject.activeSelf);
+    }
+
     // Dog 3 stands in the left half of the flinger, dog 8 in the right half.
     [Fact]
     public void DogInfoListsTheTraitsBesideTheButtonOnItsSide()
