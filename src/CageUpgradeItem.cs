@@ -237,14 +237,16 @@ public class CageUpgradeItem : MonoBehaviour {
     }
 
     /// <summary>
-    /// Hue and saturation stay the same; a value that is multiplied back up can pass 1 and is
-    /// clamped when converted.
+    /// Hue, saturation and alpha stay the same; a value that is multiplied back up can pass 1 and
+    /// is clamped when converted.
     /// </summary>
     public Color changeColorV (Color curColor, float vCoef) {
         float h, s, v;
         Color.RGBToHSV (curColor, out h, out s, out v);
         v *= vCoef;
-        return Color.HSVToRGB (h, s, v);
+        Color color = Color.HSVToRGB (h, s, v);
+        color.a = curColor.a;
+        return color;
     }
 
     #region roomUpgrade

@@ -79,9 +79,8 @@ public class FoodDeliveryDialog : Dialog
 	{
 		base.Show();
 		gameScene = GameScene.instance;
-		// Each Show call adds another close handler without clearing onClick first, so Hide can
-		// run more than once per tap.
-		EventDelegate.Add(closeBtn.onClick, () => 
+		// Set replaces the close handler of an earlier Show, so Hide runs once per tap.
+		EventDelegate.Set(closeBtn.onClick, () => 
 		                  {
 			Hide();
 		}
@@ -331,8 +330,8 @@ public class FoodDeliveryDialog : Dialog
 			timeLabel.text = Util.convertTimeInSecondsToString(time);
 			foodLabel.text = foodDelivery.GetproducedFood();
 		
-			// Stops the kitchen loop started in Init once no upgrade time remains.
-			if (foodDelivery.GetUpgradeRemainingTime() <= 0 && GameScene.instance.dialogSoundSource != null &&
+			// Stops the kitchen loop started in Init once no food is cooking and no upgrade runs.
+			if (time <= 0 && GameScene.instance.dialogSoundSource != null &&
 				GameScene.instance.dialogSoundSource.isPlaying) {
 				GameScene.instance.dialogSoundSource.Stop();
 			}

@@ -31,6 +31,7 @@ public class ProducerItemDialog : Dialog {
         int s = (divisorForMinutes);
 
         re = h + "h " + m + "m " + s + "s";
+        background.width = defaultSize;
         if (h == 0) {
             background.width = defaultSize - delta;
             re = m + "m " + s + "s";

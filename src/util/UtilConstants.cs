@@ -180,7 +180,7 @@ namespace util
 		public static readonly String GOAL_ICON_PATH = GOAL_DATA_PATH + "/goal_icons";
 
 		public static readonly String ACHIEVEMENT_DATA_PATH = Application.persistentDataPath + "/achievements";
-        public static readonly String ACHIEVEMENT_DATA_FILE_PATH = GOAL_DATA_PATH + "/achievements.txt";
+        public static readonly String ACHIEVEMENT_DATA_FILE_PATH = ACHIEVEMENT_DATA_PATH + "/achievements.txt";
 
 		public static readonly int DEFAULT_DIFFERENT_BIRD_BY_CAGE_COUNT = 7;
 		public static readonly String VALENTINE_THEME_ID = "28";
