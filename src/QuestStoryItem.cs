@@ -55,8 +55,8 @@ public class QuestStoryItem : MonoBehaviour
         
 		SetCardDynamicBgColorByRarityId(data);
 		CreateStarView(data);
-        // Added without clearing first, so each extra Init call adds another click handler that
-        // runs with the newest dogData.
+        // Cleared first so that re-initialising the card leaves only one click handler bound.
+        GetComponent<UIButton>().onClick.Clear();
         EventDelegate.Add(GetComponent<UIButton>().onClick, new EventDelegate.Callback(() =>
         { 
             
@@ -325,14 +325,14 @@ public class QuestStoryItem : MonoBehaviour
             urlLastText = downloadImageUrl.Substring(downloadImageUrl.LastIndexOf("/"));
             pathLastText = path.Substring(path.LastIndexOf("/"));
         }
-        if (urlLastText == null || pathLastText == null || !urlLastText.Equals(pathLastText))
+        // this == null detects a destroyed Unity object, because the load callback can come after
+        // the card is gone.
+        if (this == null || urlLastText == null || pathLastText == null || !urlLastText.Equals(pathLastText))
         {
             return;
         }
 
 
-        // this != null detects a destroyed Unity object, because the load callback can come after
-        // the card is gone.
         if (dogImage == null && this != null)
         {
             dogImage = GetComponent<UITexture>();
