@@ -69,6 +69,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACardInitialisedAgainIsPickedOnceByATap()
+        {
+            OpenDialog();
+            Card("101").Init(Card("101").dogData);
+            Tap(Card("101"));
+            Assert.Equal(new[] { "101" }, Quests.storySelectedDogs.Select(b => b.userBirdId));
+        }
+
+        [Fact]
         public void StoryQuestRunsFromStartToClaim()
         {
             var d = OpenDialog();
