@@ -88,8 +88,8 @@ namespace manager
                 RequestTutorial();
                 tutorialArrow = (GameObject)Resources.Load("Prefabs/TutorialArrow");
                 tutorialArrow = (GameObject)Instantiate(tutorialArrow);
-                tutorialArrow.transform.SetAsFirstSibling();
                 tutorialArrow.transform.parent = GameObject.Find("Anchor").transform;
+                tutorialArrow.transform.SetAsFirstSibling();
                 // The very high depth keeps the arrow above every other NGUI widget and panel.
                 // PointOnTutorialObject lowers it to -3, and ActivateCurrentStep restores 100000.
                 tutorialArrow.GetComponent<UISprite>().depth = 100000;
@@ -459,10 +459,10 @@ namespace manager
         /// </summary>
         private void GetDogs()
         {
-            BirdData birdDataTemp = new BirdData();
             IList<GameObject> birds = DataManager.GetInstanse().birdObjects;
             for (int i = 0; i < birds.Count; i++)
             {
+                BirdData birdDataTemp = new BirdData();
                 if (birds[i].GetComponent<DogAI>() != null)
                 {
                     birdDataTemp = birds[i].GetComponent<DogAI>().dogData;
