@@ -566,7 +566,7 @@ public class QuestStoryDialog : Dialog
 				dailyQuestData.questDog.Add(questBirdData);
 			}
 			dailyQuestData.successProcent = QuestsManager.GetInstance().dailySuccessProcent;
-			ShowQuestStartedView();
+			ShowDailyQuestStartedView();
 			QuestsManager.GetInstance().StartDailyQuest(dailyQuestData, selectedDailyDogsByRequarment);
 			Hide();
 		}
@@ -1812,6 +1812,7 @@ public class QuestStoryDialog : Dialog
 
 	public void ClearGridView()
 	{
+		dogItemsList.Clear();
 		while (questGridView.transform.childCount > 0)
 		{
 			NGUITools.Destroy(questGridView.transform.GetChild(0).gameObject);

@@ -52,7 +52,7 @@ public class BreedingTests : IDisposable
         Assert.Equal(QuestStoryDialog.QuestMode.breed, Dialog.CurrentMode);
     }
 
-    static void PickCard(string id) => Tap(Dialog.dogItemsList.First(c => c != null && c.dogData.userBirdId == id).gameObject);
+    static void PickCard(string id) => Tap(Dialog.dogItemsList.First(c => c.dogData.userBirdId == id).gameObject);
 
     // Rex and Bella walk to the nest, it closes, the server breeds them.
     void BreedRexAndBella()

@@ -38,7 +38,7 @@ namespace Game.Tests
             return Dialog;
         }
 
-        QuestStoryItem Card(string userBirdId) => Dialog.dogItemsList.First(c => c != null && c.dogData.userBirdId == userBirdId);
+        QuestStoryItem Card(string userBirdId) => Dialog.dogItemsList.First(c => c.dogData.userBirdId == userBirdId);
 
         int Coins => DataManager.GetInstanse().userData.coin;
 
