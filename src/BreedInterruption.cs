@@ -66,8 +66,8 @@ public class BreedInterruption : Interruption
         
         dog.ForceWalk(targetPoint, null, CantMove);
 
-        // The agent radius shrinks so the dog can get close to the nest; StartBreed puts the old
-        // value back.
+        // The agent radius shrinks so the dog can get close to the nest; StartBreed, or an end
+        // before it, puts the old value back.
         oldRadius = dog.agent.radius;
         dog.agent.radius = newRadius;
     }
@@ -141,6 +141,9 @@ public class BreedInterruption : Interruption
 
     public override void ActionComplete(bool stopAction = false, bool actionDone = true)
     {
+        // Ended before StartBreed (the nest was blocked): the shrunk radius is put back here.
+        if (dog.agent.radius == newRadius)
+            dog.agent.radius = oldRadius;
         base.ActionComplete(stopAction, actionDone);
         
         cannotMove = false;
