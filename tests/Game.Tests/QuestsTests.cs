@@ -38,7 +38,7 @@ namespace Game.Tests
             return Dialog;
         }
 
-        QuestStoryItem Card(string userBirdId) => Dialog.dogItemsList.First(c => c != null && c.dogData.userBirdId == userBirdId);
+        QuestStoryItem Card(string userBirdId) => Dialog.dogItemsList.First(c => c.dogData.userBirdId == userBirdId);
 
         int Coins => DataManager.GetInstanse().userData.coin;
 
@@ -66,6 +66,15 @@ namespace Game.Tests
             Assert.Equal("2500", d.coinLabel.text);
             Assert.Equal("45", d.diamondLabel.text);
             Assert.True(d.startBtn.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void ACardInitialisedAgainIsPickedOnceByATap()
+        {
+            OpenDialog();
+            Card("101").Init(Card("101").dogData);
+            Tap(Card("101"));
+            Assert.Equal(new[] { "101" }, Quests.storySelectedDogs.Select(b => b.userBirdId));
         }
 
         [Fact]
