@@ -50,6 +50,10 @@ public class APIManager
 
     public static void ClearInstance()
     {
+        if (instance != null)
+        {
+            instance.requestRunnable.stop();
+        }
         instance = null;
     }
 
@@ -132,13 +136,16 @@ public class APIManager
                 www = new WWW(data.url);
                 yield return www;
                 byte[] bytes=www.bytes;
-                FileStream fileStream = File.OpenWrite(data.path + "/" + fileName);
-                fileStream.Write(bytes, 0, bytes.Length);
-                fileStream.Close();
+                if (www.error == null)
+                {
+                    FileStream fileStream = File.OpenWrite(data.path + "/" + fileName);
+                    fileStream.Write(bytes, 0, bytes.Length);
+                    fileStream.Close();
+                }
                 if (fileName.EndsWith("jpg") || fileName.EndsWith("jpeg") || fileName.EndsWith("png"))
                 {
                     Texture2D  tmp = www.textureNonReadable;
-                    textures.Add(data.path + "/" + fileName, tmp);
+                    textures[data.path + "/" + fileName] = tmp;
                 }
             }
             else
@@ -323,11 +330,20 @@ public class APIManager
 
                 lock (requestQueue)
                 {
-                    if (requestQueue.Count == 0)
+                    if (requestQueue.Count == 0 && threadStarted)
                     {
                         Monitor.Wait(requestQueue);
                     }
                 }
+            }
+        }
+
+        public void stop()
+        {
+            lock (requestQueue)
+            {
+                threadStarted = false;
+                Monitor.PulseAll(requestQueue);
             }
         }
 
@@ -423,6 +439,7 @@ public class APIManager
         catch (Exception exception)
         {
             Debug.Log(exception.Message + exception.StackTrace);
+            ((RequestObject)asynchronousResult.AsyncState).OnRequestOnError(exception.Message);
         }
     }
 
@@ -434,7 +451,7 @@ public class APIManager
         try
         {
             HttpWebRequest request = (HttpWebRequest)requestObject.request;
-            HttpWebResponse response = (HttpWebResponse)request.EndGetResponse((asynchronousResult));
+            using HttpWebResponse response = (HttpWebResponse)request.EndGetResponse((asynchronousResult));
 
             if ((int)response.StatusCode == 200 || (int)response.StatusCode == 301 || (int)response.StatusCode == 302)
             {
@@ -468,6 +485,7 @@ public class APIManager
         catch (Exception exception)
         {
             Debug.Log(exception.Message + exception.StackTrace);           
+            requestObject.OnRequestOnError(exception.Message);
         }
     }    
 }

@@ -204,4 +204,25 @@ public class AdsTests
             Assert.Same(texture, api.textures[done[1]]);
         }
     }
+
+    // Nothing answers at the proxy: the icon download keeps no file to be taken as cached, and the request's caller hears of it.
+    [Fact]
+    public void ANetworkFailureKeepsNoDownloadAndReachesTheRequestsOnError()
+    {
+        using (var game = StartWithAds())
+        {
+            Assert.True(game.RunUntil(() => IconReady(game)));
+            var down = new System.Net.WebProxy("http://127.0.0.1:1");
+            System.Net.Http.HttpClient.DefaultProxy = down;
+            System.Net.WebRequest.DefaultWebProxy = down;
+            var done = new List<string>();
+            string error = null;
+            var request = new APIManager.RequestObject();
+            request.onError += e => error = e;
+            APIManager.GetInstance().DownLoadAdIcon("http://img.example/ads/lost_icon.png", done.Add);
+            APIManager.GetInstance().setAdRewardRecieved(1, AdData.REWARD_TYPE_FEATHER, 3, AdManager.REWARD_POSITION, request);
+            Assert.True(game.RunUntil(() => done.Count == 1 && error != null));
+            Assert.False(File.Exists(done[0]));
+        }
+    }
 }
