@@ -421,8 +421,7 @@ public class AnalyticsManager
     }
 
     /// <summary>
-    /// Logged under EVENT_VIDEO_AD_COMPLETE. Its category comes from EVENT_SCENE_NAME's entry, as
-    /// passed below.
+    /// Logged under EVENT_VIDEO_AD_COMPLETE, with that event's category.
     /// </summary>
     public void LogVideoAdComplete(Advert ad) {
 
@@ -440,7 +439,7 @@ public class AnalyticsManager
         // to Firebase alone.
         if (DataManager.GetInstanse().userData != null) {
 
-            AnalyticsParameterData[] parameters = InitBaseParamsAndMerge(EVENT_SCENE_NAME, 0f, secondParrams);
+            AnalyticsParameterData[] parameters = InitBaseParamsAndMerge(EVENT_VIDEO_AD_COMPLETE, 0f, secondParrams);
 
             FirebaseAnalytics.LogEvent(EVENT_VIDEO_AD_COMPLETE, CreateFireBaseParametrs(parameters));
             Analytics.CustomEvent(EVENT_VIDEO_AD_COMPLETE, CreateUnityParametrs(parameters));
@@ -486,16 +485,15 @@ public class AnalyticsManager
     }
 
     /// <summary>
-    /// Reads the cached userData field for the extra diamond_balance before InitBaseParamsAndMerge
-    /// refreshes it. The extra entry can therefore show the balance from the previous call, and it
-    /// is null until an earlier call has filled the field.
+    /// Reads the extra diamond_balance from DataManager, as InitBaseParamsAndMerge does, so it
+    /// shows the balance at the moment of the event.
     /// </summary>
     public void LogSpeedUpEvent(string eventName, int diamondSpent, long time) {
 
         AnalyticsParameterData[] secondParrams = new AnalyticsParameterData[]
         {
             new AnalyticsParameterData("amount", diamondSpent, AnalyticsParameterData.FIRST_PRIORITY),
-            new AnalyticsParameterData("diamond_balance", userData.feather),
+            new AnalyticsParameterData("diamond_balance", DataManager.GetInstanse().userData.feather),
             new AnalyticsParameterData("time", time, AnalyticsParameterData.FIRST_PRIORITY),
         };
 

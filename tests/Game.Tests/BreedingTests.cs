@@ -163,6 +163,20 @@ public class BreedingTests : IDisposable
         Assert.True(game.RunUntil(() => nest["breedingBirdIds"] != null, 30f), "the next pair bred");
     }
 
+    // The speed-up is the first event a fresh analytics logs: it still pays and logs the balance it was paid from.
+    [Fact]
+    public void SpeedUpAsAFreshAnalyticsFirstEventPaysAndLogsTheBalance()
+    {
+        BreedRexAndBella();
+        int feathers = User.feather;
+        OpenBreedTabFromHud();
+        AnalyticsManager.ClearInstance();
+        Tap(Dialog.breedSpeedupButton.gameObject);
+        Assert.Equal(feathers - 5, User.feather);
+        var logged = Firebase.Analytics.FirebaseAnalytics.events.Last(e => e.name == AnalyticsManager.EVENT_BREED_SPEED_UP);
+        Assert.All(logged.parameters.Where(p => p.Name == "diamond_balance"), p => Assert.Equal((long)feathers, p.Value));
+    }
+
     [Fact]
     public void SpeedUpWithTooFewFeathersOpensTheBuyFeathersDialog()
     {
