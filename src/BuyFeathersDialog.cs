@@ -87,8 +87,8 @@ public class BuyFeathersDialog : Dialog {
 
 		}
 		
-		// Show adds handlers every time it runs and never removes them, so a dialog shown twice
-		// runs each click handler twice.
+		// Show adds its handlers every time it runs; Add skips one already there (the same method
+		// on this dialog), so a dialog shown twice still runs each click handler once.
 		EventDelegate.Add(closeBtn.onClick, () => {
 			Hide();
 		});
@@ -233,11 +233,11 @@ public class BuyFeathersDialog : Dialog {
 	}
 	
 	/// <summary>
-	/// Only 20, 30, 40 and 50 map to badge sprites; any other value hides both badges. The sprite
-	/// name is changed but badge is never activated here, so it stays hidden if it was hidden
-	/// before.
+	/// Only 20, 30, 40 and 50 map to badge sprites; any other value hides both badges. The badge
+	/// is shown first, so one hidden by an earlier config shows again.
 	/// </summary>
 	public void SetDiscountBadge(int badgeValue) {
+		badge.gameObject.SetActive(true);
 		if (badgeValue == 20) {
 			badge.spriteName = discount20;
 			newBadge.spriteName = discount20;
