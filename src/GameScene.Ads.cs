@@ -2,7 +2,8 @@ using UnityEngine;
 using manager;
 
 // GameScene's members for the ads: the ad dialog, the settings button the ad icon sits beside, the tutorial dialog
-// the full-screen count waits for, and the ad start (the ad list, the download queue's coroutine, the video-ad SDK).
+// the full-screen count waits for, the ad start (the ad list, the download queue's coroutine, the video-ad SDK) and
+// the pause that the video-ad SDK follows.
 public partial class GameScene
 {
     public GameObject newAdDialog;
@@ -23,6 +24,15 @@ public partial class GameScene
         {
             videoAdsInited = true;
             VungleAdManager.GetInstanse().InitVungle();
+        }
+    }
+
+    // The engine sends the pause to components only: the video-ad SDK pauses and resumes with the game.
+    void OnApplicationPause(bool pauseStatus)
+    {
+        if (videoAdsInited)
+        {
+            VungleAdManager.GetInstanse().OnApplicationPause(pauseStatus);
         }
     }
 }

@@ -59,7 +59,8 @@ namespace manager
             set;
         }
 
-        void OnApplicationPause(bool pauseStatus)
+        // A plain class gets no engine messages: GameScene hands the pause on to this.
+        public void OnApplicationPause(bool pauseStatus)
         {
             if (pauseStatus)
             {
