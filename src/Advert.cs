@@ -1,5 +1,4 @@
-// A reward video ad and its server data (minimal: what AnalyticsManager reads; the ads issue
-// completes it).
+// A reward video ad and its server data.
 public class Advert
 {
     public class AdvertData
