@@ -114,8 +114,7 @@ public class APIManager
 
     public IEnumerator Download()
     {
-        bool t = true;
-        while (t)
+        while (true)
         {
             if (downloadDataList.Count == 0)
             {
@@ -144,8 +143,7 @@ public class APIManager
                 }
                 if (fileName.EndsWith("jpg") || fileName.EndsWith("jpeg") || fileName.EndsWith("png"))
                 {
-                    Texture2D  tmp = www.textureNonReadable;
-                    textures[data.path + "/" + fileName] = tmp;
+                    textures[data.path + "/" + fileName] = www.textureNonReadable;
                 }
             }
             else
@@ -156,8 +154,7 @@ public class APIManager
                     {
                         www = new WWW("file://" + data.path + "/" + fileName);
                         yield return www;
-                        Texture2D tmp = www.textureNonReadable;
-                        textures.Add(data.path + "/" + fileName, tmp);
+                        textures.Add(data.path + "/" + fileName, www.textureNonReadable);
                     }
 
                 }
@@ -186,9 +183,9 @@ public class APIManager
 
     public static string Md5(string input)
     {
-        MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
+        MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
         byte[] bs = System.Text.Encoding.UTF8.GetBytes(input);
-        bs = x.ComputeHash(bs);
+        bs = md5.ComputeHash(bs);
         System.Text.StringBuilder s = new System.Text.StringBuilder();
         foreach (byte b in bs)
         {
@@ -424,7 +421,7 @@ public class APIManager
         {
             RequestObject requestObject = (RequestObject)asynchronousResult.AsyncState;
 
-            HttpWebRequest request = (HttpWebRequest)requestObject.request;
+            HttpWebRequest request = requestObject.request;
 
             byte[] byteArrayParams = Encoding.UTF8.GetBytes(requestObject.requestParams);
             request.ContentType = "application/x-www-form-urlencoded";
@@ -433,7 +430,7 @@ public class APIManager
             dataStream.Write(byteArrayParams, 0, byteArrayParams.Length);
             dataStream.Close();
 
-            request.BeginGetResponse(new AsyncCallback(GetResponseCallback), (RequestObject)requestObject);
+            request.BeginGetResponse(new AsyncCallback(GetResponseCallback), requestObject);
 
         }
         catch (Exception exception)
@@ -450,7 +447,7 @@ public class APIManager
 
         try
         {
-            HttpWebRequest request = (HttpWebRequest)requestObject.request;
+            HttpWebRequest request = requestObject.request;
             using HttpWebResponse response = (HttpWebResponse)request.EndGetResponse((asynchronousResult));
 
             if ((int)response.StatusCode == 200 || (int)response.StatusCode == 301 || (int)response.StatusCode == 302)
@@ -462,16 +459,16 @@ public class APIManager
 
                 requestObject.OnGetStringResponse(responseString);
 
-                object o = Json.Deserialize(responseString);
+                object json = Json.Deserialize(responseString);
 
-                if (o is System.Collections.IDictionary)
+                if (json is System.Collections.IDictionary)
                 {
-                    IDictionary dictionary = (IDictionary)o;
+                    IDictionary dictionary = (IDictionary)json;
                     requestObject.OnRequestOnSuccess(dictionary);
                 }
                 else
                 {
-                    IList list = (IList)o;
+                    IList list = (IList)json;
                     requestObject.OnRequestOnSuccess(list);
                 }
 
