@@ -333,9 +333,7 @@ public class AnalyticsManager
                 return secondParrams;
             }
 
-            AnalyticsParameterData[] tmpArr = new AnalyticsParameterData[0];
-
-            return tmpArr;
+            return new AnalyticsParameterData[0];
         }
     }
 
@@ -1099,11 +1097,11 @@ public class AnalyticsManager
 
         // At most the first 10 parameters after sorting are kept. Base parameters with higher
         // priority values are the first to be dropped.
-        int minLength = 10;
+        int maxParameters = 10;
 
         for (int i = 0; i < eventParametrs.Length; i++) {
 
-            if (i >= minLength)
+            if (i >= maxParameters)
                 break;
 
             // A repeated name is summed as integers, for example 5 + 3 gives 8. If either value
