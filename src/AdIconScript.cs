@@ -61,15 +61,15 @@ public class AdIconScript : MonoBehaviour
             adDialogScript.Show();
         }
     }
-    bool timerSeted;
+    bool countChecked;
 
     void Update()
     {
         
 
-        if (ready && !timerSeted)
+        if (ready && !countChecked)
         {
-            timerSeted = true;
+            countChecked = true;
 
             AdData adData = AdManager.GetInstance().adData;
 
