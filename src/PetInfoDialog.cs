@@ -89,8 +89,7 @@ public class PetInfoDialog : Dialog {
 	}
 
 
-        Vector2 p = new Vector2(pos.x, pos.y);
-        Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(p);
+        Vector2 screenPos = Camera.main.WorldToScreenPoint(pos);
         Vector2 worldPos = InputController.GetInstance().uiCamera.ScreenToWorldPoint(screenPos);
         gameScene.petInfoDialog.transform.position = worldPos;
     }
