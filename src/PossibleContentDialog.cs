@@ -177,22 +177,18 @@ public class PossibleContentDialog : Dialog {
     /// <summary>
     /// Sorts the caller's list in place, so its order changes.
     /// </summary>
-    private int GetMax(List<int> possibleRewardItemList)
+    private int GetMax(List<int> values)
     {
-        possibleRewardItemList.Sort();
+        values.Sort();
 
-        int max = possibleRewardItemList[possibleRewardItemList.Count - 1];
-
-        return max;
+        return values[values.Count - 1];
     }
 
-    private int GetMin(List<int> possibleRewardItemList)
+    private int GetMin(List<int> values)
     {
-        possibleRewardItemList.Sort();
+        values.Sort();
 
-        int min = possibleRewardItemList[0];
-
-        return min;
+        return values[0];
     }
 
     public void RepositionGrid() {
