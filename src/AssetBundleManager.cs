@@ -30,7 +30,7 @@ public class AssetBundleManager
         GameObject dog = new GameObject("Dog_" + birdData.userBirdId);
         dog.transform.parent = GameScene.instance.dogsContainer;
         dog.transform.localPosition = new Vector3(birdData.x, 0f, birdData.z);
-        GameObject model = (GameObject)Object.Instantiate(loadedObjectRefs[Util.getBundleKey("dog", birdData.bundleName)]);
+        GameObject model = Object.Instantiate(loadedObjectRefs[Util.getBundleKey("dog", birdData.bundleName)]);
         model.name = birdData.bundleName;
         model.transform.parent = dog.transform;
         model.transform.localPosition = Vector3.zero;
@@ -47,7 +47,7 @@ public class AssetBundleManager
     {
         // An item type with a view (Resources/Items/<type>) is built from it: its animator, named places and seats.
         GameObject prefab = (GameObject)Resources.Load("Items/" + itemData.type);
-        GameObject item = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject(itemData.name);
+        GameObject item = prefab != null ? Object.Instantiate(prefab) : new GameObject(itemData.name);
         item.name = itemData.name;
         if (item.GetComponent<BoxCollider>() == null)
         {
