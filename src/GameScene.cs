@@ -214,10 +214,10 @@ public partial class GameScene : MonoBehaviour
         }
     }
 
-    // With flag false the callback runs before the bird is added and loaded (Nest's basket claim removes the basket copy).
-    public void AddBirdByDataWithResourceDownload(BirdData birdData, Action<BirdData> onComplete, bool flag = true)
+    // With callbackAfterLoad false the callback runs before the bird is added and loaded (Nest's basket claim removes the basket copy).
+    public void AddBirdByDataWithResourceDownload(BirdData birdData, Action<BirdData> onComplete, bool callbackAfterLoad = true)
     {
-        if (!flag)
+        if (!callbackAfterLoad)
         {
             onComplete(birdData);
             onComplete = null;
