@@ -143,8 +143,8 @@ namespace Host
         public static string Describe(GameObject go)
         {
             var sb = new StringBuilder();
-            var games = go.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly != typeof(GameObject).Assembly).Select(c => c.GetType().Name).ToList();
-            if (games.Count > 0) sb.Append(" {").Append(string.Join(", ", games)).Append('}');
+            var gameScripts = go.GetComponents<MonoBehaviour>().Where(c => c.GetType().Assembly != typeof(GameObject).Assembly).Select(c => c.GetType().Name).ToList();
+            if (gameScripts.Count > 0) sb.Append(" {").Append(string.Join(", ", gameScripts)).Append('}');
             foreach (var c in go.GetComponents<MonoBehaviour>())
             {
                 switch (c)
