@@ -138,7 +138,7 @@ public class DataManager
         return count;
     }
 
-    // goals: the player's dogs of that gene in all rooms, room by room
+    // The player's dogs of that gene in all rooms, room by room
     public IList<BirdData> GetDogsListByGeneId(int geneId)
     {
         List<BirdData> dogs = new List<BirdData>();

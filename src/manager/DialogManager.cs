@@ -47,7 +47,7 @@ namespace manager
             GameScene.instance.loadingBlackDialog.Hide();
         }
 
-        // rooms: a question with OK and Cancel (the last two arguments are null and false in every call and change nothing)
+        // A question with OK and Cancel (the last two arguments are null and false in every call and change nothing)
         public void ShowAlertDialog(string title, string text, string okText, string cancelText, bool oneButton,
             EventDelegate.Callback onOk, EventDelegate.Callback onCancel, object unused = null, bool unusedFlag = false)
         {

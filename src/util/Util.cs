@@ -16,7 +16,7 @@ namespace util
             toast.GetComponent<ToastLabel>().Init(null, text, color, time);
         }
 
-        // shop: a "+amount" toast at the screen centre (every caller gains, from no object, with a flying icon); a coin or
+        // A "+amount" toast at the screen centre (every caller gains, from no object, with a flying icon); a coin or
         // diamond starts offsetY pixels above it and flies to its HUD counter, where the toast's OnActionCompleted refreshes the HUD.
         public static void AnimateMoney(int amount, bool spend, Transform fromObject, bool flyIcon, int offsetY, bool punch, CoinPrefab.Type type)
         {
@@ -32,7 +32,7 @@ namespace util
             return type + "/" + bundleName;
         }
 
-        // quests: times, the attention pulse, the images by type
+        // Times, the attention pulse, the images by type
         public static string convertTimeInSecondsToString(long seconds)
         {
             TimeSpan time = TimeSpan.FromSeconds(Math.Max(0, seconds));
@@ -43,7 +43,7 @@ namespace util
             return time.Minutes.ToString("00") + ":" + time.Seconds.ToString("00");
         }
 
-        // rooms: a paw flies from position (UI world space) to the HUD's dog count, and the count pulses (the one caller
+        // A paw flies from position (UI world space) to the HUD's dog count, and the count pulses (the one caller
         // passes reverse false and punch true).
         public static void AnimatePawImageToBirdCount(GameScene gameScene, bool reverse, Vector2 position, bool punch)
         {
