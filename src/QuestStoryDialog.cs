@@ -409,28 +409,28 @@ public class QuestStoryDialog : Dialog
 		if (Input.GetMouseButtonDown(0))
 		{
 			Ray ray = InputController.instance.uiCamera.ScreenPointToRay(Input.mousePosition);
-			RaycastHit[] array = Physics.RaycastAll(ray);
-			bool flag = false;
-			bool flag2 = false;
-			for (int i = 0; i < array.Length; i++)
+			RaycastHit[] hits = Physics.RaycastAll(ray);
+			bool nextQuestHit = false;
+			bool breedHintHit = false;
+			for (int i = 0; i < hits.Length; i++)
 			{
-				Collider collider = array[i].collider;
+				Collider collider = hits[i].collider;
 				// Each tag is checked on its own, not with else, because one click can land on
 				// both popups' colliders.
 				if (collider.tag == NEXT_QUEST_TAG)
 				{
-					flag = true;
+					nextQuestHit = true;
 				}
 				if (collider.tag == BREED_HINT_TAG)
 				{
-					flag2 = true;
+					breedHintHit = true;
 				}
 			}
-			if (!flag && nextQuestContainer.activeSelf)
+			if (!nextQuestHit && nextQuestContainer.activeSelf)
 			{
 				HideNextQuestContainer();
 			}
-			if (!flag2 && breedHintContainer.activeSelf)
+			if (!breedHintHit && breedHintContainer.activeSelf)
 			{
 				HideBreedHintContainer();
 			}
