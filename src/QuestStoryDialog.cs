@@ -605,12 +605,12 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			NextQuestItem component = NGUITools.AddChild(nextQuestGridView, nextQuestItemPrefab).GetComponent<NextQuestItem>();
-			component.Init(data);
+			NextQuestItem nextQuestItem = NGUITools.AddChild(nextQuestGridView, nextQuestItemPrefab).GetComponent<NextQuestItem>();
+			nextQuestItem.Init(data);
 			nextQuestGridView.GetComponent<UIGrid>().Reposition();
-			nextQuestItemList.Add(component);
+			nextQuestItemList.Add(nextQuestItem);
 			// itemIndex is never reset, so item names stay unique across rebuilds.
-			component.name = component.name + string.Empty + itemIndex++;
+			nextQuestItem.name = nextQuestItem.name + string.Empty + itemIndex++;
 		}
 		catch (Exception exception)
 		{
@@ -1351,30 +1351,30 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			QuestStorySelectedItem component = NGUITools.AddChildOriginalScale(selectedDailyQuestDogsGrid.gameObject, selectedDogPrefab).GetComponent<QuestStorySelectedItem>();
+			QuestStorySelectedItem slot = NGUITools.AddChildOriginalScale(selectedDailyQuestDogsGrid.gameObject, selectedDogPrefab).GetComponent<QuestStorySelectedItem>();
 			// AddChildOriginalScale keeps the prefab's scale, and the slot is then shrunk to 85
 			// percent to fit the grid.
-			component.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
+			slot.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
 			// Once any pets are stored, each slot reads storySelectedDogs at its own index. This
 			// needs that list to hold at least as many pets as there are requirements, or the
 			// index throws.
 			if (QuestsManager.GetInstance().dailySelectedDogs.Count > 0)
 			{
-				component.InitFullView(QuestsManager.GetInstance().dailySelectedDogs[indexRequirement], false);
+				slot.InitFullView(QuestsManager.GetInstance().dailySelectedDogs[indexRequirement], false);
 			}
 			else
 			{
-				component.InitDefaultView(questData, indexRequirement);
+				slot.InitDefaultView(questData, indexRequirement);
 			}
 			if (questData.isQuestStarted)
 			{
-				component.removeBtn.gameObject.SetActive(false);
+				slot.removeBtn.gameObject.SetActive(false);
 			}
 			else
 			{
-				component.removeBtn.gameObject.SetActive(true);
+				slot.removeBtn.gameObject.SetActive(true);
 			}
-			selectedDailyQuestItemsList.Add(component);
+			selectedDailyQuestItemsList.Add(slot);
 		}
 		catch (Exception exception)
 		{
@@ -1416,26 +1416,26 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			QuestStorySelectedItem component = NGUITools.AddChildOriginalScale(selectedQuestDogsGrid.gameObject, selectedDogPrefab).GetComponent<QuestStorySelectedItem>();
-			component.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
+			QuestStorySelectedItem slot = NGUITools.AddChildOriginalScale(selectedQuestDogsGrid.gameObject, selectedDogPrefab).GetComponent<QuestStorySelectedItem>();
+			slot.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
 			// As in the daily view, a non-empty selection means every slot shows its stored pet.
 			if (QuestsManager.GetInstance().storySelectedDogs.Count > 0)
 			{
-				component.InitFullView(QuestsManager.GetInstance().storySelectedDogs[indexRequirement], false);
+				slot.InitFullView(QuestsManager.GetInstance().storySelectedDogs[indexRequirement], false);
 			}
 			else
 			{
-				component.InitDefaultView(questData, indexRequirement);
+				slot.InitDefaultView(questData, indexRequirement);
 			}
 			if (questData.isQuestStarted)
 			{
-				component.removeBtn.gameObject.SetActive(false);
+				slot.removeBtn.gameObject.SetActive(false);
 			}
 			else
 			{
-				component.removeBtn.gameObject.SetActive(true);
+				slot.removeBtn.gameObject.SetActive(true);
 			}
-			selectedQuestItemsList.Add(component);
+			selectedQuestItemsList.Add(slot);
 		}
 		catch (Exception exception)
 		{
@@ -1633,11 +1633,11 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			QuestReward component = NGUITools.AddChild(dailySuccessGridView, successRewardPrefab).GetComponent<QuestReward>();
-			component.Init(data);
-			component.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+			QuestReward reward = NGUITools.AddChild(dailySuccessGridView, successRewardPrefab).GetComponent<QuestReward>();
+			reward.Init(data);
+			reward.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 			dailySuccessGridView.GetComponent<UIGrid>().Reposition();
-			dailySuccessRewardItemList.Add(component);
+			dailySuccessRewardItemList.Add(reward);
 		}
 		catch (Exception exception)
 		{
@@ -1679,11 +1679,11 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			QuestReward component = NGUITools.AddChild(successGridView, successRewardPrefab).GetComponent<QuestReward>();
-			component.Init(data);
-			component.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+			QuestReward reward = NGUITools.AddChild(successGridView, successRewardPrefab).GetComponent<QuestReward>();
+			reward.Init(data);
+			reward.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 			successGridView.GetComponent<UIGrid>().Reposition();
-			successRewardItemList.Add(component);
+			successRewardItemList.Add(reward);
 		}
 		catch (Exception exception)
 		{
@@ -1796,11 +1796,11 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			QuestStoryItem component = NGUITools.AddChild(questGridView, itemPrefab).GetComponent<QuestStoryItem>();
-			component.Init(dogData);
-			component.name = "gene" + dogData.geneId;
+			QuestStoryItem dogItem = NGUITools.AddChild(questGridView, itemPrefab).GetComponent<QuestStoryItem>();
+			dogItem.Init(dogData);
+			dogItem.name = "gene" + dogData.geneId;
 			questGridView.GetComponent<UIGrid>().Reposition();
-			dogItemsList.Add(component);
+			dogItemsList.Add(dogItem);
 		}
 		catch (Exception exception)
 		{
