@@ -1004,11 +1004,11 @@ public class QuestStoryDialog : Dialog
 		}
 		// The speed-up price comes from the first pet's remaining breedTime. A price of 0 shows
 		// the free speed-up label instead.
-		int num = Util.CalculateSpeedUpFeatherBasedOnRemainingTime(QuestsBreedManager.GetInstance().breedSelectedDogs[0].breedTime);
-		if (num > 0)
+		int speedUpPrice = Util.CalculateSpeedUpFeatherBasedOnRemainingTime(QuestsBreedManager.GetInstance().breedSelectedDogs[0].breedTime);
+		if (speedUpPrice > 0)
 		{
 			speedUpLabel.gameObject.SetActive(true);
-			breedSpeedupPriceLabel.text = num.ToString();
+			breedSpeedupPriceLabel.text = speedUpPrice.ToString();
 			freeSpeedUpLabel.gameObject.SetActive(false);
 			breedProgressTimerLabelBg.gameObject.SetActive(true);
 			speedupPriceBg.SetActive(true);

@@ -267,9 +267,9 @@ public class QuestStoryItem : MonoBehaviour
     {
         try
         {
-            UISprite tmp = NGUITools.AddChildOriginalScale(starGrid.gameObject, starPrefab).GetComponent<UISprite>();
+            UISprite star = NGUITools.AddChildOriginalScale(starGrid.gameObject, starPrefab).GetComponent<UISprite>();
             // Added at original scale and then shrunk to 65% to fit the mini card.
-            tmp.transform.localScale = new Vector3(0.65f, 0.65f, 0.65f);
+            star.transform.localScale = new Vector3(0.65f, 0.65f, 0.65f);
         }
         catch (System.Exception ex)
         {
