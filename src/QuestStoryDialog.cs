@@ -1090,7 +1090,7 @@ public class QuestStoryDialog : Dialog
 		}
 		// The texture is read from DataLoader's cache under the same path key that was passed to
 		// LoadImage.
-		guide.mainTexture = (Texture)DataLoader.getInstance().textures[path];
+		guide.mainTexture = DataLoader.getInstance().textures[path];
 	}
 
 	public void HideQuestContainer()
@@ -2018,7 +2018,7 @@ public class QuestStoryDialog : Dialog
 			sliderValue.text = QuestsManager.GetInstance().storyQuestSuccessProcent + "%";
 			// The chance is a whole percent from 0 to 100, and the slider takes 0 to 1. Example:
 			// 73 becomes 0.73.
-			successChanceSlider.value = (float)QuestsManager.GetInstance().storyQuestSuccessProcent / 100f;
+			successChanceSlider.value = QuestsManager.GetInstance().storyQuestSuccessProcent / 100f;
 		}
 	}
 
@@ -2038,7 +2038,7 @@ public class QuestStoryDialog : Dialog
 		QuestData dailyQuestData = QuestsManager.GetInstance().GetDailyQuestData();
 		QuestsManager.GetInstance().dailySuccessProcent = QuestsManager.GetInstance().CalculateSuccessProcent(QuestsManager.GetInstance().dailySelectedDogs, dailyQuestData, false);
 		dailySliderValue.text = QuestsManager.GetInstance().dailySuccessProcent + "%";
-		dailySuccessChanceSlider.value = (float)QuestsManager.GetInstance().dailySuccessProcent / 100f;
+		dailySuccessChanceSlider.value = QuestsManager.GetInstance().dailySuccessProcent / 100f;
 	}
 
 	public void SelectDogForBreed(BirdData dogData, QuestStoryItem breedDogItem)
