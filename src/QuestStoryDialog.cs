@@ -546,7 +546,6 @@ public class QuestStoryDialog : Dialog
 		List<BirdData> dailySelectedDogs = QuestsManager.GetInstance().dailySelectedDogs;
 		if (dailySelectedDogs.Count == dailyQuestData.questInputRequirments.Count)
 		{
-			QuestData.QuestBirdData questBirdData = null;
 			for (int i = 0; i < dailySelectedDogs.Count; i++)
 			{
 				// key stays -1 when the pet's userBirdId is not found among the daily requirement
@@ -562,8 +561,7 @@ public class QuestStoryDialog : Dialog
 						break;
 					}
 				}
-				questBirdData = new QuestData.QuestBirdData(int.Parse(dailySelectedDogs[i].userBirdId), int.Parse(dailySelectedDogs[i].birdId), dailySelectedDogs[i].name, dailySelectedDogs[i].rarityID, dailySelectedDogs[i].tokenId, key);
-				dailyQuestData.questDog.Add(questBirdData);
+				dailyQuestData.questDog.Add(new QuestData.QuestBirdData(int.Parse(dailySelectedDogs[i].userBirdId), int.Parse(dailySelectedDogs[i].birdId), dailySelectedDogs[i].name, dailySelectedDogs[i].rarityID, dailySelectedDogs[i].tokenId, key));
 			}
 			dailyQuestData.successProcent = QuestsManager.GetInstance().dailySuccessProcent;
 			ShowDailyQuestStartedView();
@@ -1945,7 +1943,6 @@ public class QuestStoryDialog : Dialog
 			return;
 		}
 		GameScene.instance.questsBtn.GetComponent<QuestButton>().StopIconAnimation();
-		QuestData.QuestBirdData questBirdData = null;
 		for (int i = 0; i < storySelectedDogs.Count; i++)
 		{
 			// key stays -1 when the pet's userBirdId is not among the requirement slots, and the
@@ -1964,8 +1961,7 @@ public class QuestStoryDialog : Dialog
 			}
 			// int.Parse throws when userBirdId or birdId is not a whole number. The pets before it
 			// in the loop are then already flagged inQuest and added to questDog.
-			questBirdData = new QuestData.QuestBirdData(int.Parse(storySelectedDogs[i].userBirdId), int.Parse(storySelectedDogs[i].birdId), storySelectedDogs[i].name, storySelectedDogs[i].rarityID, storySelectedDogs[i].tokenId, key);
-			storyQuestData.questDog.Add(questBirdData);
+			storyQuestData.questDog.Add(new QuestData.QuestBirdData(int.Parse(storySelectedDogs[i].userBirdId), int.Parse(storySelectedDogs[i].birdId), storySelectedDogs[i].name, storySelectedDogs[i].rarityID, storySelectedDogs[i].tokenId, key));
 		}
 		storyQuestData.successProcent = QuestsManager.GetInstance().storyQuestSuccessProcent;
 		// The start button is hidden before StartStoryQuest runs, so a second click cannot add the
