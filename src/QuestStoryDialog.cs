@@ -716,22 +716,22 @@ public class QuestStoryDialog : Dialog
 		}
 	}
 
-	public void PlayTypewriteEffect(GameObject gameObject, string text)
+	public void PlayTypewriteEffect(GameObject labelObject, string text)
 	{
 		// The old effect is removed and a new one added, so the typing starts over with the new
 		// text at 50 characters per second.
-		UnityEngine.Object.Destroy(gameObject.GetComponent<TypewriterEffect>());
-		gameObject.GetComponent<UILabel>().text = text;
-		gameObject.AddComponent<TypewriterEffect>();
-		gameObject.GetComponent<TypewriterEffect>().charsPerSecond = 50;
-		gameObject.GetComponent<TypewriterEffect>().ResetToBeginning();
+		UnityEngine.Object.Destroy(labelObject.GetComponent<TypewriterEffect>());
+		labelObject.GetComponent<UILabel>().text = text;
+		labelObject.AddComponent<TypewriterEffect>();
+		labelObject.GetComponent<TypewriterEffect>().charsPerSecond = 50;
+		labelObject.GetComponent<TypewriterEffect>().ResetToBeginning();
 	}
 
-	public void ResetTypeWriterEffectSettings(GameObject gameObject)
+	public void ResetTypeWriterEffectSettings(GameObject labelObject)
 	{
-		if (gameObject.GetComponent<TypewriterEffect>() != null)
+		if (labelObject.GetComponent<TypewriterEffect>() != null)
 		{
-			UnityEngine.Object.Destroy(gameObject.GetComponent<TypewriterEffect>());
+			UnityEngine.Object.Destroy(labelObject.GetComponent<TypewriterEffect>());
 		}
 	}
 
