@@ -110,24 +110,24 @@ public class QuestButton : MonoBehaviour
         // others are still running.
         if (!isComplete)
         {
-            Dictionary<string, long> maxWait = new Dictionary<string, long>();
+            Dictionary<string, long> runningTimers = new Dictionary<string, long>();
             HideQuestDoneView();
             // Zero timers are left out so an idle source never shows as the nearest. For example,
             // story 0, daily 3600 and breed 900 show 900.
             if (storyTimer != 0)
-                maxWait.Add(BUTTON_STORY, storyTimer);
+                runningTimers.Add(BUTTON_STORY, storyTimer);
             if (dailyTimer != 0)
-                maxWait.Add(BUTTON_DAILY, dailyTimer);
+                runningTimers.Add(BUTTON_DAILY, dailyTimer);
             if (breedTimer != 0)
-                maxWait.Add(BUTTON_BREED, breedTimer);
+                runningTimers.Add(BUTTON_BREED, breedTimer);
 
-            if (maxWait.Count > 0)
+            if (runningTimers.Count > 0)
             {
                 // -1 marks "no minimum yet"; real entries are never zero and are taken as positive
                 // remaining times.
                 long minTime = -1;
                 string minType = string.Empty;
-                foreach (KeyValuePair<string, long> entry in maxWait)
+                foreach (KeyValuePair<string, long> entry in runningTimers)
                 {
                     if (entry.Value < minTime || minTime == -1)
                     {
