@@ -409,28 +409,28 @@ public class QuestStoryDialog : Dialog
 		if (Input.GetMouseButtonDown(0))
 		{
 			Ray ray = InputController.instance.uiCamera.ScreenPointToRay(Input.mousePosition);
-			RaycastHit[] array = Physics.RaycastAll(ray);
-			bool flag = false;
-			bool flag2 = false;
-			for (int i = 0; i < array.Length; i++)
+			RaycastHit[] hits = Physics.RaycastAll(ray);
+			bool nextQuestHit = false;
+			bool breedHintHit = false;
+			for (int i = 0; i < hits.Length; i++)
 			{
-				Collider collider = array[i].collider;
+				Collider collider = hits[i].collider;
 				// Each tag is checked on its own, not with else, because one click can land on
 				// both popups' colliders.
 				if (collider.tag == NEXT_QUEST_TAG)
 				{
-					flag = true;
+					nextQuestHit = true;
 				}
 				if (collider.tag == BREED_HINT_TAG)
 				{
-					flag2 = true;
+					breedHintHit = true;
 				}
 			}
-			if (!flag && nextQuestContainer.activeSelf)
+			if (!nextQuestHit && nextQuestContainer.activeSelf)
 			{
 				HideNextQuestContainer();
 			}
-			if (!flag2 && breedHintContainer.activeSelf)
+			if (!breedHintHit && breedHintContainer.activeSelf)
 			{
 				HideBreedHintContainer();
 			}
@@ -546,7 +546,6 @@ public class QuestStoryDialog : Dialog
 		List<BirdData> dailySelectedDogs = QuestsManager.GetInstance().dailySelectedDogs;
 		if (dailySelectedDogs.Count == dailyQuestData.questInputRequirments.Count)
 		{
-			QuestData.QuestBirdData questBirdData = null;
 			for (int i = 0; i < dailySelectedDogs.Count; i++)
 			{
 				// key stays -1 when the pet's userBirdId is not found among the daily requirement
@@ -562,8 +561,7 @@ public class QuestStoryDialog : Dialog
 						break;
 					}
 				}
-				questBirdData = new QuestData.QuestBirdData(int.Parse(dailySelectedDogs[i].userBirdId), int.Parse(dailySelectedDogs[i].birdId), dailySelectedDogs[i].name, dailySelectedDogs[i].rarityID, dailySelectedDogs[i].tokenId, key);
-				dailyQuestData.questDog.Add(questBirdData);
+				dailyQuestData.questDog.Add(new QuestData.QuestBirdData(int.Parse(dailySelectedDogs[i].userBirdId), int.Parse(dailySelectedDogs[i].birdId), dailySelectedDogs[i].name, dailySelectedDogs[i].rarityID, dailySelectedDogs[i].tokenId, key));
 			}
 			dailyQuestData.successProcent = QuestsManager.GetInstance().dailySuccessProcent;
 			ShowDailyQuestStartedView();
@@ -605,12 +603,12 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			NextQuestItem component = NGUITools.AddChild(nextQuestGridView, nextQuestItemPrefab).GetComponent<NextQuestItem>();
-			component.Init(data);
+			NextQuestItem nextQuestItem = NGUITools.AddChild(nextQuestGridView, nextQuestItemPrefab).GetComponent<NextQuestItem>();
+			nextQuestItem.Init(data);
 			nextQuestGridView.GetComponent<UIGrid>().Reposition();
-			nextQuestItemList.Add(component);
+			nextQuestItemList.Add(nextQuestItem);
 			// itemIndex is never reset, so item names stay unique across rebuilds.
-			component.name = component.name + string.Empty + itemIndex++;
+			nextQuestItem.name = nextQuestItem.name + string.Empty + itemIndex++;
 		}
 		catch (Exception exception)
 		{
@@ -718,22 +716,22 @@ public class QuestStoryDialog : Dialog
 		}
 	}
 
-	public void PlayTypewriteEffect(GameObject gameObject, string text)
+	public void PlayTypewriteEffect(GameObject labelObject, string text)
 	{
 		// The old effect is removed and a new one added, so the typing starts over with the new
 		// text at 50 characters per second.
-		UnityEngine.Object.Destroy(gameObject.GetComponent<TypewriterEffect>());
-		gameObject.GetComponent<UILabel>().text = text;
-		gameObject.AddComponent<TypewriterEffect>();
-		gameObject.GetComponent<TypewriterEffect>().charsPerSecond = 50;
-		gameObject.GetComponent<TypewriterEffect>().ResetToBeginning();
+		UnityEngine.Object.Destroy(labelObject.GetComponent<TypewriterEffect>());
+		labelObject.GetComponent<UILabel>().text = text;
+		labelObject.AddComponent<TypewriterEffect>();
+		labelObject.GetComponent<TypewriterEffect>().charsPerSecond = 50;
+		labelObject.GetComponent<TypewriterEffect>().ResetToBeginning();
 	}
 
-	public void ResetTypeWriterEffectSettings(GameObject gameObject)
+	public void ResetTypeWriterEffectSettings(GameObject labelObject)
 	{
-		if (gameObject.GetComponent<TypewriterEffect>() != null)
+		if (labelObject.GetComponent<TypewriterEffect>() != null)
 		{
-			UnityEngine.Object.Destroy(gameObject.GetComponent<TypewriterEffect>());
+			UnityEngine.Object.Destroy(labelObject.GetComponent<TypewriterEffect>());
 		}
 	}
 
@@ -1004,11 +1002,11 @@ public class QuestStoryDialog : Dialog
 		}
 		// The speed-up price comes from the first pet's remaining breedTime. A price of 0 shows
 		// the free speed-up label instead.
-		int num = Util.CalculateSpeedUpFeatherBasedOnRemainingTime(QuestsBreedManager.GetInstance().breedSelectedDogs[0].breedTime);
-		if (num > 0)
+		int speedUpPrice = Util.CalculateSpeedUpFeatherBasedOnRemainingTime(QuestsBreedManager.GetInstance().breedSelectedDogs[0].breedTime);
+		if (speedUpPrice > 0)
 		{
 			speedUpLabel.gameObject.SetActive(true);
-			breedSpeedupPriceLabel.text = num.ToString();
+			breedSpeedupPriceLabel.text = speedUpPrice.ToString();
 			freeSpeedUpLabel.gameObject.SetActive(false);
 			breedProgressTimerLabelBg.gameObject.SetActive(true);
 			speedupPriceBg.SetActive(true);
@@ -1090,7 +1088,7 @@ public class QuestStoryDialog : Dialog
 		}
 		// The texture is read from DataLoader's cache under the same path key that was passed to
 		// LoadImage.
-		guide.mainTexture = (Texture)DataLoader.getInstance().textures[path];
+		guide.mainTexture = DataLoader.getInstance().textures[path];
 	}
 
 	public void HideQuestContainer()
@@ -1351,30 +1349,30 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			QuestStorySelectedItem component = NGUITools.AddChildOriginalScale(selectedDailyQuestDogsGrid.gameObject, selectedDogPrefab).GetComponent<QuestStorySelectedItem>();
+			QuestStorySelectedItem slot = NGUITools.AddChildOriginalScale(selectedDailyQuestDogsGrid.gameObject, selectedDogPrefab).GetComponent<QuestStorySelectedItem>();
 			// AddChildOriginalScale keeps the prefab's scale, and the slot is then shrunk to 85
 			// percent to fit the grid.
-			component.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
+			slot.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
 			// Once any pets are stored, each slot reads storySelectedDogs at its own index. This
 			// needs that list to hold at least as many pets as there are requirements, or the
 			// index throws.
 			if (QuestsManager.GetInstance().dailySelectedDogs.Count > 0)
 			{
-				component.InitFullView(QuestsManager.GetInstance().dailySelectedDogs[indexRequirement], false);
+				slot.InitFullView(QuestsManager.GetInstance().dailySelectedDogs[indexRequirement], false);
 			}
 			else
 			{
-				component.InitDefaultView(questData, indexRequirement);
+				slot.InitDefaultView(questData, indexRequirement);
 			}
 			if (questData.isQuestStarted)
 			{
-				component.removeBtn.gameObject.SetActive(false);
+				slot.removeBtn.gameObject.SetActive(false);
 			}
 			else
 			{
-				component.removeBtn.gameObject.SetActive(true);
+				slot.removeBtn.gameObject.SetActive(true);
 			}
-			selectedDailyQuestItemsList.Add(component);
+			selectedDailyQuestItemsList.Add(slot);
 		}
 		catch (Exception exception)
 		{
@@ -1416,26 +1414,26 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			QuestStorySelectedItem component = NGUITools.AddChildOriginalScale(selectedQuestDogsGrid.gameObject, selectedDogPrefab).GetComponent<QuestStorySelectedItem>();
-			component.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
+			QuestStorySelectedItem slot = NGUITools.AddChildOriginalScale(selectedQuestDogsGrid.gameObject, selectedDogPrefab).GetComponent<QuestStorySelectedItem>();
+			slot.transform.localScale = new Vector3(0.85f, 0.85f, 0.85f);
 			// As in the daily view, a non-empty selection means every slot shows its stored pet.
 			if (QuestsManager.GetInstance().storySelectedDogs.Count > 0)
 			{
-				component.InitFullView(QuestsManager.GetInstance().storySelectedDogs[indexRequirement], false);
+				slot.InitFullView(QuestsManager.GetInstance().storySelectedDogs[indexRequirement], false);
 			}
 			else
 			{
-				component.InitDefaultView(questData, indexRequirement);
+				slot.InitDefaultView(questData, indexRequirement);
 			}
 			if (questData.isQuestStarted)
 			{
-				component.removeBtn.gameObject.SetActive(false);
+				slot.removeBtn.gameObject.SetActive(false);
 			}
 			else
 			{
-				component.removeBtn.gameObject.SetActive(true);
+				slot.removeBtn.gameObject.SetActive(true);
 			}
-			selectedQuestItemsList.Add(component);
+			selectedQuestItemsList.Add(slot);
 		}
 		catch (Exception exception)
 		{
@@ -1633,11 +1631,11 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			QuestReward component = NGUITools.AddChild(dailySuccessGridView, successRewardPrefab).GetComponent<QuestReward>();
-			component.Init(data);
-			component.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+			QuestReward reward = NGUITools.AddChild(dailySuccessGridView, successRewardPrefab).GetComponent<QuestReward>();
+			reward.Init(data);
+			reward.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 			dailySuccessGridView.GetComponent<UIGrid>().Reposition();
-			dailySuccessRewardItemList.Add(component);
+			dailySuccessRewardItemList.Add(reward);
 		}
 		catch (Exception exception)
 		{
@@ -1679,11 +1677,11 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			QuestReward component = NGUITools.AddChild(successGridView, successRewardPrefab).GetComponent<QuestReward>();
-			component.Init(data);
-			component.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+			QuestReward reward = NGUITools.AddChild(successGridView, successRewardPrefab).GetComponent<QuestReward>();
+			reward.Init(data);
+			reward.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 			successGridView.GetComponent<UIGrid>().Reposition();
-			successRewardItemList.Add(component);
+			successRewardItemList.Add(reward);
 		}
 		catch (Exception exception)
 		{
@@ -1796,11 +1794,11 @@ public class QuestStoryDialog : Dialog
 	{
 		try
 		{
-			QuestStoryItem component = NGUITools.AddChild(questGridView, itemPrefab).GetComponent<QuestStoryItem>();
-			component.Init(dogData);
-			component.name = "gene" + dogData.geneId;
+			QuestStoryItem dogItem = NGUITools.AddChild(questGridView, itemPrefab).GetComponent<QuestStoryItem>();
+			dogItem.Init(dogData);
+			dogItem.name = "gene" + dogData.geneId;
 			questGridView.GetComponent<UIGrid>().Reposition();
-			dogItemsList.Add(component);
+			dogItemsList.Add(dogItem);
 		}
 		catch (Exception exception)
 		{
@@ -1945,7 +1943,6 @@ public class QuestStoryDialog : Dialog
 			return;
 		}
 		GameScene.instance.questsBtn.GetComponent<QuestButton>().StopIconAnimation();
-		QuestData.QuestBirdData questBirdData = null;
 		for (int i = 0; i < storySelectedDogs.Count; i++)
 		{
 			// key stays -1 when the pet's userBirdId is not among the requirement slots, and the
@@ -1964,8 +1961,7 @@ public class QuestStoryDialog : Dialog
 			}
 			// int.Parse throws when userBirdId or birdId is not a whole number. The pets before it
 			// in the loop are then already flagged inQuest and added to questDog.
-			questBirdData = new QuestData.QuestBirdData(int.Parse(storySelectedDogs[i].userBirdId), int.Parse(storySelectedDogs[i].birdId), storySelectedDogs[i].name, storySelectedDogs[i].rarityID, storySelectedDogs[i].tokenId, key);
-			storyQuestData.questDog.Add(questBirdData);
+			storyQuestData.questDog.Add(new QuestData.QuestBirdData(int.Parse(storySelectedDogs[i].userBirdId), int.Parse(storySelectedDogs[i].birdId), storySelectedDogs[i].name, storySelectedDogs[i].rarityID, storySelectedDogs[i].tokenId, key));
 		}
 		storyQuestData.successProcent = QuestsManager.GetInstance().storyQuestSuccessProcent;
 		// The start button is hidden before StartStoryQuest runs, so a second click cannot add the
@@ -2018,7 +2014,7 @@ public class QuestStoryDialog : Dialog
 			sliderValue.text = QuestsManager.GetInstance().storyQuestSuccessProcent + "%";
 			// The chance is a whole percent from 0 to 100, and the slider takes 0 to 1. Example:
 			// 73 becomes 0.73.
-			successChanceSlider.value = (float)QuestsManager.GetInstance().storyQuestSuccessProcent / 100f;
+			successChanceSlider.value = QuestsManager.GetInstance().storyQuestSuccessProcent / 100f;
 		}
 	}
 
@@ -2038,7 +2034,7 @@ public class QuestStoryDialog : Dialog
 		QuestData dailyQuestData = QuestsManager.GetInstance().GetDailyQuestData();
 		QuestsManager.GetInstance().dailySuccessProcent = QuestsManager.GetInstance().CalculateSuccessProcent(QuestsManager.GetInstance().dailySelectedDogs, dailyQuestData, false);
 		dailySliderValue.text = QuestsManager.GetInstance().dailySuccessProcent + "%";
-		dailySuccessChanceSlider.value = (float)QuestsManager.GetInstance().dailySuccessProcent / 100f;
+		dailySuccessChanceSlider.value = QuestsManager.GetInstance().dailySuccessProcent / 100f;
 	}
 
 	public void SelectDogForBreed(BirdData dogData, QuestStoryItem breedDogItem)
