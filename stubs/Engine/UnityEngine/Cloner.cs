@@ -37,7 +37,7 @@ namespace UnityEngine
             if (rot.HasValue) root.tr.localRotation = rot.Value;
             if ((object)parent != null)
             {
-                if (pos.HasValue || worldStays) { var wp = root.tr.localPosition; var wr = root.tr.localRotation; var ws = root.tr.localScale; root.tr.SetParentRaw(parent); root.tr.position = wp; root.tr.rotation = wr; }
+                if (pos.HasValue || worldStays) { var wp = root.tr.localPosition; var wr = root.tr.localRotation; root.tr.SetParentRaw(parent); root.tr.position = wp; root.tr.rotation = wr; }
                 else root.tr.SetParentRaw(parent);
             }
             if ((object)parent == null || parent.go.live) EngineLoop.MakeLive(root);

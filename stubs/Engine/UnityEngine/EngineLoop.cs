@@ -43,8 +43,7 @@ namespace UnityEngine
             Action[] posted; lock (mainLock) { posted = mainQueue.ToArray(); mainQueue.Clear(); }
             foreach (var a in posted) Safe(a);
             Input.BeginFrame();
-            var snapshot = behaviours.ToArray();
-            foreach (var mb in snapshot)
+            foreach (var mb in behaviours.ToArray())
                 if (!mb.started && mb.awoken && Runnable(mb)) { mb.started = true; Messages.Call(mb, "Start"); }
             foreach (var mb in behaviours.ToArray())
                 if (mb.started && Runnable(mb) && Messages.Has(mb.GetType(), "Update")) Messages.Call(mb, "Update");

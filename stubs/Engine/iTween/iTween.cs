@@ -163,8 +163,7 @@ public class iTween : MonoBehaviour
     void CallBack(string name)
     {
         if (!args.Contains(name)) return;
-        object m = args[name];
-        string methodName = m as string;
+        string methodName = args[name] as string;
         if (methodName == null) return;
         GameObject receiver = args.Contains(name + "target") ? args[name + "target"] as GameObject : gameObject;
         if (receiver == null) receiver = gameObject;
