@@ -53,7 +53,7 @@ namespace Server
         {
             foreach (var e in entries)
             {
-                string id = (string)e[idKey]?.ToString();
+                string id = e[idKey]?.ToString();
                 var from = Cages(user).FirstOrDefault(c => c[list].AsArray().Any(x => (string)x[idKey] == id))
                     ?? throw new ServerError("not the player's: " + idKey + " " + id);
                 var arr = from[list].AsArray();

@@ -5,7 +5,7 @@ public static partial class NGUITools
 {
     public static GameObject AddChildOriginalScale(GameObject parent, GameObject prefab)
     {
-        GameObject go = (GameObject)Object.Instantiate(prefab);
+        GameObject go = Object.Instantiate(prefab);
         if (go != null && parent != null) Attach(parent, go, prefab.transform.localScale);
         return go;
     }

@@ -12,7 +12,7 @@ public static partial class NGUITools
 
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = (GameObject)Object.Instantiate(prefab);
+        GameObject go = Object.Instantiate(prefab);
         if (go != null && parent != null) Attach(parent, go, Vector3.one);
         return go;
     }

@@ -438,7 +438,7 @@ namespace UnityEngine
                     {
                         var ft = f.FieldType;
                         if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
-                        if (f.IsDefined(typeof(HideInInspector), false) || (object)f.GetValue(comp) != null || ctx.explicitNull.Contains((comp, f.Name))) continue;
+                        if (f.IsDefined(typeof(HideInInspector), false) || f.GetValue(comp) != null || ctx.explicitNull.Contains((comp, f.Name))) continue;
                         object value = null;
                         if (ft != typeof(GameObject) && ft != typeof(Transform))
                         {
