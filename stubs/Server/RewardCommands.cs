@@ -36,7 +36,7 @@ namespace Server
             string birdId = Need(p, "bird_id");
             var dog = Catalogue["dogs"].AsArray().FirstOrDefault(d => (string)d["BirdId"] == birdId)?.AsObject()
                 ?? throw new ServerError("no dog " + birdId + " in the shop");
-            int age = Int(p, "age", 1);
+            int age = Int(p, "age", AgeTeen);
             var bird = new JsonObject
             {
                 ["userBirdId"] = NextId(),
