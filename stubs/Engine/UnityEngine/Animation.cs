@@ -16,13 +16,13 @@ namespace UnityEngine
 
         public static int StringToHash(string name) { unchecked { int h = (int)2166136261; foreach (char ch in name ?? "") h = (h ^ ch) * 16777619; return h; } }
         string Remember(string name) { hashNames[StringToHash(name)] = name; return name; }
-        LayerState L(int layer) { if (layer < 0) layer = 0; if (!layers.TryGetValue(layer, out var s)) layers[layer] = s = new LayerState(); return s; }
+        LayerState Layer(int layer) { if (layer < 0) layer = 0; if (!layers.TryGetValue(layer, out var s)) layers[layer] = s = new LayerState(); return s; }
 
         public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime)
         {
             Remember(stateName);
-            var s = L(layer); s.state = stateName; s.time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * stateLength;
+            var s = Layer(layer); s.state = stateName; s.time = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * stateLength;
         }
 
         public void SetLayerWeight(int layer, float weight) { }

@@ -130,7 +130,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(InstanceFields)) if (IsCopied(f, t.Assembly == typeof(Object).Assembly)) f.SetValue(dst, CopyValue(f.GetValue(src), map, depth + 1));
         }
 
-        static readonly MethodInfo mwc = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
-        static object MemberwiseCloneOf(object o) => mwc.Invoke(o, null);
+        static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+        static object MemberwiseCloneOf(object o) => memberwiseClone.Invoke(o, null);
     }
 }

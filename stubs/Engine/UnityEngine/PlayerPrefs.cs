@@ -12,7 +12,7 @@ namespace UnityEngine
         static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.json");
 
         internal static void ResetCache() { values = null; }
-        static Dictionary<string, object> V
+        static Dictionary<string, object> Values
         {
             get
             {
@@ -36,17 +36,17 @@ namespace UnityEngine
         public static void Save()
         {
             var o = new Dictionary<string, Dictionary<string, object>>();
-            foreach (var kv in V) o[kv.Key] = new Dictionary<string, object> { ["type"] = kv.Value is int ? "int" : kv.Value is float ? "float" : "string", ["value"] = kv.Value };
+            foreach (var kv in Values) o[kv.Key] = new Dictionary<string, object> { ["type"] = kv.Value is int ? "int" : kv.Value is float ? "float" : "string", ["value"] = kv.Value };
             File.WriteAllText(FilePath, JsonSerializer.Serialize(o, new JsonSerializerOptions { WriteIndented = true }));
         }
-        static void Set(string key, object v) { V[key] = v; Save(); }
+        static void Set(string key, object v) { Values[key] = v; Save(); }
 
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static int GetInt(string key, int defaultValue) => V.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static string GetString(string key) => GetString(key, "");
-        public static string GetString(string key, string defaultValue) => V.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => V.ContainsKey(key);
-        public static void DeleteKey(string key) { if (V.Remove(key)) Save(); }
+        public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
     }
 }
