@@ -4,12 +4,12 @@ using System.Collections.Generic;
 
 namespace data
 {
-    // A gift between friends (minimal: what AnalyticsManager reads; the friends issue completes it).
+    // A gift between friends.
     public class GiftData
     {
         public int Id;
         public List<RewardData> rewardList = new List<RewardData>();
-        // friends: who sent it. JSON {"Id":1,"SenderName":"Anna","rewardList":[RewardData, ...]}
+        // Who sent it. JSON {"Id":1,"SenderName":"Anna","rewardList":[RewardData, ...]}
         public string SenderName;
 
         public GiftData(IDictionary json)

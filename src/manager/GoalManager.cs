@@ -13,7 +13,7 @@ namespace manager
         public static readonly string CATEGORY_CAGE = "cages";
         public static readonly string CONTENT_PATH = "Data/goals";
         public static readonly int CURRENT_GOALS_MAX = 3;
-        // rooms: coins spent count toward the active spend-coins goals by their amount.
+        // Coins spent count toward the active spend-coins goals by their amount.
         public static readonly int GOAL_SPEND_COIN = 9;
 
         public static bool isInitialized = false;
