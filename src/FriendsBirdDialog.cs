@@ -45,20 +45,19 @@ public class FriendsBirdDialog : Dialog {
 		setBackground (birdController.dogData);
 		birdName.text = birdController.dogData.name;
 
-		Vector2 tapPos = new Vector2 (birdAI.transform.position.x, birdAI.transform.position.y);
-		tapPos = new Vector2 (tapPos.x, tapPos.y);
+		Vector2 birdPosition = new Vector2 (birdAI.transform.position.x, birdAI.transform.position.y);
 
 		// Compares a world position with pixel sizes to keep the panel below the top of the
 		// screen.
-		if (tapPos.y + background.height > Screen.height) 
+		if (birdPosition.y + background.height > Screen.height) 
 		{
-			tapPos = new Vector2 (tapPos.x, Screen.height - background.height);
+			birdPosition = new Vector2 (birdPosition.x, Screen.height - background.height);
 		}
 
 		// Main-camera viewport coordinates mapped into the UI camera's world space place the
 		// dialog over the bird.
-		Vector2 screenPoint = Camera.main.WorldToViewportPoint(tapPos);
-		Vector2 worldPoint = InputController.GetInstance().uiCamera.ViewportToWorldPoint(screenPoint);
+		Vector2 viewportPoint = Camera.main.WorldToViewportPoint(birdPosition);
+		Vector2 worldPoint = InputController.GetInstance().uiCamera.ViewportToWorldPoint(viewportPoint);
 		gameScene.friendsBirdDialogScript.transform.position = worldPoint;
 	}
 
