@@ -82,7 +82,7 @@ public class ChatMessageItem : MonoBehaviour {
 			time.text = StringsConstants.JUST_NOW;
 		} else {
 			time.text = Util.convertTimeInSecondsToString(
-				(long)timeSecondsCount) + " " + StringsConstants.AGO;
+				timeSecondsCount) + " " + StringsConstants.AGO;
 		}
 
 

@@ -208,7 +208,7 @@ public class RewardManager
                 var respObject = (IDictionary)response;
                 var itemData = new ItemData(ShopDataManager.GetInstance().GetItemById(itemId));
                 InventoryManager.GetInstance().setItemsList(itemData);
-                ShopDataManager.GetInstance().inventoryItems.Add((FlingerItemData)itemData);
+                ShopDataManager.GetInstance().inventoryItems.Add(itemData);
                 DialogManager.GetInstance().HideLoadingScreen();
                 return;
             });
