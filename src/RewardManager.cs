@@ -138,10 +138,9 @@ public class RewardManager
     {
         // Range with int bounds excludes the maximum, so this yields 0 or 1; the same value picks
         // the name list and is sent to the server.
-        int random = UnityEngine.Random.Range(0, 2);
-        string[] names = random == 0 ? UtilConstants.FEMALE_PARROT_NAMES : UtilConstants.MALE_PARROT_NAMES;
-        int maxPoint = UnityEngine.Random.Range(0, names.Length);
-        string name = names[maxPoint];
+        int sex = UnityEngine.Random.Range(0, 2);
+        string[] names = sex == 0 ? UtilConstants.FEMALE_PARROT_NAMES : UtilConstants.MALE_PARROT_NAMES;
+        string name = names[UnityEngine.Random.Range(0, names.Length)];
         int foundByUser = 0;
         // When the current cage already holds its upgrade level's pet count, foundByUser is sent
         // as 1.
@@ -176,21 +175,21 @@ public class RewardManager
             return;
        };
 
-        var dict = ShopDataManager.GetInstance().behaviours.GetEnumerator();
-        List<int> list = new List<int>();
-        while (dict.MoveNext())
+        var behaviourEntries = ShopDataManager.GetInstance().behaviours.GetEnumerator();
+        List<int> behaviourIds = new List<int>();
+        while (behaviourEntries.MoveNext())
         {
-            list.Add(dict.Current.Key);
+            behaviourIds.Add(behaviourEntries.Current.Key);
         }
 
         // Falls back to behaviour 1 when the shop has no behaviours; otherwise one of the
         // behaviour keys is picked at random.
         int behaviour = 1;
-        if (list.Count > 0)
+        if (behaviourIds.Count > 0)
         {
-            behaviour = list[UnityEngine.Random.Range(0, list.Count)];
+            behaviour = behaviourIds[UnityEngine.Random.Range(0, behaviourIds.Count)];
         }
-        HttpClientManager.getInstance().BuyBirdAsync(DataManager.GetInstanse().userData.id, birdId, name, random, BirdData.teenage, behaviour, Global.sizeString, Global.animQualityString, foundByUser,1, DataManager.GetInstanse().userData.cages[0].userCageId, reqObj);
+        HttpClientManager.getInstance().BuyBirdAsync(DataManager.GetInstanse().userData.id, birdId, name, sex, BirdData.teenage, behaviour, Global.sizeString, Global.animQualityString, foundByUser,1, DataManager.GetInstanse().userData.cages[0].userCageId, reqObj);
     }
 
     public void BirdDownloadSuccess(BirdData birdData)
