@@ -300,7 +300,7 @@ public class RewardManager
     /// </summary>
     public List<RewardData> CreateTwoRewardsListByType(List<RewardData> allRewards, string type)
     {
-        List<RewardData> tempRewardDataList = new List<RewardData>();
+        List<RewardData> typeRewards = new List<RewardData>();
         for (int i = 0; i < allRewards.Count; i++)
         {
             if (allRewards[i].type.Equals(type))
@@ -309,21 +309,21 @@ public class RewardManager
                 {
                     allRewards[i].containerData = ChestManager.GetInstance().GetChestDataById(allRewards[i].valueObject.id);
                 }
-                tempRewardDataList.Add(allRewards[i]);
+                typeRewards.Add(allRewards[i]);
                 allRewards.Remove(allRewards[i]);
                 // Stepping back after Remove keeps the next element, which shifted into this slot,
                 // from being skipped.
                 i -= 1;
             }
         }
-        return tempRewardDataList;
+        return typeRewards;
     }
 
     public void GiveTrueRewardInCurrontDialogMode(List<RewardData> allRewards, string dialogMode)
     {
         // Chests are split off so only the remaining rewards appear in the card dialog and chests
         // are granted one by one below.
-        List<RewardData> tempRewardDataList = GetInstance().CreateTwoRewardsListByType(allRewards, RewardManager.TYPE_CHEST);
+        List<RewardData> chestRewards = GetInstance().CreateTwoRewardsListByType(allRewards, RewardManager.TYPE_CHEST);
         {
             if (allRewards.Count > 0)
             {
@@ -332,9 +332,9 @@ public class RewardManager
         }
         List<RewardData> singleTypeItemList = new List<RewardData>();
         int itemCount = 0;
-        for (int i = 0; i < tempRewardDataList.Count; i++)
+        for (int i = 0; i < chestRewards.Count; i++)
         {
-            singleTypeItemList.Add(tempRewardDataList[i]);
+            singleTypeItemList.Add(chestRewards[i]);
             itemCount = singleTypeItemList[0].valueObject.count;
             // A chest reward with count 3 is granted as three separate single-chest additions,
             // each followed by its own sync; the reward's count stays 1 afterwards.
@@ -353,7 +353,7 @@ public class RewardManager
     /// </summary>
     public void GiveTrueReward(List<RewardData> allRewards, bool callSync, string title = "", CardData cardData = null)
     {
-        List<RewardData> tempRewardDataList = GetInstance().CreateTwoRewardsListByType(allRewards, RewardManager.TYPE_CHEST);
+        List<RewardData> chestRewards = GetInstance().CreateTwoRewardsListByType(allRewards, RewardManager.TYPE_CHEST);
         {
             if (allRewards.Count > 0)
             {
@@ -362,9 +362,9 @@ public class RewardManager
         }
         List<RewardData> singleTypeItemList = new List<RewardData>();
         int itemCount = 0;
-        for (int i = 0; i < tempRewardDataList.Count; i++)
+        for (int i = 0; i < chestRewards.Count; i++)
         {
-            singleTypeItemList.Add(tempRewardDataList[i]);
+            singleTypeItemList.Add(chestRewards[i]);
             itemCount = singleTypeItemList[0].valueObject.count;
             singleTypeItemList[0].valueObject.count = 1;
             for (int j = 0; j < itemCount; j++)
