@@ -98,7 +98,7 @@ public class RequestItem : MonoBehaviour
 
     private void RemoveAndRefresh()
     {
-        GameScene.instance.friendsDialogScript.requestPanelScript.RemoveRequestItemByIndex(gameObject);
+        GameScene.instance.friendsDialogScript.requestPanelScript.RemoveRequestItem(gameObject);
     }
 
     private void LoadAvatar()

@@ -18,7 +18,7 @@ public class RequestPanelScript : MonoBehaviour
         grid.Reposition();
     }
 
-    public void RemoveRequestItemByIndex(GameObject item)
+    public void RemoveRequestItem(GameObject item)
     {
         NGUITools.Destroy(item);
         grid.Reposition();
