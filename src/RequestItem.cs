@@ -103,8 +103,7 @@ public class RequestItem : MonoBehaviour
 
     private void LoadAvatar()
     {
-        string avatarUrl = friendRequestData.Avatar;
-        AssetManager.GetInstance().LoadImage(Util.getLoadUrlByType("avatar", avatarUrl), Util.getLoadPathByType("avatar"), ImgDownloadComplete);
+        AssetManager.GetInstance().LoadImage(Util.getLoadUrlByType("avatar", friendRequestData.Avatar), Util.getLoadPathByType("avatar"), ImgDownloadComplete);
     }
 
     private void ImgDownloadComplete(string path)
