@@ -356,8 +356,7 @@ public class GoalItem: MonoBehaviour
 
 	public void SkipGoal ()
 	{
-		string text = string.Format(StringsConstants.skipGoalMessage, SkipPrice);
-		manager.DialogManager.GetInstance ().ShowAlertDialog (null, text, StringsConstants.ok, StringsConstants.cancel, false, () => {
+		manager.DialogManager.GetInstance ().ShowAlertDialog (null, string.Format(StringsConstants.skipGoalMessage, SkipPrice), StringsConstants.ok, StringsConstants.cancel, false, () => {
 			// The feather check happens when OK is pressed, not when the dialog opens, so it uses
 			// the current balance.
 			if (DataManager.GetInstanse ().userData.feather < SkipPrice) {
