@@ -98,13 +98,12 @@ public class RequestItem : MonoBehaviour
 
     private void RemoveAndRefresh()
     {
-        GameScene.instance.friendsDialogScript.requestPanelScript.RemoveRequestItemByIndex(gameObject);
+        GameScene.instance.friendsDialogScript.requestPanelScript.RemoveRequestItem(gameObject);
     }
 
     private void LoadAvatar()
     {
-        string avatarUrl = friendRequestData.Avatar;
-        AssetManager.GetInstance().LoadImage(Util.getLoadUrlByType("avatar", avatarUrl), Util.getLoadPathByType("avatar"), ImgDownloadComplete);
+        AssetManager.GetInstance().LoadImage(Util.getLoadUrlByType("avatar", friendRequestData.Avatar), Util.getLoadPathByType("avatar"), ImgDownloadComplete);
     }
 
     private void ImgDownloadComplete(string path)

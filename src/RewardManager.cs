@@ -138,10 +138,9 @@ public class RewardManager
     {
         // Range with int bounds excludes the maximum, so this yields 0 or 1; the same value picks
         // the name list and is sent to the server.
-        int random = UnityEngine.Random.Range(0, 2);
-        string[] names = random == 0 ? UtilConstants.FEMALE_PARROT_NAMES : UtilConstants.MALE_PARROT_NAMES;
-        int maxPoint = UnityEngine.Random.Range(0, names.Length);
-        string name = names[maxPoint];
+        int sex = UnityEngine.Random.Range(0, 2);
+        string[] names = sex == 0 ? UtilConstants.FEMALE_PARROT_NAMES : UtilConstants.MALE_PARROT_NAMES;
+        string name = names[UnityEngine.Random.Range(0, names.Length)];
         int foundByUser = 0;
         // When the current cage already holds its upgrade level's pet count, foundByUser is sent
         // as 1.
@@ -176,21 +175,21 @@ public class RewardManager
             return;
        };
 
-        var dict = ShopDataManager.GetInstance().behaviours.GetEnumerator();
-        List<int> list = new List<int>();
-        while (dict.MoveNext())
+        var behaviourEntries = ShopDataManager.GetInstance().behaviours.GetEnumerator();
+        List<int> behaviourIds = new List<int>();
+        while (behaviourEntries.MoveNext())
         {
-            list.Add(dict.Current.Key);
+            behaviourIds.Add(behaviourEntries.Current.Key);
         }
 
         // Falls back to behaviour 1 when the shop has no behaviours; otherwise one of the
         // behaviour keys is picked at random.
         int behaviour = 1;
-        if (list.Count > 0)
+        if (behaviourIds.Count > 0)
         {
-            behaviour = list[UnityEngine.Random.Range(0, list.Count)];
+            behaviour = behaviourIds[UnityEngine.Random.Range(0, behaviourIds.Count)];
         }
-        HttpClientManager.getInstance().BuyBirdAsync(DataManager.GetInstanse().userData.id, birdId, name, random, BirdData.teenage, behaviour, Global.sizeString, Global.animQualityString, foundByUser,1, DataManager.GetInstanse().userData.cages[0].userCageId, reqObj);
+        HttpClientManager.getInstance().BuyBirdAsync(DataManager.GetInstanse().userData.id, birdId, name, sex, BirdData.teenage, behaviour, Global.sizeString, Global.animQualityString, foundByUser,1, DataManager.GetInstanse().userData.cages[0].userCageId, reqObj);
     }
 
     public void BirdDownloadSuccess(BirdData birdData)
@@ -208,7 +207,7 @@ public class RewardManager
                 var respObject = (IDictionary)response;
                 var itemData = new ItemData(ShopDataManager.GetInstance().GetItemById(itemId));
                 InventoryManager.GetInstance().setItemsList(itemData);
-                ShopDataManager.GetInstance().inventoryItems.Add((FlingerItemData)itemData);
+                ShopDataManager.GetInstance().inventoryItems.Add(itemData);
                 DialogManager.GetInstance().HideLoadingScreen();
                 return;
             });
@@ -301,7 +300,7 @@ public class RewardManager
     /// </summary>
     public List<RewardData> CreateTwoRewardsListByType(List<RewardData> allRewards, string type)
     {
-        List<RewardData> tempRewardDataList = new List<RewardData>();
+        List<RewardData> typeRewards = new List<RewardData>();
         for (int i = 0; i < allRewards.Count; i++)
         {
             if (allRewards[i].type.Equals(type))
@@ -310,21 +309,21 @@ public class RewardManager
                 {
                     allRewards[i].containerData = ChestManager.GetInstance().GetChestDataById(allRewards[i].valueObject.id);
                 }
-                tempRewardDataList.Add(allRewards[i]);
+                typeRewards.Add(allRewards[i]);
                 allRewards.Remove(allRewards[i]);
                 // Stepping back after Remove keeps the next element, which shifted into this slot,
                 // from being skipped.
                 i -= 1;
             }
         }
-        return tempRewardDataList;
+        return typeRewards;
     }
 
     public void GiveTrueRewardInCurrontDialogMode(List<RewardData> allRewards, string dialogMode)
     {
         // Chests are split off so only the remaining rewards appear in the card dialog and chests
         // are granted one by one below.
-        List<RewardData> tempRewardDataList = GetInstance().CreateTwoRewardsListByType(allRewards, RewardManager.TYPE_CHEST);
+        List<RewardData> chestRewards = GetInstance().CreateTwoRewardsListByType(allRewards, RewardManager.TYPE_CHEST);
         {
             if (allRewards.Count > 0)
             {
@@ -333,9 +332,9 @@ public class RewardManager
         }
         List<RewardData> singleTypeItemList = new List<RewardData>();
         int itemCount = 0;
-        for (int i = 0; i < tempRewardDataList.Count; i++)
+        for (int i = 0; i < chestRewards.Count; i++)
         {
-            singleTypeItemList.Add(tempRewardDataList[i]);
+            singleTypeItemList.Add(chestRewards[i]);
             itemCount = singleTypeItemList[0].valueObject.count;
             // A chest reward with count 3 is granted as three separate single-chest additions,
             // each followed by its own sync; the reward's count stays 1 afterwards.
@@ -354,7 +353,7 @@ public class RewardManager
     /// </summary>
     public void GiveTrueReward(List<RewardData> allRewards, bool callSync, string title = "", CardData cardData = null)
     {
-        List<RewardData> tempRewardDataList = GetInstance().CreateTwoRewardsListByType(allRewards, RewardManager.TYPE_CHEST);
+        List<RewardData> chestRewards = GetInstance().CreateTwoRewardsListByType(allRewards, RewardManager.TYPE_CHEST);
         {
             if (allRewards.Count > 0)
             {
@@ -363,9 +362,9 @@ public class RewardManager
         }
         List<RewardData> singleTypeItemList = new List<RewardData>();
         int itemCount = 0;
-        for (int i = 0; i < tempRewardDataList.Count; i++)
+        for (int i = 0; i < chestRewards.Count; i++)
         {
-            singleTypeItemList.Add(tempRewardDataList[i]);
+            singleTypeItemList.Add(chestRewards[i]);
             itemCount = singleTypeItemList[0].valueObject.count;
             singleTypeItemList[0].valueObject.count = 1;
             for (int j = 0; j < itemCount; j++)
