@@ -38,7 +38,7 @@ namespace data
             }
         }
 
-        // rooms: the dogs out of the egg (cageIndex: the room's place in its owner's list)
+        // The dogs out of the egg (cageIndex: the room's place in its owner's list)
         public int getCageBigBirdsCount(int cageIndex)
         {
             int count = 0;

@@ -15,7 +15,7 @@ namespace item
             }
         }
 
-        // rooms: a tap shows the countdown ("1h 2m 5s")
+        // A tap shows the countdown ("1h 2m 5s")
         public override void Interact()
         {
             ProducerItemDialog dialog = GameScene.instance.producerItemDialog;
