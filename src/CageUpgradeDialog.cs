@@ -75,38 +75,38 @@ public class CageUpgradeDialog : Dialog {
 
 		// The current level must match a cageUpgradeList entry, or the panel is left where it is.
 		int curLevel = DataManager.GetInstanse().GetUserCurCage().level;
-		int itemCount = -1;
-		int level = -1;
+		int currentIndex = -1;
+		int rowsAfter = -1;
 		float visibleCount = itemsPanel.GetViewSize().y / itemsGrid.cellHeight;
 		int intVisibleCount = (int) visibleCount;
 		float remainder = visibleCount - intVisibleCount;
 
 		for (int i = 0; i < cageLevelData.cageUpgradeList.Count; i++) {
-			CageUpgrade cupgrade = cageLevelData.cageUpgradeList[i];
-			if (cupgrade.level == curLevel) {
-				itemCount = i;
-				// level counts entries after the current one. Example: 10 entries, current at
+			CageUpgrade upgrade = cageLevelData.cageUpgradeList[i];
+			if (upgrade.level == curLevel) {
+				currentIndex = i;
+				// rowsAfter counts entries after the current one. Example: 10 entries, current at
 				// index 7, gives 2.
-				level = cageLevelData.cageUpgradeList.Count - i - 1;
+				rowsAfter = cageLevelData.cageUpgradeList.Count - i - 1;
 				break;
 			}
 		}
 
-		if (itemCount == -1 || level == -1) {
+		if (currentIndex == -1 || rowsAfter == -1) {
 			return;
 		}
 
 		float yOffset = 0;
 		// When the current entry is among the last visible rows, scroll to the end of the list
 		// instead of to the entry itself, provided the list overflows the view.
-		if (level < intVisibleCount - 1 ) {
+		if (rowsAfter < intVisibleCount - 1 ) {
 			if (cageUpgradeItems.Count > intVisibleCount) {
 				yOffset = (cageUpgradeItems.Count - visibleCount) * itemsGrid.cellHeight + gridOffset;
 			}
 		}
 		else {
-			if (itemCount > 0) {
-				yOffset = (itemCount - remainder) * itemsGrid.cellHeight + gridOffset;
+			if (currentIndex > 0) {
+				yOffset = (currentIndex - remainder) * itemsGrid.cellHeight + gridOffset;
 			}
 		}
 
