@@ -37,8 +37,7 @@ namespace manager
                 {
                     for (int i = 0; i < unlockedGoodsList.Count; i++)
                     {
-                        var tmp = unlockedGoodsList[i];                        
-                        putGoodIdInAppropriateCollection(tmp);
+                        putGoodIdInAppropriateCollection(unlockedGoodsList[i]);
                     }
                 }
             }
@@ -62,21 +61,21 @@ namespace manager
             instance = null;
         }
 
-        private void putGoodIdInAppropriateCollection(UserUnlockedGoodData tmp)
+        private void putGoodIdInAppropriateCollection(UserUnlockedGoodData good)
         {
             // Type matching ignores case. Records with any other type stay in unlockedGoodsList
             // but are in none of the id lists.
-            if (string.Equals(tmp.Type, TYPE_FISH, StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(good.Type, TYPE_FISH, StringComparison.OrdinalIgnoreCase))
             {
-                unlockedFishes.Add(tmp.GoodId);
+                unlockedFishes.Add(good.GoodId);
             }
-            else if (string.Equals(tmp.Type, TYPE_ITEM, StringComparison.OrdinalIgnoreCase))
+            else if (string.Equals(good.Type, TYPE_ITEM, StringComparison.OrdinalIgnoreCase))
             {
-                unlockedItems.Add(tmp.GoodId);
+                unlockedItems.Add(good.GoodId);
             }
-            else if (string.Equals(tmp.Type, TYPE_THEME, StringComparison.OrdinalIgnoreCase))
+            else if (string.Equals(good.Type, TYPE_THEME, StringComparison.OrdinalIgnoreCase))
             {
-                unlockedThemes.Add(tmp.GoodId);
+                unlockedThemes.Add(good.GoodId);
             }
         }
 
@@ -107,22 +106,21 @@ namespace manager
 				isInitialized = true;
 				if (unlockedGoodsDataJson != null) {
 					for (int i = 0; i < unlockedGoodsDataJson.Count; i++) {
-						UserUnlockedGoodData tmp = new UserUnlockedGoodData ((IDictionary)unlockedGoodsDataJson [i]);
+						UserUnlockedGoodData good = new UserUnlockedGoodData ((IDictionary)unlockedGoodsDataJson [i]);
 						bool isAlreadyAdded = false;
 						if (unlockedGoodsList != null && unlockedGoodsList.Count > 0) {
 							for (int j = 0; j < unlockedGoodsList.Count; j++) {
-								var t = unlockedGoodsList [j];
 								// Duplicates are detected by record Id, not GoodId. A null list
 								// still marks the goods as synched.
-								if (t.Id == tmp.Id) {
+								if (unlockedGoodsList [j].Id == good.Id) {
 									isAlreadyAdded = true;
 									break;
 								}
 							}
 						}
 						if (!isAlreadyAdded) {
-							unlockedGoodsList.Add (tmp);
-							putGoodIdInAppropriateCollection (tmp);
+							unlockedGoodsList.Add (good);
+							putGoodIdInAppropriateCollection (good);
 						}
 
 					}
