@@ -25,16 +25,16 @@ namespace item {
 		/// to a plain ItemController.
 		/// </summary>
 		public GameObject Create(ItemData itemData) {
-			ItemController component;
+			ItemController controller;
 			GameObject result = AssetBundleManager.GetInstance().createItem(itemData);
 			if (itemData.isFeed) {
-				component = result.AddComponent<FeederItem>();
+				controller = result.AddComponent<FeederItem>();
 			} else if(itemData.isTypeProducer){
-				component = result.AddComponent<ProducerItem>();
+				controller = result.AddComponent<ProducerItem>();
 			} else if (itemData.isBirdHouse) {
-				component = result.AddComponent<BirdHouseItem> ();
+				controller = result.AddComponent<BirdHouseItem> ();
 			} else if (itemData.isTypeNest) {
-				component = result.AddComponent<Nest>();
+				controller = result.AddComponent<Nest>();
 				// Each nest created replaces the manager's single nest reference, so with several
 				// nests the manager points at the last one built.
 				QuestsBreedManager.GetInstance().nest = result.GetComponent<Nest>();
@@ -44,21 +44,21 @@ namespace item {
 					QuestsBreedManager.GetInstance().nestsDatas.Add(itemData.userItemId, itemData);
 				}
 			} else if (itemData.isWallItem) {
-				component = result.AddComponent<WallItem>();
+				controller = result.AddComponent<WallItem>();
 			} else if (itemData.isTypeTV) {
-				component = result.AddComponent<TVItem>();
+				controller = result.AddComponent<TVItem>();
 			} else if (itemData.isTypeUnderItem) {
-				component = result.AddComponent<BeddingItem>();
+				controller = result.AddComponent<BeddingItem>();
 			} else if (itemData.isTypeBed) {
-				component = result.AddComponent<BedItem>();
+				controller = result.AddComponent<BedItem>();
 			} else if (itemData.isTypeSofa) {
-				component = result.AddComponent<SofaItem>();
+				controller = result.AddComponent<SofaItem>();
 			} else {
-				component = result.AddComponent<ItemController>();
+				controller = result.AddComponent<ItemController>();
 			}
 			// itemData must be assigned before initItemSettings, which runs right after it.
-			component.itemData = itemData;
-			component.initItemSettings();
+			controller.itemData = itemData;
+			controller.initItemSettings();
 			return result;
 		}
 		
