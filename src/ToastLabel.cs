@@ -93,11 +93,11 @@ public class ToastLabel : MonoBehaviour
         int curLevel = userData.level;
         // Leveling is indexed by level and level-1, so level must be at least 1 and below the
         // table length.
-        int nextLevel = userData.configData.leveling[userData.level];
-        int prevLevel = userData.configData.leveling[userData.level - 1];
+        int nextLevelExp = userData.configData.leveling[userData.level];
+        int prevLevelExp = userData.configData.leveling[userData.level - 1];
 
         gameScene.SetCoins(DataManager.GetInstanse().userData.coin);
-        gameScene.setExp(userData.experience, nextLevel, prevLevel, curLevel);
+        gameScene.setExp(userData.experience, nextLevelExp, prevLevelExp, curLevel);
         gameScene.SetFeathers(DataManager.GetInstanse().userData.feather);
         gameScene.SetFood(DataManager.GetInstanse().userData.food);
         gameScene.SetBone(DataManager.GetInstanse().userData.bone);
