@@ -315,7 +315,7 @@ public class CageUpgradeItem : MonoBehaviour {
 
 
                     Util.ShowToastMassage (StringsConstants.SUCCESSFULLY_UPGRADED_ROOM, Color.white, UtilConstants.TOAST_TIME);
-                    Util.AnimatePawImageToBirdCount (GameScene.instance, false, (Vector2)InputController.GetInstance ().uiCamera.ScreenToWorldPoint (Camera.main.WorldToScreenPoint (Vector2.zero)), true);
+                    Util.AnimatePawImageToBirdCount (GameScene.instance, false, InputController.GetInstance ().uiCamera.ScreenToWorldPoint (Camera.main.WorldToScreenPoint (Vector2.zero)), true);
                     GameScene.instance.roomMenuDialogScript.InitUpgradeButtonState ();
                     GameScene.instance.roomUpgradeDialog.Hide ();
                 } else {

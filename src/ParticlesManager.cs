@@ -25,7 +25,7 @@ public class ParticlesManager
             Debug.LogWarning("ParticlesManager: no particles " + type);
             return null;
         }
-        GameObject particles = (GameObject)Object.Instantiate(prefab);
+        GameObject particles = Object.Instantiate(prefab);
         particles.transform.position = position;
         particles.SetActive(true);
         Object.Destroy(particles, 1f);

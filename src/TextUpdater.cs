@@ -41,7 +41,7 @@ public class TextUpdater : MonoBehaviour {
 	    {
 	        // Interpolated values are floats, so a format string should round them: with no
 	        // format, 0 to 100 over 2 s reads "25" at 0.5 s but can show decimals between frames.
-	        float lerpValue = Mathf.Lerp ( (float)_initialValue, _finalValue, timeElapsed / _duration );
+	        float lerpValue = Mathf.Lerp ( _initialValue, _finalValue, timeElapsed / _duration );
             _label.text = lerpValue.ToString ( _format );
 	    }
 	}
