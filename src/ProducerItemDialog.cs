@@ -19,32 +19,32 @@ public class ProducerItemDialog : Dialog {
     }
 
     public string SecondsToFormattedTime(int time) {
-        string re;
+        string formatted;
         int totalSec = time;
 
         // For example, 3725 s gives "1h 2m 5s". At zero hours the width shrinks by one delta, and
         // at zero minutes by two. At zero in total the text is empty.
         int h = totalSec / 3600;
-        int divisorForMinutes = totalSec - (h * 3600);
-        int m = divisorForMinutes / 60;
-        divisorForMinutes -= (m * 60);
-        int s = (divisorForMinutes);
+        int secondsLeft = totalSec - (h * 3600);
+        int m = secondsLeft / 60;
+        secondsLeft -= (m * 60);
+        int s = (secondsLeft);
 
-        re = h + "h " + m + "m " + s + "s";
+        formatted = h + "h " + m + "m " + s + "s";
         background.width = defaultSize;
         if (h == 0) {
             background.width = defaultSize - delta;
-            re = m + "m " + s + "s";
+            formatted = m + "m " + s + "s";
             if (m == 0) {
                 background.width = defaultSize - 2 * delta;
-                re = s + "s";
+                formatted = s + "s";
                 if (s == 0) {
-                    re = string.Empty;
+                    formatted = string.Empty;
                 }
             }
         }
 
-        return re;
+        return formatted;
     }
 
     public override void Hide() {
