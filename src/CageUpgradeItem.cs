@@ -285,8 +285,8 @@ public class CageUpgradeItem : MonoBehaviour {
     /// </summary>
     public void UpgradeRoom () {
 
-        int itemLevel = DataManager.GetInstanse ().GetUserCurCage ().level + 1;
-        CageUpgrade upgradeData = DataManager.GetInstanse ().GetCageUpgradeData (itemLevel, DataManager.GetInstanse ().GetUserCurCage ().cageId);
+        int newLevel = DataManager.GetInstanse ().GetUserCurCage ().level + 1;
+        CageUpgrade upgradeData = DataManager.GetInstanse ().GetCageUpgradeData (newLevel, DataManager.GetInstanse ().GetUserCurCage ().cageId);
 
         if (upgradeData != null) {
             if (upgradeData.userLevel <= DataManager.GetInstanse ().userData.level) {
@@ -295,21 +295,21 @@ public class CageUpgradeItem : MonoBehaviour {
                     // new capacity.
                     int birdCount = DataManager.GetInstanse ().GetUserCurCage ().getCageBigBirdsCount (DataManager.GetInstanse ().GetUserCurCage ().index);
 
-                    DataManager.GetInstanse ().GetUserCurCage ().level = itemLevel;
+                    DataManager.GetInstanse ().GetUserCurCage ().level = newLevel;
 
                     // Goals are handled before coins are deducted; a negative ACTION_ADD_COIN is
                     // the coin charge.
-                    GoalManager.getInstance ().HandleGoal (56, 0, itemLevel, string.Empty);
+                    GoalManager.getInstance ().HandleGoal (56, 0, newLevel, string.Empty);
                     GoalManager.getInstance ().HandleGoal (55);
                     GoalManager.getInstance ().SpendCoin (upgradeData.levelUpgradeCoin);
                     ActionManager.getInstanse ().DoAction (ActionManager.Actions.ACTION_ADD_COIN, -upgradeData.levelUpgradeCoin, false);
-                    AnalyticsManager.instance.LogEventUpgradeRoom (DataManager.GetInstanse ().GetUserCurCage ().index, upgradeData.levelUpgradeCoin, itemLevel);
+                    AnalyticsManager.instance.LogEventUpgradeRoom (DataManager.GetInstanse ().GetUserCurCage ().index, upgradeData.levelUpgradeCoin, newLevel);
 
                     CurrencyCollectorFactory.instance.InitCageLevelData ();
                     // Upgrade values for the following level are prepared so the next step is
                     // ready.
-                    GameScene.instance.InitUpgradeValueByLevel (itemLevel + 1);
-                    GameScene.instance.birdCountLabel.text = birdCount.ToString () + "/" + DataManager.GetInstanse ().GetCageUpgradeData (itemLevel, DataManager.GetInstanse ().GetUserCurCage ().cageId).petCount;
+                    GameScene.instance.InitUpgradeValueByLevel (newLevel + 1);
+                    GameScene.instance.birdCountLabel.text = birdCount.ToString () + "/" + DataManager.GetInstanse ().GetCageUpgradeData (newLevel, DataManager.GetInstanse ().GetUserCurCage ().cageId).petCount;
                     DialogManager.GetInstance ().HideAlertDialog ();
 
 
