@@ -394,12 +394,12 @@ public class CagesDialog : Dialog {
 			background.height = backHeightDif + uiGridCageHeigth + AdditionalBgHeight;
 		} else {
 			// Rounds up to whole rows. Example: 6 rooms gives 2 rows and 8 rooms also gives 2.
-			int horizontalCagesCount = count % cellsPerLine == 0 
+			int lineCount = count % cellsPerLine == 0 
 										? count / cellsPerLine
 										: (count / cellsPerLine) + 1;
 			background.width = (int) backDefaultSize.x + AdditionalBgWidth;
-			if(horizontalCagesCount <= cellsPerLine) {
-				background.height = backHeightDif + horizontalCagesCount * uiGridCageHeigth + AdditionalBgHeight;
+			if(lineCount <= cellsPerLine) {
+				background.height = backHeightDif + lineCount * uiGridCageHeigth + AdditionalBgHeight;
 			} else {
 				// More than 4 rows keep the default height and turn on the scroll area.
 				switchScrollArea.SetActive(true);
