@@ -76,7 +76,7 @@ namespace manager
 
         private bool tutorailInited = false;
         private bool arrowDisable = false;
-        private bool flag = false;
+        private bool cardNeededSatisfied = false;
 
         private void Awake()
         {
@@ -440,7 +440,7 @@ namespace manager
                     PointOnTutorialObject(14);
                     arrowDisable = true;
                 }
-                else if (tutorialSteps[currentStepIndex].stepData.id == TutorialConstants.GIVING_LABRADOR_CARD_STEP_ID && (labrador != null) && int.Parse(labrador.GetComponent<DogAI>().dogData.level) < 5 && !flag)
+                else if (tutorialSteps[currentStepIndex].stepData.id == TutorialConstants.GIVING_LABRADOR_CARD_STEP_ID && (labrador != null) && int.Parse(labrador.GetComponent<DogAI>().dogData.level) < 5 && !cardNeededSatisfied)
                 {
                     PointOnTutorialObject(31);
                     arrowDisable = true;
@@ -562,9 +562,9 @@ namespace manager
 
         public void RequirementSatisfied(string requirement)
         {
-            // CARD_NEEDED also sets flag, which stops the Labrador arrow.
+            // CARD_NEEDED also sets cardNeededSatisfied, which stops the Labrador arrow.
             if (requirement == CARD_NEEDED)
-                flag = true;
+                cardNeededSatisfied = true;
             PreferenceManager.getInstance().SetTutorialRequirement(requirement);
         }
 
