@@ -97,7 +97,7 @@ namespace manager
                 tutorialArrow.SetActive(false);
                 // Sprite bounds scaled down by 400. For example, 200x100 bounds give (0.5, 0.25).
                 // Only TweenArrow reads this.
-                arrowSize = (tutorialArrow.GetComponent<UISprite>().CalculateBounds().size / (float)Convert.ToDouble(400));
+                arrowSize = (tutorialArrow.GetComponent<UISprite>().CalculateBounds().size / 400f);
                 EventManager.StartListening(POINT_ON_GAME_OBJECT_EVENT, PointOnGameObject);
 
                 GameObject tutorialBubble = GameScene.instance.tutorialBubble;
