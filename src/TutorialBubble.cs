@@ -64,7 +64,7 @@ public class TutorialBubble : Dialog
         
         this.subStepData = subStepData;
 
-        character.GetComponent<UISprite>().spriteName = TutorialGuideManager.infoMode + subStepData.characterId;
+        character.GetComponent<UISprite>().spriteName = TutorialGuideManager.spritePrefix + subStepData.characterId;
 
         emptyLabel.text = subStepData.text.Replace("\\n","\n");
 

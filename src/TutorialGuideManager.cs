@@ -1,5 +1,5 @@
 // Sprite-name prefix of the tutorial guide character; TutorialBubble appends the sub-step's characterId.
 public class TutorialGuideManager
 {
-    public static string infoMode = "guide_";
+    public static string spritePrefix = "guide_";
 }

@@ -39,7 +39,7 @@ public class TutorialTests
             Assert.True(InputController.instance.isTutorialMode);
             Assert.Equal(10, ActiveStepId());
             Assert.StartsWith("Welcome to your dog house!\n", Bubble.emptyLabel.text);
-            Assert.Equal(TutorialGuideManager.infoMode + "1", Bubble.character.GetComponent<UISprite>().spriteName);
+            Assert.Equal(TutorialGuideManager.spritePrefix + "1", Bubble.character.GetComponent<UISprite>().spriteName);
 
             More(game);
             More(game);
