@@ -495,21 +495,21 @@ public class Nest : WallItem
 		GameScene.instance.petStatsUpdater();
 	}
 
-	public void SetDogsActive(bool flag)	{
+	public void SetDogsActive(bool active)	{
 		// On hiding, a parent with no registered bird in the scene is destroyed instead of
 		// deactivated; firstDog and secondDog must not be null here.
-		if (!flag) {
+		if (!active) {
 			if(GameScene.instance.getBirdById (firstDog.dogData.userBirdId) == null){
 				GameObject.Destroy (firstDog.gameObject);
 				firstDog = null;
 			}else{
-				firstDog.gameObject.SetActive(flag);
+				firstDog.gameObject.SetActive(active);
 			}
 			if(GameScene.instance.getBirdById (secondDog.dogData.userBirdId) == null){
 				GameObject.Destroy (secondDog.gameObject);
 				secondDog = null;
 			}else{
-				secondDog.gameObject.SetActive(flag);
+				secondDog.gameObject.SetActive(active);
 			}
 		} else {
 
