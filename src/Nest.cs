@@ -207,8 +207,8 @@ public class Nest : WallItem
 	/// <summary>
 	/// Marks resources ready because the egg already carries loaded bird data.
 	/// </summary>
-	public void InitBasket(int state, Egg eggAI){
-		basketParrot = eggAI.dogData;
+	public void InitBasket(int state, Egg egg){
+		basketParrot = egg.dogData;
 		resourcesForBasketParrot = true;
 		ChangeState (state);
 	}
