@@ -345,8 +345,7 @@ public class Nest : WallItem
 			IDictionary jsonObj = (IDictionary)jsonObject;
 			// Cooldown is looked up with the usage count before it is incremented below, so this
 			// claim uses the current tier.
-			ItemCoolDownDurationData cData = DataManager.GetInstanse().GetNestDurationCoolDownData(itemData.itemId, itemData.currentUsageCount);
-			itemData.remainingCoolDownTime = cData.coolDownDurationTime;
+			itemData.remainingCoolDownTime = DataManager.GetInstanse().GetNestDurationCoolDownData(itemData.itemId, itemData.currentUsageCount).coolDownDurationTime;
 			if(itemData.remainingCoolDownTime > 0){
 				NotificationManager.instance.SendScheduleNotification((int)itemData.remainingCoolDownTime, 
 					string.Empty, 
