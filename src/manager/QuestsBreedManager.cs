@@ -163,8 +163,8 @@ namespace manager
         public void DownloadPetResource(object data, BirdResourcesDownloadCompleted onComplete)
         {
             BirdData birdData = (BirdData)data;
-            string keyLoadImg = Util.getBundleKey("dog", birdData.bundleName);
-            if (AssetBundleManager.GetInstance().loadedObjectRefs.ContainsKey(keyLoadImg))
+            string bundleKey = Util.getBundleKey("dog", birdData.bundleName);
+            if (AssetBundleManager.GetInstance().loadedObjectRefs.ContainsKey(bundleKey))
             {
                 AddPetByData(birdData);
                 if (onComplete != null)
