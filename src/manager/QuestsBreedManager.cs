@@ -599,8 +599,8 @@ namespace manager
 
             // The int overload of Random.Range excludes its upper bound, so the roll is a whole
             // number from 0 to 100 inclusive, stored as a float.
-            float randomFloat = UnityEngine.Random.Range(0, 101);
-            float numberRange = 100f;
+            float roll = UnityEngine.Random.Range(0, 101);
+            float threshold = 100f;
             int randomCreatureRarity = 0;
             // Tiers are read by keys 1..Count, so the probability dictionary must hold exactly
             // those keys. Each tier's probability is taken off the 100 in key order, and the first
@@ -610,8 +610,8 @@ namespace manager
             // rewardCount stays 1.
             for (int i = 1; i <= rarityProbability.Count; i++)
             {
-                numberRange -= rarityProbability[i].probability;
-                if (randomFloat >= numberRange)
+                threshold -= rarityProbability[i].probability;
+                if (roll >= threshold)
                 {
                     randomCreatureRarity = i;
                     // When the child gene does not list the rolled rarity, the roll drops one step
