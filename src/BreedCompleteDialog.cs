@@ -15,8 +15,7 @@ public class BreedCompleteDialog : Dialog
         this.nest = nest;
         base.Show();
         parentsLabel.text = nest.firstDogData.name + " + " + nest.secondDogData.name;
-        QuestsBreedManager manager = QuestsBreedManager.GetInstance();
-        int tile = Util.GetRouletteTireIndexByPoints(manager.CalculateBreedingPoint());
+        int tile = Util.GetRouletteTireIndexByPoints(QuestsBreedManager.GetInstance().CalculateBreedingPoint());
         int childGene = int.Parse(Util.GetChildGeneIdByParentsGenes(nest.firstDogData.geneId, nest.secondDogData.geneId));
         data.ConfigData config = DataManager.GetInstanse().userData.configData;
         childLabel.text = config.rouletteDataList[tile].name + ": " + config.geneIdNames[childGene];

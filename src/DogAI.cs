@@ -231,8 +231,7 @@ public class DogAI : MonoBehaviour
 
     private void Walk(Vector3 target, System.Action onCantMove)
     {
-        MoveAction move = new MoveAction(this, GameScene.instance, target, onCantMove);
-        PlayAction(move, null);
+        PlayAction(new MoveAction(this, GameScene.instance, target, onCantMove), null);
     }
 
     // The dog's animation actions by Animator state name ("Sit", ...), made once each.

@@ -60,9 +60,8 @@ public class TutorialDialogDynamic : Dialog
             firstTime = false;
             gameScene = GameScene.instance;
 
-            Vector2 worldPos = Util.GetWorldPositionOnPlane(new Vector2(Screen.width / 3, Screen.height / 3), 0f) -
-                               Util.GetWorldPositionOnPlane(Vector2.zero, 0f);
-            itemWidth = worldPos.x;
+            itemWidth = (Util.GetWorldPositionOnPlane(new Vector2(Screen.width / 3, Screen.height / 3), 0f) -
+                         Util.GetWorldPositionOnPlane(Vector2.zero, 0f)).x;
 
             tutorialPrefab = Resources.Load("Prefabs/Dynamic Tutorial Item") as GameObject;
         }
