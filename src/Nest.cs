@@ -606,7 +606,7 @@ public class Nest : WallItem
 		if (dog != null) {
 			// Without a breed action on the body layer, the global interruption is cancelled
 			// instead.
-			BreedInterruption action = dog.GetCurActionByType<BreedInterruption>(dog.locomotion.body_layer) as BreedInterruption;
+			BreedInterruption action = dog.GetCurActionByType<BreedInterruption>(dog.locomotion.body_layer);
 			if (action != null) {
 				action.cannotMove = true;
 				action.ActionComplete (false, true);
@@ -630,10 +630,10 @@ public class Nest : WallItem
 		if(inNestCnt == inNest.Length) {
 
             InputController.GetInstance().EnableUITouches();
-            BreedInterruption action = firstDog.GetCurActionByType<BreedInterruption>(firstDog.locomotion.body_layer) as BreedInterruption;
+            BreedInterruption action = firstDog.GetCurActionByType<BreedInterruption>(firstDog.locomotion.body_layer);
             if (action != null)
                 action.StartBreed();
-            action = secondDog.GetCurActionByType<BreedInterruption>(secondDog.locomotion.body_layer) as BreedInterruption;
+            action = secondDog.GetCurActionByType<BreedInterruption>(secondDog.locomotion.body_layer);
             if (action != null)
                 action.StartBreed();
 
