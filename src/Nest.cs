@@ -207,8 +207,8 @@ public class Nest : WallItem
 	/// <summary>
 	/// Marks resources ready because the egg already carries loaded bird data.
 	/// </summary>
-	public void InitBasket(int state, Egg eggAI){
-		basketParrot = eggAI.dogData;
+	public void InitBasket(int state, Egg egg){
+		basketParrot = egg.dogData;
 		resourcesForBasketParrot = true;
 		ChangeState (state);
 	}
@@ -345,8 +345,7 @@ public class Nest : WallItem
 			IDictionary jsonObj = (IDictionary)jsonObject;
 			// Cooldown is looked up with the usage count before it is incremented below, so this
 			// claim uses the current tier.
-			ItemCoolDownDurationData cData = DataManager.GetInstanse().GetNestDurationCoolDownData(itemData.itemId, itemData.currentUsageCount);
-			itemData.remainingCoolDownTime = cData.coolDownDurationTime;
+			itemData.remainingCoolDownTime = DataManager.GetInstanse().GetNestDurationCoolDownData(itemData.itemId, itemData.currentUsageCount).coolDownDurationTime;
 			if(itemData.remainingCoolDownTime > 0){
 				NotificationManager.instance.SendScheduleNotification((int)itemData.remainingCoolDownTime, 
 					string.Empty, 
@@ -495,21 +494,21 @@ public class Nest : WallItem
 		GameScene.instance.petStatsUpdater();
 	}
 
-	public void SetDogsActive(bool flag)	{
+	public void SetDogsActive(bool active)	{
 		// On hiding, a parent with no registered bird in the scene is destroyed instead of
 		// deactivated; firstDog and secondDog must not be null here.
-		if (!flag) {
+		if (!active) {
 			if(GameScene.instance.getBirdById (firstDog.dogData.userBirdId) == null){
 				GameObject.Destroy (firstDog.gameObject);
 				firstDog = null;
 			}else{
-				firstDog.gameObject.SetActive(flag);
+				firstDog.gameObject.SetActive(active);
 			}
 			if(GameScene.instance.getBirdById (secondDog.dogData.userBirdId) == null){
 				GameObject.Destroy (secondDog.gameObject);
 				secondDog = null;
 			}else{
-				secondDog.gameObject.SetActive(flag);
+				secondDog.gameObject.SetActive(active);
 			}
 		} else {
 
@@ -607,7 +606,7 @@ public class Nest : WallItem
 		if (dog != null) {
 			// Without a breed action on the body layer, the global interruption is cancelled
 			// instead.
-			BreedInterruption action = dog.GetCurActionByType<BreedInterruption>(dog.locomotion.body_layer) as BreedInterruption;
+			BreedInterruption action = dog.GetCurActionByType<BreedInterruption>(dog.locomotion.body_layer);
 			if (action != null) {
 				action.cannotMove = true;
 				action.ActionComplete (false, true);
@@ -631,10 +630,10 @@ public class Nest : WallItem
 		if(inNestCnt == inNest.Length) {
 
             InputController.GetInstance().EnableUITouches();
-            BreedInterruption action = firstDog.GetCurActionByType<BreedInterruption>(firstDog.locomotion.body_layer) as BreedInterruption;
+            BreedInterruption action = firstDog.GetCurActionByType<BreedInterruption>(firstDog.locomotion.body_layer);
             if (action != null)
                 action.StartBreed();
-            action = secondDog.GetCurActionByType<BreedInterruption>(secondDog.locomotion.body_layer) as BreedInterruption;
+            action = secondDog.GetCurActionByType<BreedInterruption>(secondDog.locomotion.body_layer);
             if (action != null)
                 action.StartBreed();
 
